@@ -206,7 +206,7 @@ public class UIComponent : MonoBehaviour
     /// <summary>
     /// 关闭指定的ui
     /// </summary>
-    public void Close(string uitype, bool isCloseBtnClick)
+    public void Close(string uitype, bool isCloseBtnClick = false)
     {
         if (!allView.TryGetValue(uitype, out GameObject go))
         {

@@ -21,7 +21,7 @@ public class UserBagcomponent : MonoBehaviour
     /// <summary>
     /// 非VIP解锁的菜品Id
     /// </summary>
-    public List<int> VipUnlockFoodIds = new List<int>();
+    public List<int> VipUnlockFoodIds = new List<int>() { 19, 20 };
 
     /// <summary>
     /// key 动态bubble位置 value 食物ID
@@ -36,7 +36,7 @@ public class UserBagcomponent : MonoBehaviour
     /// <summary>
     /// 已经解锁的食谱Pegwood数据缓存
     /// </summary>
-    public Dictionary<int, List<Sprite>> PegwoodItmeDataDic = new Dictionary<int, List<Sprite>>();
+    public Dictionary<int, List<Sprite>> PegwoodItmeDataDic = new Dictionary<int, List<Sprite>>() { { 0, new List<Sprite>() }, { 1, new List<Sprite>() }, { 2, new List<Sprite>() }, { 3, new List<Sprite>() }, { 4, new List<Sprite>() } };
 
     /// <summary>
     /// 金币变化事件   true增加/false消耗   （金币变化量）
@@ -195,17 +195,17 @@ public class UserBagcomponent : MonoBehaviour
     /// <summary>
     /// 已经拥有的菜品id list
     /// </summary>
-    private List<int> userFoodBagIdList;
+    private List<int> userFoodBagIdList = new List<int>();
 
     /// <summary>
     /// 免费食谱集合  顺序
     /// </summary>
-    public List<int> FreeFoodIds;
+    public List<int> FreeFoodIds = GameConst.FreeFoodLimitDic.Keys.ToList();
 
     /// <summary>
     /// 玩家领取的免费食物信息 key:食物Id
     /// </summary>
-    public Dictionary<int, FreeFoodItemInfo> UserFreeFoodInfoDic;
+    public Dictionary<int, FreeFoodItemInfo> UserFreeFoodInfoDic = new Dictionary<int, FreeFoodItemInfo>();
 
     /// <summary>
     /// 初始化

@@ -25,7 +25,7 @@ public class PurchasesComponent : MonoBehaviour
     /// </summary>
     public void OnPurchaseInApp(PurchasesData purchasesData,Action<string> purchasesInAppComplete)
     {
-        if (GameConst.CurrentPlatform != PlatformType.Android)
+        if (GameConst.CurrentPlatform != (int)PlatformType.ANDROID)
         {
             purchasesInAppComplete?.Invoke("");
         }
@@ -59,7 +59,7 @@ public class PurchasesComponent : MonoBehaviour
     /// </summary>
     public void OnPurchaseSubs(PurchasesData purchasesData, Action<string> purchasesSubsComplete)
     {
-        if (GameConst.CurrentPlatform != PlatformType.Android)
+        if (GameConst.CurrentPlatform != (int)PlatformType.ANDROID)
         {
             purchasesSubsComplete?.Invoke("");
         }
@@ -79,7 +79,7 @@ public class PurchasesComponent : MonoBehaviour
     /// </summary>
     public void OnGetSubsState(Action getSubsStateComplete = null)
     { 
-        if (GameConst.CurrentPlatform != PlatformType.Android)
+        if (GameConst.CurrentPlatform != (int)PlatformType.ANDROID)
         {
             getSubsStateComplete?.Invoke();
         }

@@ -1,8 +1,6 @@
-using ET;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
-using ADSNative;
 
 public class HomePageViewComponent : UIBaseComponent
 {

@@ -7,7 +7,7 @@ public class LoadingType
 }
 public static class LoadingSystem
 {
-    public static void ShowLoading(int loadingType, bool showNativeAds = true)
+    public static void ShowLoading(int loadingType = LoadingType.LoadingType1, bool showNativeAds = true)
     {
         switch (loadingType)
         {
@@ -25,7 +25,7 @@ public static class LoadingSystem
         }
     }
 
-    public static void CloseLoading(float time, int loadingType)
+    public static void CloseLoading(float time = 1.5f, int loadingType = LoadingType.LoadingType1)
     {
         switch (loadingType)
         {

@@ -27,6 +27,8 @@ public class Game : MonoBehaviour
     public void Awake() {
         Scene = gameObject;
         Root = GameObject.Find("Root");
+        //当前平台类型
+        GameConst.CurrentPlatform = (int)(Application.platform == RuntimePlatform.Android ? PlatformType.ANDROID : Application.platform == RuntimePlatform.IPhonePlayer ? PlatformType.IOS : Application.isEditor ? PlatformType.EDITOR : PlatformType.NON);
         //挂载插件组件
         Scene.AddComponent<AndroidAdsComponent>();
         //内购服务

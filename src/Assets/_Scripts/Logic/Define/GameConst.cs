@@ -37,12 +37,12 @@ public class GameConst
     /// <summary>
     /// 编辑器平台
     /// </summary>
-    public static bool IsEditor { get => CurrentPlatform == (int)Platforms.Editor; }
+    public static bool IsEditor { get => CurrentPlatform == (int)PlatformType.EDITOR; }
 
     /// <summary>
     /// 安卓平台
     /// </summary>
-    public static bool IsAndroid { get => CurrentPlatform == (int)Platforms.Android; }
+    public static bool IsAndroid { get => CurrentPlatform == (int)PlatformType.ANDROID; }
     #endregion
 
     /// <summary>
@@ -56,11 +56,11 @@ public class GameConst
     /// <summary>
     /// 是否是VIP
     /// </summary>
-    public static bool IsVip => UserBagcomponent.Instan.UserSubscriptionState == (int)Enum_SubscriptionState.Y ;
+    public static bool IsVip => UserBagcomponent.Instan.UserSubscriptionState == (int)SubscriptionState.OnSubscription ;
     /// <summary>
     /// 试用VIP
     /// </summary>
-    public static bool IsVipTril => UserBagcomponent.Instan.UserSubscriptionState == (int)Enum_SubscriptionState.S;
+    public static bool IsVipTril => UserBagcomponent.Instan.UserSubscriptionState == (int)SubscriptionState.OnTrial;
 
     /// <summary>
     /// 查询是否连续包月请求完成

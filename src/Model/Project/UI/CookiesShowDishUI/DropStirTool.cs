@@ -1,4 +1,3 @@
-using ETModel;
 using System;
 using DG.Tweening;
 using UnityEngine;

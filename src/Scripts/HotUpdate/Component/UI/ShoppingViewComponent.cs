@@ -165,7 +165,7 @@ public class ShoppingViewComponent : UIBaseComponent
         });
     }
 
-    public void ReciveGoldEffect(int goldNum, Vector3 pos)
+    public void ReciveGoldEffect(int goldNum, Vector3 pos = default)
     {
         inRecveGold = true;
         txt_Currency.transform.parent.gameObject.SetActive(true);

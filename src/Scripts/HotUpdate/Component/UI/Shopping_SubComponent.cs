@@ -70,7 +70,7 @@ public class Shopping_SubComponent : UnityEngine.MonoBehaviour
             {
                 if (value)
                 {
-                    if (GameConst.CurrentPlatform == (int)MyEnum.PlatformType.Android)
+                    if (GameConst.CurrentPlatform == (int)PlatformType.ANDROID)
                     {
                         txt_Btn_Sub.text = String.Format("{0}元/周", purchasesData.Price_RMB);
                         txt_Btn_Trail2.text = String.Format("之后{0}元/周", purchasesData.Price_RMB);
@@ -180,7 +180,7 @@ public class Shopping_SubComponent : UnityEngine.MonoBehaviour
             purchasesData = ReadExcelHelper.Instacne.GetPurchasesDataBuyId((int)PurchasesProductIdType.GooglePlaySubScription);
         }
 
-        IsTrail = UserBagcomponent.Instan.UserSubscriptionState == (int)SubscriptionType.UnlockFreeSubscriptState ? true : false;
+        IsTrail = UserBagcomponent.Instan.UserSubscriptionState == (int)SubscriptionState.NotTrial ? true : false;
 
         txt_ReciveGoldNum.text = String.Format("x{0}", reciveGoldNum);
 
@@ -213,18 +213,18 @@ public class Shopping_SubComponent : UnityEngine.MonoBehaviour
                     tisp_Tween.Kill();
                 }
 
-                UserBagcomponent.Instan.UserSubscriptionState = (int)SubscriptionType.MonthOrWeekSubscriptState;
+                UserBagcomponent.Instan.UserSubscriptionState = (int)SubscriptionState.OnTrial;
             }
             else
             {
                 UserBagcomponent.Instan.AddUserUnLockFoodId(UserBagcomponent.Instan.VipUnlockFoodIds[0]);
                 UserBagcomponent.Instan.AddUserUnLockFoodId(UserBagcomponent.Instan.VipUnlockFoodIds[1]);
-                UserBagcomponent.Instan.UserSubscriptionState = (int)SubscriptionType.TrilSubscriptState;
+                UserBagcomponent.Instan.UserSubscriptionState = (int)SubscriptionState.OnSubscription;
             }
 
             SaveGameDataHelper.SaveUserSubscriptionState();
 
-            IsTrail = UserBagcomponent.Instan.UserSubscriptionState == (int)SubscriptionType.UnlockFreeSubscriptState ? true : false;
+            IsTrail = UserBagcomponent.Instan.UserSubscriptionState == (int)SubscriptionState.NotTrial ? true : false;
 
 
             Game.Scene.GetComponent<UIComponent>().Get("View&UIShopping_Panel&Top").GetComponent<ShoppingViewComponent>().ReciveGoldEffect(reciveGoldNum, UnityEngine.Vector3.zero);

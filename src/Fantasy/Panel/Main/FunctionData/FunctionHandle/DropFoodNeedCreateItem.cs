@@ -1,4 +1,3 @@
-using ET;
 using System;
 using DG.Tweening;
 using UnityEngine;
@@ -183,7 +182,7 @@ public class DropFoodNeedCreateItem : DropItemBase
     /// 设置数据
     /// </summary>
     /// <param name="_stepData"></param>
-    public void SetData(StepData _stepData,string _targettag,bool _isPlaySound)
+    public void SetData(StepData _stepData,string _targettag,bool _isPlaySound = true)
     {
         if (img_Self == null)
         {

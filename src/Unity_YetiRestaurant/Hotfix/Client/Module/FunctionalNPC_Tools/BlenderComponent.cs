@@ -173,7 +173,7 @@ public class BlenderComponent : MonoBehaviour
     }
 
 
-    public void OnPushFoodItemTween(StepData stepData, Action complete = null)
+    public void OnPushFoodItemTween(StepData stepData = null, Action complete = null)
     {
         if (stepData != null)
         {

@@ -83,7 +83,7 @@ public class ChinaBannerControl : MonoBehaviour
     /// <summary>
     /// 关闭横幅广告 在玩家出现弹窗的情况调用
     /// </summary>
-    public void HidleBanner(bool isCloseViewHidle)
+    public void HidleBanner(bool isCloseViewHidle = true)
     {
         if (GameConst.Is_OnLine_Google)
             return;

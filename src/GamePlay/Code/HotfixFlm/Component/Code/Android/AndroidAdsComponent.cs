@@ -219,7 +219,7 @@ public class AndroidAdsComponent : MonoBehaviour
     /// </summary>
     public void GameStart()
     {
-        if (GameConst.CurrentPlatform == Platform.Android)
+        if (GameConst.CurrentPlatform == (int)PlatformType.ANDROID)
         {
             if (GameConst.Is_OnLine_Google)
             {
@@ -244,7 +244,7 @@ public class AndroidAdsComponent : MonoBehaviour
     /// </summary>
     public void GameOver()
     {
-        if (GameConst.CurrentPlatform == Platform.Android)
+        if (GameConst.CurrentPlatform == (int)PlatformType.ANDROID)
         {
             if (GameConst.Is_OnLine_Google)
             {
@@ -269,7 +269,7 @@ public class AndroidAdsComponent : MonoBehaviour
     /// </summary>
     public void ForParentEmail()
     {
-        if (GameConst.CurrentPlatform == Platform.Android)
+        if (GameConst.CurrentPlatform == (int)PlatformType.ANDROID)
         {
             using (AndroidJavaClass jc = androidJavaClass = new AndroidJavaClass(javaClassFullName_Google))
             {
@@ -283,7 +283,7 @@ public class AndroidAdsComponent : MonoBehaviour
     /// </summary>
     public void Show_Ads_Interstitial(bool isHome,string scenceType="")
     {
-        if (GameConst.CurrentPlatform == Platform.Android)
+        if (GameConst.CurrentPlatform == (int)PlatformType.ANDROID)
         {
             #region 插页广告播放条件
 
@@ -334,7 +334,7 @@ public class AndroidAdsComponent : MonoBehaviour
     /// <param name="scencePage"></param>
     public void Show_Ads_ChinaInterstitialVideoAdType(string scencePage)
     {
-        if (GameConst.CurrentPlatform == Platform.Android)
+        if (GameConst.CurrentPlatform == (int)PlatformType.ANDROID)
         {
             using (AndroidJavaClass jc = androidJavaClass = new AndroidJavaClass(javaClassFullName_CN))
             {
@@ -348,7 +348,7 @@ public class AndroidAdsComponent : MonoBehaviour
     /// </summary>
     public void Show_Ads_Video(string senceType, Action closecomplete = null, Action finshComplete = null)
     {
-        if (GameConst.CurrentPlatform == Platform.Android)
+        if (GameConst.CurrentPlatform == (int)PlatformType.ANDROID)
         {
             Log.LogErr("播放视频广告");
 
@@ -388,7 +388,7 @@ public class AndroidAdsComponent : MonoBehaviour
     /// <param name="pos_y"></param>
     public void Show_Ads_Native(int width, int height, int pos_x, int pos_y)
     {
-        if (GameConst.CurrentPlatform == Platform.Android)
+        if (GameConst.CurrentPlatform == (int)PlatformType.ANDROID)
         {
             if (GameConst.Is_OnLine_Google)
             {
@@ -409,7 +409,7 @@ public class AndroidAdsComponent : MonoBehaviour
     /// <param name="y"></param>
     public void Show_Ads_Icon(int width, int height, int x, int y)
     {
-        if (GameConst.CurrentPlatform == Platform.Android)
+        if (GameConst.CurrentPlatform == (int)PlatformType.ANDROID)
         {
             if (GameConst.Is_OnLine_Google)
             {
@@ -432,7 +432,7 @@ public class AndroidAdsComponent : MonoBehaviour
     /// </summary>
     public void Show_Ads_More()
     {
-        if (GameConst.CurrentPlatform == Platform.Android)
+        if (GameConst.CurrentPlatform == (int)PlatformType.ANDROID)
         {
             if (GameConst.Is_OnLine_Google)
             {
@@ -448,7 +448,7 @@ public class AndroidAdsComponent : MonoBehaviour
     /// </summary>
     public void Show_Ads_Banner()
     {
-        if (GameConst.CurrentPlatform == Platform.Android)
+        if (GameConst.CurrentPlatform == (int)PlatformType.ANDROID)
         {
             if (GameConst.Is_OnLine_Google)
                 return;
@@ -465,7 +465,7 @@ public class AndroidAdsComponent : MonoBehaviour
     /// </summary>
     public void Hidle_Ads_Banner()
     {
-        if (GameConst.CurrentPlatform == Platform.Android)
+        if (GameConst.CurrentPlatform == (int)PlatformType.ANDROID)
         {
             if (GameConst.Is_OnLine_Google)
                 return;
@@ -481,7 +481,7 @@ public class AndroidAdsComponent : MonoBehaviour
     /// </summary>
     public void Hidle_Ads_Icon()
     {
-        if (GameConst.CurrentPlatform == Platform.Android)
+        if (GameConst.CurrentPlatform == (int)PlatformType.ANDROID)
         {
             if (GameConst.Is_OnLine_Google)
             {
@@ -504,7 +504,7 @@ public class AndroidAdsComponent : MonoBehaviour
     /// </summary>
     public void Hidle_Ads_Native()
     {
-        if (GameConst.CurrentPlatform == Platform.Android)
+        if (GameConst.CurrentPlatform == (int)PlatformType.ANDROID)
         {
             if (GameConst.Is_OnLine_Google)
             {
@@ -520,7 +520,7 @@ public class AndroidAdsComponent : MonoBehaviour
     /// </summary>
     public void Hidle_Ads_Interstitial()
     {
-        if (GameConst.CurrentPlatform == Platform.Android)
+        if (GameConst.CurrentPlatform == (int)PlatformType.ANDROID)
         {
             if (GameConst.Is_OnLine_Chinese)
             {
@@ -538,7 +538,7 @@ public class AndroidAdsComponent : MonoBehaviour
     /// </summary>
     public void Had_Ads_Video(string scenceType, Action<bool> complete)
     {
-        if (GameConst.CurrentPlatform == Platform.Android)
+        if (GameConst.CurrentPlatform == (int)PlatformType.ANDROID)
         {
             event_HadVideoAds = complete;
             if (GameConst.Is_OnLine_Google)
@@ -569,7 +569,7 @@ public class AndroidAdsComponent : MonoBehaviour
     /// </summary>
     public void Had_Ads_More(Action<bool> complete)
     {
-        if (GameConst.CurrentPlatform == Platform.Android)
+        if (GameConst.CurrentPlatform == (int)PlatformType.ANDROID)
         {
             event_HadMoreAds = complete;
             if (GameConst.Is_OnLine_Google)
@@ -593,7 +593,7 @@ public class AndroidAdsComponent : MonoBehaviour
     /// </summary>
     public void Had_Ads_Native(Action<bool> complete)
     {
-        if (GameConst.CurrentPlatform == Platform.Android)
+        if (GameConst.CurrentPlatform == (int)PlatformType.ANDROID)
         {
             //玩家已经购买过影藏原生广告
             if (GameConst.IsVip)

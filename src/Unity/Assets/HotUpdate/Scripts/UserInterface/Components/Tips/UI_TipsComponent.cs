@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using ETModel;
 using DG.Tweening;
 
 public class Tips_ShareComponent : UIBaseComponent
@@ -213,7 +212,7 @@ public class Tips_SubscriptionView : UIBaseComponent
             {
                 if (value)
                 {
-                    if (GameConst.CurrentPlatform == Platform.google)
+                    if (GameConst.CurrentPlatform == (int)PlatformType.IOS)
                     {
                         this.txt_Btn_Subscription_Text.text = $"{this.purchasesData.Price_RMB}元/周";
                         this.txt_Btn_TrailTips2.text = $"之后{this.purchasesData.Price_RMB}元/周";

@@ -1,0 +1,105 @@
+// Stand-in for UnityEngine's Android bridge (AndroidJavaClass / AndroidJavaObject, Unity engine) and for the Java side of
+// the game's SDK (com.torrovo.happykitchenworld.free.UnityPlayerActivity). Every Java call goes to AndroidBridge.Answer,
+// where the Java side's answers are written (as SendMessage calls on the game object, at the next frame).
+// Ads: a video, more games and a native ad are there; a video plays to the end. Switches are on. Billing answers
+// unpaid unless a test sets Paid; the redemption-code server always refuses.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class AndroidJavaObject : IDisposable
+    {
+        internal readonly string m_ClassName;
+        public AndroidJavaObject(string className, params object[] args) { m_ClassName = className; }
+        public void Call(string methodName, params object[] args) => AndroidBridge.Answer(m_ClassName, methodName, args);
+        public T Call<T>(string methodName, params object[] args) => AndroidBridge.Convert<T>(AndroidBridge.Answer(m_ClassName, methodName, args));
+        public void CallStatic(string methodName, params object[] args) => AndroidBridge.Answer(m_ClassName, methodName, args);
+        public T CallStatic<T>(string methodName, params object[] args) => AndroidBridge.Convert<T>(AndroidBridge.Answer(m_ClassName, methodName, args));
+        public T Get<T>(string fieldName) => AndroidBridge.Convert<T>(AndroidBridge.Answer(m_ClassName, "get:" + fieldName, Array.Empty<object>()));
+        public T GetStatic<T>(string fieldName) => AndroidBridge.Convert<T>(AndroidBridge.Answer(m_ClassName, "get:" + fieldName, Array.Empty<object>()));
+        public void Dispose() { }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { }
+    }
+
+    /// <summary>The Java side of the game's SDK, as the stand-in plays it.</summary>
+    public static class AndroidBridge
+    {
+        /// <summary>Hook for the stand-in's own use: sees every Java call (class, method, args); may return the Java result.</summary>
+        internal static Func<string, string, object[], object> OnCall = null;
+
+        /// <summary>One Java call from the game. Returns the Java method's result (null for void).</summary>
+        internal static object Answer(string className, string methodName, object[] args)
+        {
+            Debug.Log("[Android] " + className + "." + methodName + "(" + string.Join(", ", args ?? Array.Empty<object>()) + ")");
+            object result = OnCall?.Invoke(className, methodName, args);
+            switch (methodName)
+            {
+                case "gameStart":
+                    Send("On_ShowGuide", "Y");
+                    Send("On_GetChannelName", "standin");
+                    Send("On_GetAboutUsInfo", "4000000000,service@example.com");
+                    break;
+                case "had_Ads_Video": Send("On_HadVideoAds", "Y"); break;
+                case "had_Ads_More": Send("On_HadMoreAds", "Y"); break;
+                case "had_Ads_Native": Send("On_HadNativeAds", "Y"); break;
+                case "showVideo":
+                    // Google's SDK reports the reward and then the close of "Ads_Video"; the Chinese one rewards by On_Rewarded.
+                    if ((string)args[0] == "Ads_Video") { Send("On_AdsRewarded", "Ads_Video"); Send("On_AdsClosed", "Ads_Video"); }
+                    else { Send("On_Rewarded", "Ads_Video"); Send("On_AdsClosed", (string)args[0]); }
+                    break;
+                case "getSwichState": Send("On_GetSwithcStateComplete", "Y"); break;
+                case "appraise": Send("On_UserAppraiseComplete", "true"); break;
+                case "copyContext": Send("On_CopyContextComplete", "true"); break;
+                case "getWritePhoneState": Send("On_GetWritePhoneStateComplete", "true"); break;
+                case "onPurchaseInApp":
+                case "Pay":
+                    if (Paid) Send("onPurchaseInAppComplete", "{\"productId\":\"" + args[0] + "\",\"purchaseState\":0}");
+                    else Send("onPurchaseFail", "unpaid");
+                    break;
+                case "onPurchaseSubs":
+                    if (Paid) { subscribed = true; Send("OnPurchaseSubsComplete", "{\"productId\":\"" + args[0] + "\",\"purchaseState\":0}"); }
+                    else Send("onPurchaseFail", "unpaid");
+                    break;
+                case "onGetSubsState":
+                    long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+                    Send("onQuerySubValidFinishCompltet", (subscribed ? 1 : 0) + "," + now + "," + (subscribed ? now + 7L * 24 * 3600 * 1000 : now));
+                    break;
+                case "useRedemptionCode": Send("OnRemptionCodeComplete", "false"); break;
+            }
+            return result;
+        }
+
+        /// <summary>Billing: false answers every purchase unpaid. Only a test's own call sets it.</summary>
+        public static bool Paid { get; set; }
+
+        private static bool subscribed;
+        private static readonly List<KeyValuePair<string, string>> queue = new List<KeyValuePair<string, string>>();
+
+        /// <summary>UnitySendMessage("Game", method, msg) from the Java side: delivered at the next frame.</summary>
+        private static void Send(string method, string msg) => queue.Add(new KeyValuePair<string, string>(method, msg));
+
+        /// <summary>Called by Simulator.Frame at the start of each frame (after input): answers queued by Answer are sent here.</summary>
+        internal static void Frame()
+        {
+            if (queue.Count == 0) return;
+            var answers = queue.ToArray();
+            queue.Clear();
+            foreach (var a in answers) GameObject.Find("Game")?.SendMessage(a.Key, a.Value);
+        }
+
+        /// <summary>Clears the Java side's state (Simulator.Reset).</summary>
+        internal static void Reset() { queue.Clear(); Paid = false; subscribed = false; }
+
+        internal static T Convert<T>(object v)
+        {
+            if (v == null) return default;
+            if (v is T t) return t;
+            return (T)System.Convert.ChangeType(v, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+        }
+    }
+}

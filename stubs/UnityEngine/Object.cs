@@ -1,0 +1,344 @@
+// Stand-in for UnityEngine's Object, GameObject, Component and Behaviour (Unity engine): objects with Unity's null semantics,
+// a component list per GameObject, active state, lookup by name/tag, Instantiate (deep copy) and Destroy; the placeholder-prefab rule.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+
+    public class Object
+    {
+        static int s_NextId;
+        int m_InstanceId = ++s_NextId;
+        internal void NewInstanceId() => m_InstanceId = ++s_NextId;
+        internal string m_Name = "";
+        internal bool m_Destroyed;
+
+        public virtual string name { get => m_Name; set => m_Name = value ?? ""; }
+        public int GetInstanceID() => m_InstanceId;
+        public override string ToString() => IsNull(this) ? "null" : name + " (" + GetType().FullName + ")";
+        public override bool Equals(object other) => other is Object o ? this == o : (other == null && IsNull(this));
+        public override int GetHashCode() => m_InstanceId;
+
+        internal static bool IsNull(Object o) => ReferenceEquals(o, null) || o.m_Destroyed;
+        public static bool operator ==(Object a, Object b)
+        {
+            bool an = IsNull(a), bn = IsNull(b);
+            if (an || bn) return an && bn;
+            return ReferenceEquals(a, b);
+        }
+        public static bool operator !=(Object a, Object b) => !(a == b);
+        public static implicit operator bool(Object o) => !IsNull(o);
+
+        // ---- Instantiate ----
+        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null, null);
+        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, null, null);
+        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Clone(original, parent, instantiateInWorldSpace, null, null);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, false, position, rotation);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, false, position, rotation);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false, null, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, null, null);
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Clone(original, parent, worldPositionStays, null, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, null, false, position, rotation);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, position, rotation);
+
+        // ---- Destroy ----
+        /// <summary>Destroys at the end of the current frame (or after t seconds).</summary>
+        public static void Destroy(Object obj, float t = 0f)
+        {
+            if (IsNull(obj)) return;
+            Simulator.QueueDestroy(obj, t);
+        }
+        public static void DestroyImmediate(Object obj) => Simulator.DestroyNow(obj);
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Simulator.DestroyNow(obj);
+        public static void DontDestroyOnLoad(Object target) { }
+
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            foreach (var go in Simulator.AllSceneObjects(false))
+                foreach (var c in go.m_Components)
+                    if (c is T t && (!(c is Behaviour b) || b.enabled)) return t;
+            return null;
+        }
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            var list = new List<T>();
+            foreach (var go in Simulator.AllSceneObjects(false))
+                foreach (var c in go.m_Components)
+                    if (c is T t && (!(c is Behaviour b) || b.enabled)) list.Add(t);
+            return list.ToArray();
+        }
+    }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> m_Components = new List<Component>();
+        internal Transform m_Transform;
+        internal bool m_ActiveSelf = true;
+        string m_Tag = "Untagged";
+        /// <summary>Root of a prefab asset (Resources.Load): kept out of the scene.</summary>
+        internal bool m_IsAsset;
+        /// <summary>Stands in for a missing prefab (and its children, and their clones): Find/GetComponent make what is missing.</summary>
+        internal bool IsPlaceholder;
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, true) { }
+        public GameObject(string name, params Type[] components) : this(name, true)
+        {
+            foreach (var t in components) AddComponent(t);
+        }
+        internal GameObject(string name, bool inScene)
+        {
+            m_Name = name ?? "";
+            m_Transform = new RectTransform();
+            m_Transform.m_GameObject = this;
+            m_Components.Add(m_Transform);
+            if (inScene) Simulator.Roots.Add(this);
+            else m_IsAsset = true;
+        }
+
+        public Transform transform => m_Transform;
+        public GameObject gameObject => this;
+        public string tag { get => m_Tag; set => m_Tag = value ?? "Untagged"; }
+        public int layer { get; set; }
+        public bool CompareTag(string t) => m_Tag == t;
+        public bool activeSelf => m_ActiveSelf;
+        public bool activeInHierarchy
+        {
+            get
+            {
+                if (m_Destroyed) return false;
+                for (Transform t = m_Transform; t != null; t = t.m_Parent) if (!t.m_GameObject.m_ActiveSelf) return false;
+                return true;
+            }
+        }
+        /// <summary>Active in hierarchy and part of the scene (not a prefab asset): behaviours run.</summary>
+        internal bool IsLive
+        {
+            get
+            {
+                if (m_Destroyed) return false;
+                Transform t = m_Transform;
+                while (true)
+                {
+                    if (!t.m_GameObject.m_ActiveSelf) return false;
+                    if (t.m_Parent == null) return !t.m_GameObject.m_IsAsset;
+                    t = t.m_Parent;
+                }
+            }
+        }
+
+        public void SetActive(bool value)
+        {
+            if (m_Destroyed || m_ActiveSelf == value) return;
+            m_ActiveSelf = value;
+            Simulator.RefreshTree(this);
+        }
+
+        // ---- components ----
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+        public Component AddComponent(Type type)
+        {
+            if (type == null || !typeof(Component).IsAssignableFrom(type)) throw new ArgumentException("AddComponent: not a Component type: " + type);
+            if (typeof(Transform).IsAssignableFrom(type)) return m_Transform;
+            if (type.IsAbstract || type.IsInterface) { Debug.LogError("AddComponent asking for invalid type " + type.Name); return null; }
+            foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (var rt in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                    if (rt != null && GetComponentNoCreate(rt) == null) AddComponent(rt);
+            var c = (Component)Activator.CreateInstance(type, true);
+            c.m_GameObject = this;
+            m_Components.Add(c);
+            if (c is MonoBehaviour mb) Simulator.RefreshBehaviour(mb);
+            return c;
+        }
+
+        internal Component GetComponentNoCreate(Type type)
+        {
+            foreach (var c in m_Components) if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
+            return null;
+        }
+        internal T GetComponentNoCreate<T>()
+        {
+            foreach (var c in m_Components) if (!c.m_Destroyed && c is T t) return t;
+            return default;
+        }
+        static bool CanAdd(Type t) => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface;
+
+        public T GetComponent<T>()
+        {
+            T found = GetComponentNoCreate<T>();
+            if (found != null || !IsPlaceholder || !CanAdd(typeof(T))) return found;
+            return (T)(object)AddComponent(typeof(T));
+        }
+        public Component GetComponent(Type type)
+        {
+            var found = GetComponentNoCreate(type);
+            if (found != null || !IsPlaceholder || !CanAdd(type)) return found;
+            return AddComponent(type);
+        }
+        public T[] GetComponents<T>()
+        {
+            var list = new List<T>();
+            foreach (var c in m_Components) if (!c.m_Destroyed && c is T t) list.Add(t);
+            return list.ToArray();
+        }
+        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            T found = FindInChildren<T>(m_Transform, includeInactive);
+            if (found != null || !IsPlaceholder || !CanAdd(typeof(T))) return found;
+            return (T)(object)AddComponent(typeof(T));
+        }
+        static T FindInChildren<T>(Transform t, bool includeInactive)
+        {
+            if (!includeInactive && !t.m_GameObject.activeInHierarchy) return default;
+            T c = t.m_GameObject.GetComponentNoCreate<T>();
+            if (c != null) return c;
+            foreach (var ch in t.m_Children.ToArray())
+            {
+                c = FindInChildren<T>(ch, includeInactive);
+                if (c != null) return c;
+            }
+            return default;
+        }
+        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            var list = new List<T>();
+            CollectInChildren(m_Transform, includeInactive, list);
+            return list.ToArray();
+        }
+        static void CollectInChildren<T>(Transform t, bool includeInactive, List<T> list)
+        {
+            if (!includeInactive && !t.m_GameObject.activeInHierarchy) return;
+            foreach (var c in t.m_GameObject.m_Components) if (!c.m_Destroyed && c is T x) list.Add(x);
+            foreach (var ch in t.m_Children.ToArray()) CollectInChildren(ch, includeInactive, list);
+        }
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = m_Transform; t != null; t = t.m_Parent)
+            {
+                if (!t.m_GameObject.activeInHierarchy) continue;
+                T c = t.m_GameObject.GetComponentNoCreate<T>();
+                if (c != null) return c;
+            }
+            return default;
+        }
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            var list = new List<T>();
+            for (Transform t = m_Transform; t != null; t = t.m_Parent)
+            {
+                if (!includeInactive && !t.m_GameObject.activeInHierarchy) continue;
+                foreach (var c in t.m_GameObject.m_Components) if (!c.m_Destroyed && c is T x) list.Add(x);
+            }
+            return list.ToArray();
+        }
+
+        // ---- messages ----
+        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
+        /// <summary>Calls the named method (any visibility, none or one argument) on every behaviour of this object, if it is active.</summary>
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            bool any = false;
+            if (activeInHierarchy)
+                foreach (var c in m_Components.ToArray())
+                    if (c is MonoBehaviour mb && !mb.m_Destroyed)
+                        any |= Simulator.CallMethod(mb, methodName, value, true);
+            if (!any && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+
+        // ---- lookups ----
+        /// <summary>An active scene object by name, or by path ("A/B", "/Root/A") when the name holds '/'.</summary>
+        public static GameObject Find(string name)
+        {
+            if (string.IsNullOrEmpty(name)) return null;
+            if (name.IndexOf('/') < 0)
+            {
+                foreach (var go in Simulator.AllSceneObjects(true)) if (go.m_Name == name) return go;
+                return null;
+            }
+            bool rooted = name.StartsWith("/");
+            string[] parts = name.Trim('/').Split('/');
+            foreach (var go in Simulator.AllSceneObjects(true))
+            {
+                if (go.m_Name != parts[0]) continue;
+                if (rooted && go.m_Transform.m_Parent != null) continue;
+                Transform t = go.m_Transform;
+                for (int i = 1; i < parts.Length && t != null; i++)
+                {
+                    Transform next = null;
+                    foreach (var ch in t.m_Children) if (ch.m_GameObject.m_Name == parts[i] && ch.m_GameObject.m_ActiveSelf && !ch.m_Destroyed) { next = ch; break; }
+                    t = next;
+                }
+                if (t != null) return t.m_GameObject;
+            }
+            return null;
+        }
+        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
+        public static GameObject FindGameObjectWithTag(string tag)
+        {
+            foreach (var go in Simulator.AllSceneObjects(true)) if (go.tag == tag) return go;
+            return null;
+        }
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            var list = new List<GameObject>();
+            foreach (var go in Simulator.AllSceneObjects(true)) if (go.tag == tag) list.Add(go);
+            return list.ToArray();
+        }
+    }
+
+    public class Component : Object
+    {
+        internal GameObject m_GameObject;
+        public GameObject gameObject => m_GameObject;
+        public Transform transform => m_GameObject?.m_Transform;
+        public override string name { get => m_GameObject != null ? m_GameObject.name : m_Name; set { if (m_GameObject != null) m_GameObject.name = value; else m_Name = value; } }
+        public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
+        public bool CompareTag(string t) => m_GameObject.CompareTag(t);
+        public T GetComponent<T>() => m_GameObject.GetComponent<T>();
+        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
+        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
+        public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>(false);
+        public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
+        public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>(false);
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
+        public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) => m_GameObject.GetComponentsInParent<T>(includeInactive);
+        internal T GetComponentNoCreate<T>() => m_GameObject.GetComponentNoCreate<T>();
+        internal Component GetComponentNoCreate(Type type) => m_GameObject.GetComponentNoCreate(type);
+        public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
+        public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
+        public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool m_Enabled = true;
+        public bool enabled
+        {
+            get => m_Enabled;
+            set
+            {
+                if (m_Enabled == value) return;
+                m_Enabled = value;
+                if (this is MonoBehaviour mb && !m_Destroyed) Simulator.RefreshBehaviour(mb);
+            }
+        }
+        public bool isActiveAndEnabled => m_Enabled && m_GameObject != null && m_GameObject.IsLive;
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        internal Type m_Type0, m_Type1, m_Type2;
+        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
+    }
+}

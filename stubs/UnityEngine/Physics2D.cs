@@ -1,0 +1,124 @@
+// Stand-in for UnityEngine's 2D physics (Unity engine): Collider2D, BoxCollider2D, Rigidbody2D, Collision2D. No motion is
+// simulated; each frame the boxes (world position, size x lossyScale, offset) are checked for overlap and
+// OnTriggerEnter2D/Stay2D/Exit2D or OnCollisionEnter2D/Stay2D/Exit2D are sent when one side has a Rigidbody2D.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
+    public enum ForceMode2D { Force = 0, Impulse = 1 }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger { get; set; }
+        public Vector2 offset { get; set; }
+        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        Vector2 m_Size = new Vector2(1f, 1f);
+        bool m_SizeSet;
+        /// <summary>On a placeholder (the prefab is missing) a size never set is the RectTransform's sizeDelta.</summary>
+        public Vector2 size
+        {
+            get => !m_SizeSet && m_GameObject != null && m_GameObject.IsPlaceholder && transform is RectTransform rt ? rt.sizeDelta : m_Size;
+            set { m_Size = value; m_SizeSet = true; }
+        }
+        internal Rect WorldBox()
+        {
+            Vector3 s = transform.lossyScale;
+            Vector3 c = transform.position;
+            float w = Math.Abs(size.x * s.x), h = Math.Abs(size.y * s.y);
+            float cx = c.x + offset.x * s.x, cy = c.y + offset.y * s.y;
+            return new Rect(cx - w / 2f, cy - h / 2f, w, h);
+        }
+    }
+
+    public sealed class Rigidbody2D : Component
+    {
+        public RigidbodyType2D bodyType { get; set; }
+        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
+        public float gravityScale { get; set; } = 1f;
+        public float mass { get; set; } = 1f;
+        public Vector2 velocity { get; set; }
+        public float angularVelocity { get; set; }
+        public bool simulated { get; set; } = true;
+        /// <summary>Kept as velocity only; the stand-in moves nothing.</summary>
+        public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
+        public void AddForce(Vector2 force, ForceMode2D mode) { velocity += mode == ForceMode2D.Impulse ? force / mass : force * (Time.deltaTime / mass); }
+    }
+
+    public class Collision2D
+    {
+        public Collider2D collider { get; internal set; }
+        public Collider2D otherCollider { get; internal set; }
+        public Rigidbody2D rigidbody { get; internal set; }
+        public Rigidbody2D otherRigidbody { get; internal set; }
+        public GameObject gameObject => collider != null ? collider.gameObject : null;
+        public Transform transform => collider != null ? collider.transform : null;
+    }
+
+    public static partial class Simulator
+    {
+        static readonly Dictionary<(BoxCollider2D, BoxCollider2D), bool> s_Contacts = new Dictionary<(BoxCollider2D, BoxCollider2D), bool>();
+
+        static void Physics2DStep()
+        {
+            var cols = new List<BoxCollider2D>();
+            foreach (var go in AllSceneObjects(true))
+                foreach (var c in go.m_Components)
+                    if (c is BoxCollider2D b && b.m_Enabled && !b.m_Destroyed) cols.Add(b);
+            var now = new Dictionary<(BoxCollider2D, BoxCollider2D), bool>();
+            for (int i = 0; i < cols.Count; i++)
+                for (int j = i + 1; j < cols.Count; j++)
+                {
+                    BoxCollider2D a = cols[i], b = cols[j];
+                    Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    if (ra == null && rb == null) continue;
+                    if (ra != null && ra == rb) continue;
+                    Rect x = a.WorldBox(), y = b.WorldBox();
+                    if (!(x.xMax > y.xMin && x.xMin < y.xMax && x.yMax > y.yMin && x.yMin < y.yMax)) continue;
+                    var key = (a, b);
+                    bool trigger = a.isTrigger || b.isTrigger;
+                    now[key] = trigger;
+                    bool stay = s_Contacts.TryGetValue(key, out bool wasTrigger) && wasTrigger == trigger;
+                    Contact(a, b, trigger, stay ? "Stay2D" : "Enter2D");
+                }
+            foreach (var kv in s_Contacts)
+            {
+                if (now.ContainsKey(kv.Key) && now[kv.Key] == kv.Value) continue;
+                var (a, b) = kv.Key;
+                if (a.m_Destroyed || b.m_Destroyed) continue;
+                Contact(a, b, kv.Value, "Exit2D");
+            }
+            s_Contacts.Clear();
+            foreach (var kv in now) s_Contacts[kv.Key] = kv.Value;
+        }
+
+        static void Contact(BoxCollider2D a, BoxCollider2D b, bool trigger, string suffix)
+        {
+            if (trigger)
+            {
+                SendContact(a, "OnTrigger" + suffix, b);
+                SendContact(b, "OnTrigger" + suffix, a);
+            }
+            else
+            {
+                SendContact(a, "OnCollision" + suffix, new Collision2D { collider = b, otherCollider = a, rigidbody = b.attachedRigidbody, otherRigidbody = a.attachedRigidbody });
+                SendContact(b, "OnCollision" + suffix, new Collision2D { collider = a, otherCollider = b, rigidbody = a.attachedRigidbody, otherRigidbody = b.attachedRigidbody });
+            }
+        }
+        static void SendContact(Collider2D self, string message, object arg)
+        {
+            if (self.m_Destroyed || self.m_GameObject == null) return;
+            foreach (var c in self.m_GameObject.m_Components.ToArray())
+                if (c is MonoBehaviour mb && !mb.m_Destroyed && mb.m_Awoken)
+                {
+                    var m = LookupOneArg(mb.GetType(), message, arg) ?? Lookup(mb.GetType(), message);
+                    if (m != null) Call(mb, m, m.GetParameters().Length == 1 ? new[] { arg } : null);
+                }
+        }
+    }
+}

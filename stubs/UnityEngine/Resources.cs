@@ -1,0 +1,338 @@
+// Stand-in for UnityEngine's Resources and asset types (Unity engine): TextAssets are read from files beside the game;
+// every other asset (prefab, sprite, texture, sound, material) is a blank placeholder named after the last part of its path
+// (the art is missing). Also TextAsset, Sprite, Texture, Texture2D (with a small real PNG encoder), Material, AudioClip,
+// AudioSource (play state only, no sound), ParticleSystem (play state only), ResourceRequest/AsyncOperation.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Text;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        static readonly Dictionary<(string, Type), Object> s_Cache = new Dictionary<(string, Type), Object>();
+        static readonly string[] s_TextExts = { ".json", ".txt", ".bytes" };
+
+        internal static void ClearCache() => s_Cache.Clear();
+
+        static string FindTextFile(string path)
+        {
+            foreach (var ext in s_TextExts)
+            {
+                string f = Path.Combine(Simulator.ResourcesFolder, path + ext);
+                if (File.Exists(f)) return f;
+            }
+            return null;
+        }
+        static string LastPart(string path)
+        {
+            path = path.TrimEnd('/');
+            int i = path.LastIndexOf('/');
+            return i < 0 ? path : path.Substring(i + 1);
+        }
+
+        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+        public static Object Load(string path) => Load(path, typeof(Object));
+        public static Object Load(string path, Type type)
+        {
+            if (path == null) return null;
+            if (s_Cache.TryGetValue((path, type), out var cached) && !Object.IsNull(cached)) return cached;
+            Object result = null;
+            if (type.IsAssignableFrom(typeof(TextAsset)))
+            {
+                string f = FindTextFile(path);
+                if (f != null)
+                {
+                    byte[] bytes = File.ReadAllBytes(f);
+                    result = new TextAsset(bytes) { name = LastPart(path) };
+                }
+            }
+            if (result == null && type != typeof(TextAsset)) result = Placeholder(type == typeof(Object) ? typeof(GameObject) : type, LastPart(path));
+            if (result != null) s_Cache[(path, type)] = result;
+            return result;
+        }
+
+        /// <summary>A blank stand-in for a missing asset of the given type.</summary>
+        internal static Object Placeholder(Type type, string name)
+        {
+            if (type == typeof(GameObject)) return new GameObject(name, false) { IsPlaceholder = true, tag = name };
+            if (type == typeof(Sprite)) return Sprite.Create(new Texture2D(100, 100) { name = name }, new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f), name);
+            if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(256, 256) { name = name };
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                // a prefab loaded through one of its components
+                var go = new GameObject(name, false) { IsPlaceholder = true };
+                return go.GetComponent(type);
+            }
+            if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null) return null;
+            var o = (Object)Activator.CreateInstance(type);
+            o.name = name;
+            return o;
+        }
+
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            var list = new List<T>();
+            string dir = Path.Combine(Simulator.ResourcesFolder, path ?? "");
+            if (typeof(T).IsAssignableFrom(typeof(TextAsset)) && Directory.Exists(dir))
+            {
+                var files = Directory.GetFiles(dir);
+                Array.Sort(files, StringComparer.Ordinal);
+                foreach (var f in files)
+                {
+                    string ext = Path.GetExtension(f);
+                    if (Array.IndexOf(s_TextExts, ext) < 0) continue;
+                    string rel = (string.IsNullOrEmpty(path) ? "" : path.TrimEnd('/') + "/") + Path.GetFileNameWithoutExtension(f);
+                    if (Load(rel, typeof(TextAsset)) is T t) list.Add(t);
+                }
+            }
+            return list.ToArray();
+        }
+        public static Object[] LoadAll(string path) => LoadAll<Object>(path);
+
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest(Load(path, typeof(T)));
+        public static ResourceRequest LoadAsync(string path) => new ResourceRequest(Load(path, typeof(Object)));
+        public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest(Load(path, type));
+        public static void UnloadAsset(Object assetToUnload) { }
+        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
+    }
+
+    /// <summary>Done at once.</summary>
+    public class AsyncOperation : YieldInstruction
+    {
+        Action<AsyncOperation> m_Completed;
+        public bool isDone => true;
+        public float progress => 1f;
+        public bool allowSceneActivation { get; set; } = true;
+        public int priority { get; set; }
+        /// <summary>Already done: a handler runs when it is added.</summary>
+        public event Action<AsyncOperation> completed { add { m_Completed += value; value?.Invoke(this); } remove { m_Completed -= value; } }
+    }
+
+    public class ResourceRequest : AsyncOperation
+    {
+        readonly Object m_Asset;
+        internal ResourceRequest(Object asset) { m_Asset = asset; }
+        public Object asset => m_Asset;
+    }
+
+    public class TextAsset : Object
+    {
+        readonly byte[] m_Bytes;
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
+        internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
+        public string text
+        {
+            get
+            {
+                int skip = m_Bytes.Length >= 3 && m_Bytes[0] == 0xEF && m_Bytes[1] == 0xBB && m_Bytes[2] == 0xBF ? 3 : 0;
+                return Encoding.UTF8.GetString(m_Bytes, skip, m_Bytes.Length - skip);
+            }
+        }
+        public byte[] bytes => m_Bytes;
+        public override string ToString() => text;
+    }
+
+    public class Texture : Object
+    {
+        internal int m_Width, m_Height;
+        public virtual int width { get => m_Width; set => m_Width = value; }
+        public virtual int height { get => m_Height; set => m_Height = value; }
+        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+        public TextureWrapMode wrapMode { get; set; }
+    }
+    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+    public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
+    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, BGRA32 = 14 }
+
+    public sealed class Texture2D : Texture
+    {
+        readonly TextureFormat m_Format;
+        Color32Fill m_Fill = new Color32Fill(205, 205, 205, 255);
+
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
+        {
+            m_Width = width; m_Height = height; m_Format = textureFormat;
+        }
+        public TextureFormat format => m_Format;
+        /// <summary>Reads the "screen": the stand-in draws nothing, so the pixels become plain white.</summary>
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) => m_Fill = new Color32Fill(255, 255, 255, 255);
+        public void ReadPixels(Rect source, int destX, int destY) => ReadPixels(source, destX, destY, true);
+        public void Apply() { }
+        public void Apply(bool updateMipmaps) { }
+        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
+
+        /// <summary>A real PNG of width x height, one plain colour.</summary>
+        public byte[] EncodeToPNG()
+        {
+            int w = Math.Max(1, m_Width), h = Math.Max(1, m_Height);
+            bool alpha = m_Format != TextureFormat.RGB24 && m_Format != TextureFormat.RGB565;
+            int bpp = alpha ? 4 : 3;
+            var row = new byte[1 + w * bpp];
+            for (int x = 0; x < w; x++)
+            {
+                int o = 1 + x * bpp;
+                row[o] = m_Fill.r; row[o + 1] = m_Fill.g; row[o + 2] = m_Fill.b;
+                if (alpha) row[o + 3] = m_Fill.a;
+            }
+            byte[] idat;
+            using (var ms = new MemoryStream())
+            {
+                using (var z = new ZLibStream(ms, CompressionLevel.Optimal, true))
+                    for (int y = 0; y < h; y++) z.Write(row, 0, row.Length);
+                idat = ms.ToArray();
+            }
+            using var png = new MemoryStream();
+            png.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A }, 0, 8);
+            var ihdr = new byte[13];
+            WriteBE(ihdr, 0, (uint)w); WriteBE(ihdr, 4, (uint)h);
+            ihdr[8] = 8; ihdr[9] = (byte)(alpha ? 6 : 2); ihdr[10] = 0; ihdr[11] = 0; ihdr[12] = 0;
+            Chunk(png, "IHDR", ihdr);
+            Chunk(png, "IDAT", idat);
+            Chunk(png, "IEND", Array.Empty<byte>());
+            return png.ToArray();
+        }
+        public byte[] EncodeToJPG() => EncodeToPNG();
+
+        static void WriteBE(byte[] b, int o, uint v) { b[o] = (byte)(v >> 24); b[o + 1] = (byte)(v >> 16); b[o + 2] = (byte)(v >> 8); b[o + 3] = (byte)v; }
+        static void Chunk(Stream s, string type, byte[] data)
+        {
+            var len = new byte[4]; WriteBE(len, 0, (uint)data.Length); s.Write(len, 0, 4);
+            var td = new byte[4 + data.Length];
+            Encoding.ASCII.GetBytes(type, 0, 4, td, 0);
+            Buffer.BlockCopy(data, 0, td, 4, data.Length);
+            s.Write(td, 0, td.Length);
+            var crc = new byte[4]; WriteBE(crc, 0, Crc32(td)); s.Write(crc, 0, 4);
+        }
+        static uint[] s_CrcTable;
+        static uint Crc32(byte[] data)
+        {
+            if (s_CrcTable == null)
+            {
+                var t = new uint[256];
+                for (uint n = 0; n < 256; n++) { uint c = n; for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? 0xEDB88320u ^ (c >> 1) : c >> 1; t[n] = c; }
+                s_CrcTable = t;
+            }
+            uint crc = 0xFFFFFFFFu;
+            foreach (byte b in data) crc = s_CrcTable[(crc ^ b) & 0xFF] ^ (crc >> 8);
+            return crc ^ 0xFFFFFFFFu;
+        }
+        struct Color32Fill { public byte r, g, b, a; public Color32Fill(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; } }
+    }
+
+    public sealed class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+        public Vector2 pivot { get; private set; }
+        public Rect textureRect => rect;
+        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / 100f, rect.height / 100f, 0));
+        Sprite() { }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, texture != null ? texture.name : "");
+        internal static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, string name) =>
+            new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), name = name ?? "" };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => Create(texture, rect, pivot);
+    }
+
+    public struct Bounds
+    {
+        public Vector3 center, size;
+        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+        public Vector3 extents => size * 0.5f;
+        public Vector3 min => center - extents;
+        public Vector3 max => center + extents;
+    }
+
+    public class Shader : Object
+    {
+        public static Shader Find(string name) => new Shader { name = name };
+    }
+
+    public class Material : Object
+    {
+        public Material() { }
+        public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
+        public Material(Material source) { shader = source.shader; color = source.color; name = source.name; }
+        public Shader shader { get; set; }
+        public Color color { get; set; } = Color.white;
+    }
+
+    public sealed class AudioClip : Object
+    {
+        /// <summary>The sounds are missing: every clip lasts 1 s.</summary>
+        public float length => 1f;
+    }
+
+    /// <summary>Play state and volume only; no sound is made.</summary>
+    public sealed class AudioSource : Behaviour
+    {
+        AudioClip m_Clip;
+        bool m_Playing, m_Paused;
+        double m_StartTime;
+        public AudioClip clip { get => m_Clip; set => m_Clip = value; }
+        public float volume { get; set; } = 1f;
+        public float pitch { get; set; } = 1f;
+        public bool loop { get; set; }
+        public bool mute { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public bool isPlaying
+        {
+            get
+            {
+                if (!m_Playing || m_Paused || m_Clip == null) return false;
+                if (!loop && Time.s_Time >= m_StartTime + m_Clip.length - 1e-6) { m_Playing = false; return false; }
+                return true;
+            }
+        }
+        public void Play() { m_Playing = m_Clip != null; m_Paused = false; m_StartTime = Time.s_Time; }
+        public void Play(ulong delay) => Play();
+        public void Stop() { m_Playing = false; m_Paused = false; }
+        public void Pause() { if (isPlaying) m_Paused = true; }
+        public void UnPause() { if (m_Paused) { m_Paused = false; } }
+        public void PlayOneShot(AudioClip c) { }
+        public void PlayOneShot(AudioClip c, float volumeScale) { }
+    }
+
+    /// <summary>Play state only; nothing is drawn.</summary>
+    public sealed class ParticleSystem : Component
+    {
+        bool m_Playing;
+        internal MainModule m_Main = new MainModule();
+        public bool isPlaying => m_Playing;
+        public bool isStopped => !m_Playing;
+        public void Play() => Play(true);
+        public void Play(bool withChildren)
+        {
+            m_Playing = true;
+            if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) if (p != this) p.m_Playing = true;
+        }
+        public void Stop() => Stop(true);
+        public void Stop(bool withChildren)
+        {
+            m_Playing = false;
+            if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) if (p != this) p.m_Playing = false;
+        }
+        public void Pause() => m_Playing = false;
+        public void Clear() { }
+        public MainModule main => m_Main;
+
+        public sealed class MainModule
+        {
+            public bool loop { get; set; }
+            public float duration { get; set; } = 1f;
+            public bool playOnAwake { get; set; } = true;
+            public MinMaxCurve startLifetime { get; set; } = 5f;
+        }
+
+        public struct MinMaxCurve
+        {
+            public float constant;
+            public MinMaxCurve(float constant) { this.constant = constant; }
+            public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
+        }
+    }
+}
