@@ -56,9 +56,10 @@ namespace Player
                 case "click" when args.Length == 2:
                     Report(Find(args[1]), go => Simulator.Click(go));
                     return true;
-                case "drag" when args.Length == 3:
+                case "drag" when args.Length == 3 || args.Length == 4 && TryNumber(args[3], out _):
                     GameObject target = Find(args[2]);
-                    if (target != null) Report(Find(args[1]), go => Simulator.Drag(go, target));
+                    float rub = args.Length == 4 && TryNumber(args[3], out float r) ? r : 0f;
+                    if (target != null) Report(Find(args[1]), go => Simulator.Drag(go, target, rub));
                     return true;
                 case "swipe" when args.Length == 4 && TryNumber(args[2], out float dx) && TryNumber(args[3], out float dy):
                     Report(Find(args[1]), go => Simulator.Swipe(go, dx, dy));
@@ -67,7 +68,7 @@ namespace Player
                     Report(Find(args[1]), go => Simulator.Hold(go, hold));
                     return true;
                 default:
-                    Console.WriteLine($"unknown command: {line.Trim()} (click PATH, drag PATH TARGET_PATH, swipe PATH DX DY, hold PATH SECONDS, wait SECONDS, screen, quit)");
+                    Console.WriteLine($"unknown command: {line.Trim()} (click PATH, drag PATH TARGET_PATH [SECONDS], swipe PATH DX DY, hold PATH SECONDS, wait SECONDS, screen, quit)");
                     return true;
             }
         }

@@ -12,10 +12,17 @@ namespace HappyKitchen.Tests
     {
         protected readonly string Device = Path.Combine(Path.GetTempPath(), "happykitchen-test-" + Guid.NewGuid().ToString("N"));
 
-        protected GameTest()
+        /// <summary>Boots the game; unless the test is about the first-run guide, the guide is already done (saved "Guide").</summary>
+        protected GameTest(bool guideDone = true)
         {
             Player.Program.Boot(Device);
+            if (!guideDone) return;
+            PlayerPrefs.SetInt("Guide", 6);
+            Restart();
         }
+
+        /// <summary>Starts the game again on the same phone folder (what was saved stays).</summary>
+        protected void Restart() => Player.Program.Boot(Device);
 
         protected static void Do(params string[] commands)
         {
