@@ -8,10 +8,11 @@ namespace Player
 {
     public static class Program
     {
-        /// <summary>Builds the main scene (as the Unity scene holds it) and runs the first frame.</summary>
+        /// <summary>Starts the app afresh: builds the main scene (as the Unity scene holds it) and runs the first frame.</summary>
         public static GameObject Boot(string deviceFolder = null)
         {
             Simulator.Reset();
+            Simulator.ReloadStatics(typeof(Game).Assembly);
             if (deviceFolder != null) Simulator.DeviceFolder = deviceFolder;
 
             GameObject camera = new GameObject("Main Camera");

@@ -267,10 +267,11 @@ public class Tips_SavingPotView : UIBaseComponent
 
     void ReciveGold()
     {
+        int goldNum = UserBagcomponent.Instan.SavingPotCurrentLevelGoldMaxLimit;
         UserBagcomponent.Instan.SavePotLevel++;
         UserBagcomponent.Instan.ChangeUserSavingPotLevel(UserBagcomponent.Instan.SavePotLevel);
         UserBagcomponent.Instan.ReceiveSavingPotGold();
-        OnGoldEffect(UserBagcomponent.Instan.SavingPotCurrentLevelGoldMaxLimit, ()=> 
+        OnGoldEffect(goldNum, ()=> 
         {
             if (UserBagcomponent.Instan.ShowSavingPot)
             {

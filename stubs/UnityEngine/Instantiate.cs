@@ -55,7 +55,15 @@ namespace UnityEngine
                 if (position.HasValue) { rt.m_LocalPosition = position.Value; rt.m_LocalRotation = rotation.Value; }
             }
             Simulator.RefreshTree(root);
+            MarkBornLive(root);
             return original is Component c ? (Object)map[c] : root;
+        }
+
+        static void MarkBornLive(GameObject go)
+        {
+            if (!go.IsLive) return;
+            go.m_BornLive = true;
+            foreach (var ch in go.m_Transform.m_Children) MarkBornLive(ch.m_GameObject);
         }
 
         static GameObject CloneObject(GameObject src, Dictionary<object, object> map, List<(Component, Component)> pairs)

@@ -81,6 +81,8 @@ namespace UnityEngine
         internal bool m_IsAsset;
         /// <summary>Stands in for a missing prefab (and its children, and their clones): Find/GetComponent make what is missing.</summary>
         internal bool IsPlaceholder;
+        /// <summary>Live when instantiated: the components its missing prefab held have had their Awake (as Unity wakes them at Instantiate).</summary>
+        internal bool m_BornLive;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
@@ -169,13 +171,20 @@ namespace UnityEngine
         {
             T found = GetComponentNoCreate<T>();
             if (found != null || !IsPlaceholder || !CanAdd(typeof(T))) return found;
-            return (T)(object)AddComponent(typeof(T));
+            return (T)(object)AddHeld(typeof(T));
         }
         public Component GetComponent(Type type)
         {
             var found = GetComponentNoCreate(type);
             if (found != null || !IsPlaceholder || !CanAdd(type)) return found;
-            return AddComponent(type);
+            return AddHeld(type);
+        }
+        /// <summary>A component the missing prefab held: added; if the object was live when instantiated, it has woken (Awake) then.</summary>
+        Component AddHeld(Type type)
+        {
+            var c = AddComponent(type);
+            if (m_BornLive && c is MonoBehaviour mb && !mb.m_Awoken) { mb.m_Awoken = true; Simulator.CallNamed(mb, "Awake"); }
+            return c;
         }
         public T[] GetComponents<T>()
         {

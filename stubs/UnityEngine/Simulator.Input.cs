@@ -37,6 +37,8 @@ namespace UnityEngine
         {
             if (!IsLive(go)) return false;
             PointerEventData data = Press(go);
+            GameObject cover = CoverOver(go);
+            if (cover != null) { go = cover; data.pointerCurrentRaycast = Hit(go, data.position); }
             GameObject downTarget = Send<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown(d));
             GameObject clickTarget = GetEventHandler<IPointerClickHandler>(go);
             Frame();
@@ -189,6 +191,33 @@ namespace UnityEngine
             return r;
         }
 
+        // As Unity's raycast hits the topmost graphic: the last active object drawn after go (later in the hierarchy, so not its
+        // ancestor) with an ICanvasRaycastFilter (the guide mask) that answers true for the click point takes the click instead of go.
+        // Placeholders have 0x0 rects, so such a filter's object is taken to cover the whole screen. And placeholders all sit at the
+        // origin, one over another, so the filter is asked about a point that only go (and its children) covers: go is set aside
+        // for the question and put back. Null when nothing covers go.
+        static GameObject CoverOver(GameObject go)
+        {
+            List<Transform> order = new List<Transform>();
+            foreach (GameObject root in SceneManager.GetActiveScene().GetRootGameObjects()) AddDrawn(root.transform, order);
+            GameObject cover = null;
+            Vector3 local = go.transform.localPosition;
+            Vector3 aside = new Vector3(-100000f, -100000f, go.transform.position.z);
+            go.transform.position = aside;
+            for (int i = order.IndexOf(go.transform) + 1; i > 0 && i < order.Count; i++)
+                foreach (ICanvasRaycastFilter filter in HandlersOn<ICanvasRaycastFilter>(order[i].gameObject))
+                    if (filter.IsRaycastLocationValid(new Vector2(aside.x, aside.y), Camera.main)) cover = order[i].gameObject;
+            go.transform.localPosition = local;
+            return cover;
+        }
+
+        static void AddDrawn(Transform t, List<Transform> order)
+        {
+            if (t == null || !t.gameObject.activeInHierarchy) return;
+            order.Add(t);
+            for (int i = 0; i < t.childCount; i++) AddDrawn(t.GetChild(i), order);
+        }
+
         static bool IsOver(GameObject go, Vector2 p)
         {
             RectTransform rt = IsLive(go) ? go.transform as RectTransform : null;
@@ -203,7 +232,7 @@ namespace UnityEngine
 
         static Vector2 Circle(int frame, float radius)
         {
-            double a = 2.0 * Math.PI * frame * FrameTime / CircleSeconds;
+            double a = -2.0 * Math.PI * frame * FrameTime / CircleSeconds; // clockwise, as a hand turns a handle or stirs
             return new Vector2((float)(radius * Math.Cos(a)), (float)(radius * Math.Sin(a)));
         }
 

@@ -92,6 +92,23 @@ namespace UnityEngine
             OnReset();
         }
 
+        /// <summary>A fresh start of the app's process, as Unity's domain reload: the static fields of the scripts in
+        /// this assembly get their first values again (constants stay; static readonly fields are left as they are).</summary>
+        public static void ReloadStatics(Assembly scripts)
+        {
+            const BindingFlags statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            foreach (Type type in scripts.GetTypes())
+            {
+                if (type.ContainsGenericParameters) continue;
+                foreach (FieldInfo field in type.GetFields(statics))
+                    if (!field.IsLiteral && !field.IsInitOnly)
+                        field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                // the runtime runs a type initializer once per process: call its code again as the fresh process would
+                if (type.TypeInitializer != null)
+                    unsafe { ((delegate*<void>)type.TypeInitializer.MethodHandle.GetFunctionPointer())(); }
+            }
+        }
+
         // =============== scene walking ===============
         /// <summary>Scene objects depth first in scene order; activeOnly skips inactive subtrees.</summary>
         internal static List<GameObject> AllSceneObjects(bool activeOnly)
@@ -174,7 +191,7 @@ namespace UnityEngine
             return null;
         }
 
-        static void CallNamed(MonoBehaviour mb, string name)
+        internal static void CallNamed(MonoBehaviour mb, string name)
         {
             var m = Lookup(mb.GetType(), name);
             if (m != null) Call(mb, m, null);

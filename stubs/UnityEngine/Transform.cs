@@ -161,6 +161,7 @@ namespace UnityEngine
             go.m_IsAsset = false;
             go.tag = name;
             go.layer = parent.m_GameObject.layer;
+            go.m_BornLive = parent.m_GameObject.m_BornLive;
             go.m_Transform.m_Parent = parent;
             parent.m_Children.Add(go.m_Transform);
             return go.m_Transform;

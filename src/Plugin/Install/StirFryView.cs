@@ -184,6 +184,7 @@ public class StirFryViewComponent : UIBaseComponent
         btn_Back = trans_Green.Find("Btn_Back").GetComponent<Button>();
         btn_Switch = trans_Green.Find("Btn_Switch").GetComponent<Button>();
         trans_Pot = trans_Green.Find("Pot_Img");
+        trans_Pot.tag = "Pot"; //预制体上锅的Tag（拖放目标）
         img_PotFood = trans_Pot.Find("PotCookFood_Img").GetComponent<Image>();
         img_PotFood2 = trans_Pot.Find("PotCookFood_Img2").GetComponent<Image>();
         trans_FoodItem = trans_Pot.Find("FoodItem");

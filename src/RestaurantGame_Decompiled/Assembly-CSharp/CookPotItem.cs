@@ -21,6 +21,8 @@ public class CookPotItem : MonoBehaviour
 
 	private Transform trans_Effect;
 
+	private Transform trans_SpoonArea;
+
 	private Image Img_Tips;
 
 	private Image img_Water1;
@@ -89,6 +91,7 @@ public class CookPotItem : MonoBehaviour
 		this.trans_FoodItem = base.transform.Find("FoodItem");
 		this.trans_Bubble = base.transform.Find("Bubble");
 		this.trans_Effect = base.transform.Find("EffectPos");
+		this.trans_SpoonArea = base.transform.Find("SpoonArea");
 		this.Img_Tips = base.transform.Find("Tips_Img").GetComponent<Image>();
 		this.img_Water1 = base.transform.Find("Water1").GetComponent<Image>();
 		this.img_Water2 = base.transform.Find("Water2").GetComponent<Image>();

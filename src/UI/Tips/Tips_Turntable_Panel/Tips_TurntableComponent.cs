@@ -186,6 +186,7 @@ public class Tips_TurntableComponent : UIBaseComponent
             {
                 canFreeTurn = false;
                 OnDownTimerState = false;
+                randomItem = WeightRandomHelper.RandomTurntableWithRotate(itemTurnLimitList, 1)[0];
             }
             else
             {

@@ -363,6 +363,7 @@ public class DropRelishDishItem : DropItemBase
     private void ShowEffect(Action complete = null)
     {
         Evetn_HidleFingerTips?.Invoke();
+        event_EffectStart?.Invoke(currentStepData);
 
 
         FoodItemData = null;

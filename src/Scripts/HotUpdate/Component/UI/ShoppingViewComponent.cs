@@ -45,11 +45,15 @@ public class ShoppingViewComponent : UIBaseComponent
                     Shopping_SubComponent.gameObject.SetActive(false);
                     shoppingFreeFoodComponent.gameObject.SetActive(true);
                     shoppingFreeFoodComponent.SetData(currentTimer);
+
+                    shopping_ChinaPlatformComponent.gameObject.SetActive(true);
+                    shopping_ChinaPlatformComponent.SetData();
                 }
                 else
                 {
                     Shopping_SubComponent.gameObject.SetActive(true);
                     shoppingFreeFoodComponent.gameObject.SetActive(false);
+                    shopping_ChinaPlatformComponent.gameObject.SetActive(false);
                     Shopping_SubComponent.SetData();
                 }
 

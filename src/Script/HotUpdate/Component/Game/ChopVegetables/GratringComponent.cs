@@ -46,6 +46,8 @@ public class GratringComponent : MonoBehaviour
   {
     trans_Tips = transform.Find("Img_Tips");
     trans_Grater = transform.Find("Img_Grater");
+    trans_Grater.tag = "ChopGrater"; //预制体上刨子的碰撞（Tag、触发器）
+    trans_Grater.GetComponent<BoxCollider2D>().isTrigger = true;
     trans_GraterTarget = transform.Find("Pos_GraterTarget");
     trans_GraterDropFoodTarget = transform.Find("Pos_GraterDropFoodTarget");
 
@@ -115,6 +117,7 @@ public class GratringComponent : MonoBehaviour
     CurentData = currentStepDatas[index_CurStep];
     OnGraterEnterTween(() =>
     {
+      if (trans_Grater.GetComponent<Rigidbody2D>() == null) trans_Grater.gameObject.AddComponent<Rigidbody2D>(); //刨子到位后才碰撞
       graterDropFood.OnEnterTween(CurentData, "ChopGrater", "ChopGraterFoodChild",
       pos_GraterDropFoodTarget, trans_Grater.position, () =>
       {

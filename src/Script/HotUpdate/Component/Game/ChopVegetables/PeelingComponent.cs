@@ -24,6 +24,7 @@ public class PeelingComponent : MonoBehaviour
   {
     graterFoodChildComponent = transform.Find("Img_PeelFoodChild").GetComponent<GraterFoodChildComponent>();
     dropFoodNeedCreateItem = transform.Find("Img_Peel").Find("FoodItem").GetComponent<DropFoodNeedCreateItem>();
+    dropFoodNeedCreateItem.transform.parent.tag = "ChopPeel"; //预制体上的Tag（拖放目标）
     pos_PeelFoodInit = dropFoodNeedCreateItem.transform.parent.localPosition;
     pos_PeelFoodTarget = transform.Find("Pos_ImgPeelTarget").localPosition;
     dropFoodNeedCreateItem.Event_OnDropStart = (StepData data) =>

@@ -38,6 +38,7 @@ public class ChopVegetablesComponent :UIBaseComponent
         btn_Back = trans_Blue_Bg.Find("Btn_Back").GetComponent<Button>();
         vec_PlateTargetPos = trans_PlateTargetPos.localPosition;
         chopPlate = trans_Blue_Bg.Find("Btn_Plate").GetComponent<ChopPlate>();
+        chopPlate.tag = "Plate"; //预制体上盘子的Tag（拖放目标）
         choppingComponent = trans_Blue_Bg.Find("Chop").GetComponent<ChoppingComponent>();
         gratringComponent = trans_Blue_Bg.Find("Grater").GetComponent<GratringComponent>();
         peelingComponent = trans_Blue_Bg.Find("Peel").GetComponent<PeelingComponent>();

@@ -55,7 +55,7 @@ public class SoundComponent
 
         if (soundData_Bgm != null && soundData_Bgm.AudioClip != null)
         {
-            if (bgmPlayer.clip != null && bgmPlayer.clip != soundData_Bgm.AudioClip)
+            if (bgmPlayer.clip != soundData_Bgm.AudioClip)
             {
                 bgmPlayer.clip = soundData_Bgm.AudioClip;
                 bgmPlayer.loop = true;

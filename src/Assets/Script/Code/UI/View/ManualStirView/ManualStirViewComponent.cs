@@ -77,6 +77,7 @@ public class ManualStirViewComponent : UIBaseComponent
         img_Plate = trans_Green.Find("Plate_Img").GetComponent<Image>();
         img_Tips = trans_Green.Find("Tips_Img").GetComponent<Image>();
         trans_Bowl = trans_Green.Find("Bowl_Img");
+        trans_Bowl.tag = "Bowl"; //预制体上碗的Tag（拖放目标）
         trans_StirEggAnimationParnet = trans_Bowl.transform.Find("StirEggAnimation");
         trans_FoodItem = trans_Bowl.Find("FoodItem");
         trans_Effect = trans_Bowl.Find("EffectPos");

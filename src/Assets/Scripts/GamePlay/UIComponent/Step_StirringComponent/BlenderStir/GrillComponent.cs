@@ -35,6 +35,7 @@ public class GrillComponent : MonoBehaviour
         for (int i = 0; i < chcaePos_X.Length; i++)
         {
             trans_Temp = transform.Find($"Pos{i + 1}");
+            trans_Temp.tag = "Pegwood"; //预制体上烤架孔位的Tag（刷酱、撒料的目标，子物体是串）
             transItems.Add(trans_Temp);
             chcaePos_X[i] = trans_Temp.localPosition.x;
         }

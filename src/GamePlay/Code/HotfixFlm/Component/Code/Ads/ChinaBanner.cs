@@ -133,6 +133,7 @@ public class ChinaBannerControl : MonoBehaviour
         {
             CanShowBanner = false;
         }
+        timer_Show = 0; start_DownHidleTimer = true;
     }
     #endregion
 

@@ -624,6 +624,10 @@ public class AndroidAdsComponent : MonoBehaviour
                     androidJavaClass.CallStatic("had_Ads_Native");
                 }
             }
+            else if (complete != null)
+            {
+                complete(false);
+            }
         }
         else
         {

@@ -66,6 +66,8 @@ public static class PersonPool
     private static PersonClient LoadPersonByIndex(int index)
     {
         GameObject obj = LoadObjectHelper.LoadUIItemByType(string.Format("UI/Person/SkeletonGraphic{0}", index + 1), Vector3.zero, null, true);
+        // 交互碰撞区是端菜的目标 (DropFoodItem 的 targetTag "Person")
+        obj.transform.Find("CollisonAre").tag = "Person";
         PersonClient person = obj.GetComponent<PersonClient>();
         if (person == null)
         {

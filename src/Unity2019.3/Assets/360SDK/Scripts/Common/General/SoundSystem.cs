@@ -116,8 +116,8 @@ public static class SoundSystem
     /// </summary>
     public static void Voice_Open()
     {
-        ChangeVolume_Bgm(1);
-        ChangeVolume_SoundPlayer(1);
+        Game.Scene.GetComponent<SoundComponent>().ChangeVolume_BGM(1);
+        Game.Scene.GetComponent<SoundComponent>().ChangeVolume_SoundPlayer(1);
     }
     /// <summary>
     /// 静音.

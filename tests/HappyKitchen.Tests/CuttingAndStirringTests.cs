@@ -1,0 +1,146 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace HappyKitchen.Tests
+{
+    /// <summary>Issue 7: the chop, grate, peel, stir-fry and hand-stir steps, played from the menu to StepMoveNext.</summary>
+    public class CuttingAndStirringTests : GameTest
+    {
+        const string Menu = "Root/Top/UIMenu_Panel(Clone)/Bg";
+        const string ChopView = "Root/Mediu/ChopVegetables_Panel(Clone)/Blue_Bg";
+        const string StirView = "Root/Mediu/UIManualStirring_Panel(Clone)/Green_Bg";
+        const string FryView = "Root/Mediu/UIStirFry_Panel(Clone)/Green_Bg";
+
+        [Fact]
+        public void ChopCutsTheAppleAndMovesOnToTheStirStep()
+        {
+            Cook(1);
+            Chop();
+            Assert.Equal("item_apple_pieces", Sprite(ChopView + "/Btn_Plate/Food_Img"));
+            Do("wait 12");
+            Assert.False(Shown("Root/Mediu/ChopVegetables_Panel(Clone)"));
+            Assert.True(Shown(StirView + "/Plate_Img/PlateFood_Img"));
+        }
+
+        [Fact]
+        public void ChoppedFoodDroppedOffThePlateStaysOnTheBoard()
+        {
+            Cook(1);
+            Chop(dragToPlate: false);
+            Do("drag " + ChopView + "/Chop/Ingredients_Img " + ChopView + "/Btn_Back", "wait 1");
+            Assert.True(Shown(ChopView + "/Chop/Ingredients_Img"));
+            Assert.False(Shown(ChopView + "/Btn_Plate/Food_Img"));
+            Do("drag " + ChopView + "/Chop/Ingredients_Img " + ChopView + "/Btn_Plate", "wait 1");
+            Assert.Equal("item_apple_pieces", Sprite(ChopView + "/Btn_Plate/Food_Img"));
+        }
+
+        [Fact]
+        public void HandStirMixesTheSaladAndFinishesTheDish()
+        {
+            Cook(1);
+            Chop();
+            Do("wait 12",
+               "drag " + StirView + "/Plate_Img/PlateFood_Img " + StirView + "/Bowl_Img", "wait 3",
+               "drag " + StirView + "/RelishDish_Three(Clone)/Relish_Pos1 " + StirView + "/Bowl_Img", "wait 1.5");
+            Assert.True(Shown(StirView + "/Bowl_Img/EffectPos/effect_jianshui(Clone)"));
+            Do("wait 5", "drag " + StirView + "/StirTool_Img " + StirView + "/Bowl_Img 6", "wait 12");
+            Assert.False(Shown("Root/Mediu/UIManualStirring_Panel(Clone)"));
+            Assert.Equal("menu_01", Sprite("Root/Mediu/UIMain_Panel(Clone)/Buttom/Plate1"));
+            Assert.Contains(1, UserBagcomponent.Instan.UserFoodIdBag.Values);
+        }
+
+        [Fact]
+        public void GrateRubsTwelveShredsOntoThePlateAndMovesOnToBaking()
+        {
+            Cook(14);
+            string grater = ChopView + "/Grater";
+            Do("drag " + grater + "/Img_GraterDropFood " + grater + "/Img_Grater 2", "wait 5");
+            int shreds = 0;
+            foreach (Image image in Find(grater + "/Img_GraterFoodChild").GetComponentsInChildren<Image>())
+                if (image.sprite != null && image.sprite.name == "item_cheese_shreds") shreds++;
+            Assert.Equal(12, shreds);
+            Do("drag " + grater + "/Img_GraterFoodChild " + ChopView + "/Btn_Plate", "wait 1");
+            Assert.Equal("item_cheese_shreds", Sprite(ChopView + "/Btn_Plate/Food_Img"));
+            Do("wait 10");
+            Assert.True(Shown("Root/Mediu/UIBack_Panel(Clone)"));
+        }
+
+        [Fact]
+        public void PeelTakesFourPeelsAndMovesOnToChopping()
+        {
+            Cook(12);
+            string peel = ChopView + "/Peel";
+            for (int i = 0; i < 4; i++) Do("drag " + peel + "/Img_Peel/FoodItem " + peel + "/Img_Peel", "wait 1");
+            Do("wait 4", "drag " + peel + "/Img_PeelFoodChild " + ChopView + "/Btn_Plate", "wait 1");
+            Assert.Equal("item_potato_peeled", Sprite(ChopView + "/Btn_Plate/Food_Img"));
+            Do("wait 10");
+            Assert.True(Shown(ChopView + "/Chop"));
+            Assert.False(Shown(peel));
+        }
+
+        [Fact]
+        public void StirFryCooksTheGreensToTheEndAndFinishesTheDish()
+        {
+            Cook(2);
+            Chop();
+            Do("wait 14", "click " + FryView + "/Btn_Switch", "wait 2",
+               "drag " + FryView + "/RelishDish_Five(Clone)/Relish_Pos1 " + FryView + "/Pot_Img", "wait 14",
+               "drag " + FryView + "/Plate_Img/FoodItem " + FryView + "/Pot_Img", "wait 2",
+               "drag " + FryView + "/Pot_Img/Shovel " + FryView + "/Pot_Img 9", "wait 2");
+            Assert.Equal("item_salt", Sprite(FryView + "/RelishDish_Five(Clone)/Relish_Pos1"));
+            Do("drag " + FryView + "/RelishDish_Five(Clone)/Relish_Pos1 " + FryView + "/Pot_Img", "wait 8",
+               "drag " + FryView + "/Pot_Img/Shovel " + FryView + "/Pot_Img 9", "wait 1",
+               "click " + FryView + "/Btn_Switch", "wait 10");
+            Assert.False(Shown("Root/Mediu/UIStirFry_Panel(Clone)"));
+            Assert.Equal("menu_02", Sprite("Root/Mediu/UIMain_Panel(Clone)/Buttom/Plate1"));
+        }
+
+        /// <summary>Unlocks the dish, enters the restaurant, finds it in the menu (turning pages), picks it and waits for its first step.</summary>
+        private void Cook(int dishId)
+        {
+            PlayerPrefs.SetString("UserUnLockFoodId", "1," + dishId);
+            Restart();
+            Do("wait 5", "click Root/Home/UIHome_Panel(Clone)/AnimationBg/Btn_Enter", "wait 5",
+               "click Root/Mediu/UIMain_Panel(Clone)/Left/Menu_Btn", "wait 3");
+            string icon = string.Format("menu_{0:00}", dishId);
+            for (int turn = 0; turn < 4; turn++)
+            {
+                foreach (Image image in Find(Menu + "/Center").GetComponentsInChildren<Image>())
+                {
+                    if (image.sprite == null || image.sprite.name != icon || image.name != "Food_Img") continue;
+                    Do("click " + Path(image.transform.parent), "wait 12");
+                    return;
+                }
+                Do("click " + Menu + "/Border/Btn_Right", "wait 1");
+            }
+            Assert.Fail("dish not in the menu: " + icon);
+        }
+
+        /// <summary>Cuts along the hint line as the counters ask (vertical cuts first), then drags the food onto the plate.</summary>
+        private void Chop(bool dragToPlate = true)
+        {
+            string line = ChopView + "/Chop/TipsLine_Img";
+            for (int i = 0; i < 10 && Shown(line); i++)
+            {
+                bool rows = !Sprite(ChopView + "/Chop/Row_Icon/Num_Img").EndsWith("_0");
+                Do(rows ? "swipe " + line + " 0 100" : "swipe " + line + " 100 0", "wait 0.3");
+            }
+            Assert.False(Shown(line));
+            Assert.EndsWith("_0", Sprite(ChopView + "/Chop/Line_Icon/Num_Img"));
+            Do("wait 3");
+            if (dragToPlate) Do("drag " + ChopView + "/Chop/Ingredients_Img " + ChopView + "/Btn_Plate", "wait 1");
+        }
+
+        private static string Sprite(string path)
+        {
+            Sprite sprite = Find(path).GetComponent<Image>().sprite;
+            return sprite != null ? sprite.name : "";
+        }
+
+        private static string Path(Transform t)
+        {
+            return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+        }
+    }
+}

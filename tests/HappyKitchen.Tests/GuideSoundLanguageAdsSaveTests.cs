@@ -1,0 +1,185 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace HappyKitchen.Tests
+{
+    /// <summary>Issue 12: loading screen, sound, language, ads and progress kept across restarts (the guide is below).</summary>
+    public class GuideSoundLanguageAdsSaveTests : GameTest
+    {
+        const string Enter = "click Root/Home/UIHome_Panel(Clone)/AnimationBg/Btn_Enter";
+        const string Main = "Root/Mediu/UIMain_Panel(Clone)";
+        const string Menu = "Root/Top/UIMenu_Panel(Clone)";
+        const string Dish1 = "click " + Menu + "/Bg/Center/Page1/FoodItem1";
+        const string Loading = "Root/TopMost/UILoading_Panel(Clone)";
+        const string Voice = "click Root/Top/UITips_Setting_Panel(Clone)/Img_Bg/Voice/Voice_Bg/Btn_ChangeVoice";
+
+        static AudioSource Source(string name) => Find("SoundPlayer/" + name).GetComponent<AudioSource>();
+
+        /// <summary>Runs the commands and returns what the log printed meanwhile (the [Android] calls among it).</summary>
+        static string Logged(params string[] commands) => Logged(() => Do(commands));
+
+        static string Logged(Action play)
+        {
+            TextWriter console = Console.Out;
+            StringWriter log = new StringWriter();
+            Console.SetOut(log);
+            try { play(); }
+            finally { Console.SetOut(console); }
+            return log.ToString();
+        }
+
+        [Fact]
+        public void LoadingShowsItsIconBetweenScreensAndCloses()
+        {
+            Do("wait 5", Enter, "wait 5", "click " + Main + "/Left/Menu_Btn", "wait 3", Dish1, "wait 0.2");
+            Assert.True(Shown(Loading + "/Icon_Img"));
+            float shadow = Find(Loading + "/Img_Shadow").transform.localScale.x;
+            Do("wait 0.2");
+            Assert.NotEqual(shadow, Find(Loading + "/Img_Shadow").transform.localScale.x);
+            Do("wait 6");
+            Assert.False(Shown(Loading));
+            Assert.True(Shown("Root/Mediu/ChopVegetables_Panel(Clone)"));
+        }
+
+        [Fact]
+        public void MusicFollowsTheScreenAndSoundOffIsKept()
+        {
+            Do("wait 5");
+            Assert.Equal("bgm_home", Source("BGMSound").clip.name);
+            Assert.True(Source("BGMSound").isPlaying);
+            Do(Enter, "wait 5");
+            Assert.Equal("bgm_kitchen", Source("BGMSound").clip.name);
+            Do("click " + Main + "/Left/Setting_Btn", "wait 2", Voice, "wait 1");
+            Assert.Equal(0f, Source("Sound1").volume);
+            Do(Voice, "wait 1");
+            Assert.Equal(1f, Source("Sound1").volume);
+            Do(Voice, "wait 1");
+            Assert.Equal(0, PlayerPrefs.GetInt("Open_Voice", 1));
+            Restart();
+            Do("wait 5", Enter, "wait 5", "click " + Main + "/Left/Menu_Btn", "wait 2");
+            Assert.False(Source("BGMSound").isPlaying);
+            Assert.False(Source("Sound1").isPlaying);
+        }
+
+        [Fact]
+        public void LanguageFollowsTheSystemOnStartAndIsSaved()
+        {
+            string lang = Environment.GetEnvironmentVariable("LANG");
+            try
+            {
+                Assert.Equal("Fruit Salad", MenuDishNameWith("en_US.UTF-8"));
+                Assert.Equal(1, PlayerPrefs.GetInt("GameLaguageType", -1));
+                Assert.Equal("水果沙拉", MenuDishNameWith("zh_CN.UTF-8"));
+                Assert.Equal(0, PlayerPrefs.GetInt("GameLaguageType", -1));
+            }
+            finally { Environment.SetEnvironmentVariable("LANG", lang); }
+        }
+
+        string MenuDishNameWith(string lang)
+        {
+            Environment.SetEnvironmentVariable("LANG", lang);
+            Restart();
+            Do("wait 5", Enter, "wait 5", "click " + Main + "/Left/Menu_Btn", "wait 3");
+            return Find(Menu + "/Bg/Center/Page1/FoodItem1/Img_FoodNameBg/txt_FoodName").GetComponent<Text>().text;
+        }
+
+        /// <summary>Waits in half seconds until the Java side is called with <paramref name="call"/>; the seconds it took (max 300).</summary>
+        static float SecondsUntil(string call)
+        {
+            float waited = 0f;
+            while (waited < 300f && !Logged("wait 0.5").Contains(call)) waited += 0.5f;
+            return waited + 0.5f;
+        }
+
+        [Fact]
+        public void AdsShowOnTheirPagesThroughTheJavaSide()
+        {
+            string home = Logged(() => { Restart(); Do("wait 10"); });
+            Assert.Contains("showInterstitial(loading)", home);
+            Assert.Contains("showIcon(", home);
+            Assert.Contains("hidle_Ads_Icon()", Logged(Enter, "wait 5"));
+            Do("click " + Main + "/Left/Menu_Btn", "wait 3", Dish1);
+            Assert.InRange(SecondsUntil("showBanner()"), 0.5f, 10f);
+            Assert.InRange(SecondsUntil("hidle_Ads_Banner()"), 24.5f, 25.5f);
+            Assert.InRange(SecondsUntil("showBanner()"), 4.5f, 5.5f);
+        }
+
+        [Fact]
+        public void ClosedBannerComesBackAfter60ThenAfter120ThenStaysOff()
+        {
+            Do("wait 5", Enter, "wait 5", "click " + Main + "/Left/Menu_Btn", "wait 3", Dish1);
+            SecondsUntil("showBanner()");
+            AndroidAdsComponent ads = Game.Scene.GetComponent<AndroidAdsComponent>();
+            ads.On_CloseBannerComplete("1");
+            Assert.InRange(SecondsUntil("showBanner()"), 59.5f, 60.5f);
+            ads.On_CloseBannerComplete("2");
+            Assert.InRange(SecondsUntil("showBanner()"), 119.5f, 120.5f);
+            ads.On_CloseBannerComplete("3");
+            Assert.DoesNotContain("showBanner()", Logged("wait 200"));
+        }
+
+        [Fact]
+        public void GoldUnlockedDishesAndSoundSavedInOneRunShowOnTheNextStart()
+        {
+            PlayerPrefs.SetInt("UserCurrency", 50);
+            Restart();
+            Do("wait 5", Enter, "wait 5", "click " + Main + "/Left/Menu_Btn", "wait 3",
+               "click " + Menu + "/Bg/Center/Page1/FoodItem2", "wait 2", "click " + Popup + "/Bg/Btn_Confirm_Left", "wait 3");
+            Assert.False(Shown(Menu + "/Bg/Center/Page1/FoodItem2/Lock"));
+            Restart();
+            Do("wait 5", Enter, "wait 5");
+            Assert.Equal("30", Find(Main + "/Right/CurrencyBg_Img/Currency").GetComponent<Text>().text);
+            Do("click " + Main + "/Left/Menu_Btn", "wait 3");
+            Assert.False(Shown(Menu + "/Bg/Center/Page1/FoodItem2/Lock"));
+            Assert.True(Shown(Menu + "/Bg/Center/Page1/FoodItem3/Lock"));
+        }
+
+        const string Popup = "Root/PopUp/UITips_Popup_Panel(Clone)";
+
+        /// <summary>The first-run guide (the Java side sends On_ShowGuide("Y")): not done yet at boot.</summary>
+        public class FirstRunGuide : GameTest
+        {
+            public FirstRunGuide() : base(guideDone: false) { }
+
+            static string Bubble()
+            {
+                foreach (Button b in Find(Main + "/Center").GetComponentsInChildren<Button>())
+                    if (b.name == "FoodTips_Button")
+                    {
+                        string path = "";
+                        for (Transform t = b.transform; t != null; t = t.parent) path = "/" + t.name + path;
+                        return path.Substring(1);
+                    }
+                return null;
+            }
+
+            [Fact]
+            public void StepsShowOnTheirButtonsOnlyThePointedOneTakesClicksAndARestartGoesOn()
+            {
+                Do("wait 5", Enter, "wait 8");
+                Assert.True(Shown("Root/Guide/UIGuide_Panel(Clone)"));
+                Assert.Equal(1, PlayerPrefs.GetInt("Guide", 0));
+                Do("click " + Main + "/Left/Menu_Btn", "wait 2");
+                Assert.False(Shown(Menu));
+                Do("click " + Bubble(), "wait 3");
+                Assert.True(Shown(Menu));
+                Assert.True(Shown("Root/Guide/UIGuide_Panel(Clone)"));
+                Assert.Equal(2, PlayerPrefs.GetInt("Guide", 0));
+                Do("click " + Menu + "/Bg/Border/Btn_Close", "wait 2");
+                Assert.True(Shown(Menu));
+                Do("click " + Menu + "/Bg/Center/Page1/FoodItem1", "wait 1");
+                Assert.False(Shown("Root/Guide/UIGuide_Panel(Clone)"));
+
+                Restart();
+                Do("wait 5", Enter, "wait 8");
+                Assert.False(Shown("Root/Guide/UIGuide_Panel(Clone)"));
+                Assert.Equal(2, PlayerPrefs.GetInt("Guide", 0));
+                Do("click " + Main + "/Left/Menu_Btn", "wait 3");
+                Assert.True(Shown(Menu));
+            }
+        }
+    }
+}

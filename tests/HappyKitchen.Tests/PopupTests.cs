@@ -1,0 +1,260 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace HappyKitchen.Tests
+{
+    /// <summary>Issue 11: the popups opened from the restaurant (free gold, saving pot, lucky wheel, share, settings, redeem code,
+    /// about us, rate us, packs, message), played through the player's input.</summary>
+    public class PopupTests : GameTest
+    {
+        const string Main = "Root/Mediu/UIMain_Panel(Clone)";
+        const string Gold = "Root/Top/UITips_ReceiveGold_Panel(Clone)";
+        const string Pot = "Root/Top/UITips_SavingPot_Panel(Clone)";
+        const string Wheel = "Root/Top/UITips_Turntable_Panel(Clone)";
+        const string Share = "Root/Top/UITips_Share_Panel(Clone)";
+        const string Setting = "Root/Top/UITips_Setting_Panel(Clone)";
+        const string Tips = "Root/PopUp/UITips_Popup_Panel(Clone)";
+
+        /// <summary>Saves the given values, starts again and enters the restaurant.</summary>
+        void Enter(params (string key, int value)[] saved)
+        {
+            foreach (var (key, value) in saved) PlayerPrefs.SetInt(key, value);
+            Restart();
+            Do("wait 5", "click Root/Home/UIHome_Panel(Clone)/AnimationBg/Btn_Enter", "wait 5");
+        }
+
+        /// <summary>As a dish just finished with the saved cook count (the game sets GameConst.FinshOneFood when a dish is done).</summary>
+        void EnterAfterDish(int cookFoodCount)
+        {
+            PlayerPrefs.SetInt("CookFoodCount", cookFoodCount);
+            Restart();
+            GameConst.FinshOneFood = true;
+            Do("wait 5", "click Root/Home/UIHome_Panel(Clone)/AnimationBg/Btn_Enter", "wait 5");
+        }
+
+        static string TextOf(string path) => Find(path).GetComponent<Text>().text;
+        static string Multilingual(int id) => LanguageComponent.GetMultilingual(id);
+        static string Lang => GameConst.IsChinese ? "_CN" : "_EN";
+        static int SavedGold => PlayerPrefs.GetInt("UserCurrency", 0);
+
+        [Fact]
+        public void FreeGoldVideoToTheEndGivesTenToFifteenGold()
+        {
+            Enter();
+            Assert.True(Shown(Main + "/Right/Btn_Video"));
+            Do("click " + Main + "/Right/Btn_Video", "wait 2", "click " + Gold + "/Bg/Btn_Receive_Video", "wait 8");
+            Assert.InRange(SavedGold, 10, 15);
+            Assert.False(Shown(Gold));
+            Do("wait 35");
+            Assert.False(Shown(Main + "/Right/Btn_Video"));
+        }
+
+        [Fact]
+        public void FreeGoldVideoClosedEarlyShowsText10072()
+        {
+            Enter();
+            Do("click " + Main + "/Right/Btn_Video", "wait 2", "click " + Gold + "/Bg/Btn_Receive_Video");
+            for (int i = 0; i < 60 && Shown(Gold + "/Bg/Btn_Receive_Video"); i++) Do("wait 0.034");
+            // The player closes the video before its end: the Java side reports the close before any reward.
+            Game.Scene.GetComponent<AndroidAdsComponent>().On_AdsClosed("Ads_Video");
+            Assert.Equal(Multilingual(10072), TextOf(Tips + "/Bg/txt_Context"));
+            Assert.Equal(0, SavedGold);
+        }
+
+        [Fact]
+        public void SavingPotFullAtLevelOneIsTakenFreeAfterTheExplanation()
+        {
+            Enter(("SavingPotGoldNum", 10));
+            Do("click " + Main + "/Right/Btn_SavingPot", "wait 2",
+               "click Root/Top/UITips_SavingPotExplain_Panel(Clone)/Btn_Continue", "wait 2",
+               "click " + Pot + "/Bg/Btn_Receive", "wait 8");
+            Assert.Equal(10, SavedGold);
+            Assert.Equal(2, PlayerPrefs.GetInt("SavePotLevel"));
+            Assert.Equal("0/30", TextOf(Pot + "/Bg/Pergess/txt_Progess"));
+            Assert.True(Shown(Pot + "/Bg/Btn_Receive_Video"));
+        }
+
+        [Fact]
+        public void SavingPotNotFullShowsText10071()
+        {
+            Enter(("SavingPotGoldNum", 4), ("UserHadOpenSavingPotView", 1));
+            Do("click " + Main + "/Right/Btn_SavingPot", "wait 2", "click " + Pot + "/Bg/Btn_Receive", "wait 2");
+            Assert.Equal(Multilingual(10071), TextOf(Tips + "/Bg/txt_Context"));
+            Assert.Equal(0, SavedGold);
+            Assert.Equal(1, PlayerPrefs.GetInt("SavePotLevel", 1));
+        }
+
+        [Fact]
+        public void SavingPotLevelTwoIsTakenByVideo()
+        {
+            Enter(("SavingPotGoldNum", 30), ("SavePotLevel", 2), ("UserHadOpenSavingPotView", 1));
+            Do("click " + Main + "/Right/Btn_SavingPot", "wait 2", "click " + Pot + "/Bg/Btn_Receive_Video", "wait 8");
+            Assert.Equal(30, SavedGold);
+            Assert.Equal(3, PlayerPrefs.GetInt("SavePotLevel"));
+            Assert.Equal("0/100", TextOf(Pot + "/Bg/Pergess/txt_Progess"));
+        }
+
+        [Fact]
+        public void SavingPotLevelThreePurchaseUnpaidGivesNothing()
+        {
+            Enter(("SavingPotGoldNum", 100), ("SavePotLevel", 3), ("UserHadOpenSavingPotView", 1));
+            Do("click " + Main + "/Right/Btn_SavingPot", "wait 2", "click " + Pot + "/Bg/Btn_Receive_Buy", "wait 3");
+            Assert.Equal(Multilingual(10055), TextOf(Tips + "/Bg/txt_Context"));
+            Assert.Equal(0, SavedGold);
+            Assert.Equal(3, PlayerPrefs.GetInt("SavePotLevel"));
+        }
+
+        [Fact]
+        public void SavingPotLevelThreePurchasePaidGivesTheGoldAndRetiresThePot()
+        {
+            Enter(("SavingPotGoldNum", 100), ("SavePotLevel", 3), ("UserHadOpenSavingPotView", 1));
+            AndroidBridge.Paid = true;
+            Do("click " + Main + "/Right/Btn_SavingPot", "wait 2", "click " + Pot + "/Bg/Btn_Receive_Buy", "wait 8");
+            Assert.Equal(100, SavedGold);
+            Assert.Equal(4, PlayerPrefs.GetInt("SavePotLevel"));
+            Assert.False(Shown(Pot));
+            Assert.False(Shown(Main + "/Right/Btn_SavingPot"));
+        }
+
+        [Fact]
+        public void LuckyWheelSpinAgainGivesAFreshSpinThenGoldAndTheCountdown()
+        {
+            Enter();
+            // A fixed random sequence where the wheel first lands on "spin again" (0 gold), then on gold.
+            Random.InitState(4);
+            Do("click " + Main + "/Left/Turntable_Btn", "wait 2", "click " + Wheel + "/Bg/Btn_Start", "wait 10");
+            Assert.Equal(0, SavedGold);
+            Assert.True(Shown(Wheel + "/Bg/Btn_Start/Img_Ads"));
+            Do("click " + Wheel + "/Bg/Btn_Start", "wait 10");
+            Assert.True(SavedGold > 0);
+            Assert.True(Shown(Wheel + "/Bg/Btn_Start/txt_DownTimer"));
+            Assert.True(PlayerPrefs.GetInt("UserLastTurntableTimer") > 0);
+            int gold = SavedGold;
+            Do("click " + Wheel + "/Bg/Btn_Start", "wait 10");
+            Assert.Equal(gold, SavedGold);
+        }
+
+        [Fact]
+        public void ShareShowsTheCaptureAndSavesTheOnceOnlyFlag()
+        {
+            Enter();
+            Do("click " + Main + "/Left/Share_Btn", "wait 2");
+            Assert.NotNull(Find(Share + "/Bg/Img_Share").GetComponent<Image>().sprite);
+            Do("click " + Share + "/Bg/Btn_Share" + Lang, "wait 2");
+            Assert.Equal(0, PlayerPrefs.GetInt("UserCanShare", 1));
+            Do("click " + Share + "/Btn_Close", "wait 2");
+            Assert.False(Shown(Share));
+            Assert.False(Shown(Main + "/Left/Share_Btn"));
+        }
+
+        [Fact]
+        public void ShareSaveWritesThePictureAndShowsText10028()
+        {
+            Enter();
+            Do("click " + Main + "/Left/Share_Btn", "wait 2", "click " + Share + "/Bg/Btn_Save" + Lang, "wait 2");
+            Assert.True(File.Exists(Path.Combine(Device, "Pictures", "Screenshots", "SharePhoto.jpg")));
+            Assert.Equal(Multilingual(10028), TextOf(Tips + "/Bg/txt_Context"));
+        }
+
+        [Fact]
+        public void SettingsSoundSwitchTurnsAllSoundOffAndBackOn()
+        {
+            Enter();
+            AudioSource effects = Find("SoundPlayer/Sound1").GetComponent<AudioSource>();
+            Do("click " + Main + "/Left/Setting_Btn", "wait 2", "click " + Setting + "/Img_Bg/Voice/Voice_Bg/Btn_ChangeVoice", "wait 1");
+            Assert.Equal(0, PlayerPrefs.GetInt("Open_Voice", 1));
+            Assert.Equal(0f, effects.volume);
+            Do("click " + Setting + "/Img_Bg/Voice/Voice_Bg/Btn_ChangeVoice", "wait 1");
+            Assert.Equal(1, PlayerPrefs.GetInt("Open_Voice", 0));
+            Assert.Equal(1f, effects.volume);
+            Do("click " + Setting + "/Img_Bg/Btn_Close", "wait 2");
+            Assert.False(Shown(Setting));
+        }
+
+        [Fact]
+        public void RedeemCodeIsRefusedAndTheRefusalShows()
+        {
+            Enter();
+            Do("click " + Main + "/Left/Setting_Btn", "wait 2", "click " + Setting + "/Img_Bg/Btn_Exchange", "wait 2");
+            Find("Root/Top/UITips_Exchange_Panel(Clone)/Img_BG/Input_ExchangeCode").GetComponent<InputField>().text = "HAPPY2024";
+            Do("click Root/Top/UITips_Exchange_Panel(Clone)/Img_BG/Btn_Exchange", "wait 2");
+            Assert.Equal("兑换失败!", TextOf(Tips + "/Bg/txt_Context"));
+            Assert.Equal(0, SavedGold);
+        }
+
+        [Fact]
+        public void AboutUsShowsThePhoneAndEmailFromTheJavaSide()
+        {
+            Enter();
+            Do("click " + Main + "/Left/Setting_Btn", "wait 2", "click " + Setting + "/Img_Bg/Btn_AboutUs", "wait 2");
+            Assert.Equal("客服电话: 4000000000", TextOf("Root/Top/UITips_AboutUs_Panel(Clone)/Img_Bg/Btn_PhoneNum/txt_PhoneNum"));
+            Assert.Equal("客服邮箱: service@example.com", TextOf("Root/Top/UITips_AboutUs_Panel(Clone)/Img_Bg/Btn_Email/txt_Email"));
+        }
+
+        [Fact]
+        public void RateUsFiveStarsAfterTheThirdDishSavesHasAppraise()
+        {
+            EnterAfterDish(3);
+            const string rate = "Root/Top/UITips_Appraise_Panel(Clone)";
+            Assert.True(Shown(rate));
+            Do("click " + rate + "/Img_Mask/Bg/Btn_Five", "wait 2");
+            Assert.Equal(1, PlayerPrefs.GetInt("HasAppraise", 0));
+            Assert.False(Shown(rate));
+        }
+
+        [Fact]
+        public void RateUsFewerStarsJustCloses()
+        {
+            EnterAfterDish(3);
+            const string rate = "Root/Top/UITips_Appraise_Panel(Clone)";
+            Do("click " + rate + "/Img_Mask/Bg/Btn_OneToFour", "wait 2");
+            Assert.Equal(0, PlayerPrefs.GetInt("HasAppraise", 0));
+            Assert.False(Shown(rate));
+        }
+
+        [Fact]
+        public void NovicePackAfterTheSecondDishUnpaidGrantsNothing()
+        {
+            EnterAfterDish(2);
+            const string pack = "Root/Top/UITipsNovicePackage_Panel(Clone)";
+            Assert.True(Shown(pack));
+            Do("click " + pack + "/Bg/Btn_Buy", "wait 3");
+            Assert.Equal(Multilingual(10055), TextOf(Tips + "/Bg/txt_Context"));
+            Assert.Equal(0, PlayerPrefs.GetInt("UserHadBuy_NovicePackage", 0));
+            Assert.DoesNotContain(8, UserBagcomponent.Instan.UserUnlockFoodIds);
+            Assert.Equal(0, SavedGold);
+            Do("click " + Tips + "/Bg/Btn_Confirm_Mid", "wait 2", "click " + pack + "/Btn_Close", "wait 2");
+            Assert.False(Shown(pack));
+        }
+
+        [Fact]
+        public void FoodPackAfterTheNinthDishUnpaidGrantsNothing()
+        {
+            EnterAfterDish(9);
+            const string pack = "Root/Top/UITipsFoodPackage_Panel(Clone)";
+            Assert.True(Shown(pack));
+            Do("click " + pack + "/Bg/Btn_Buy", "wait 3");
+            Assert.Equal(Multilingual(10055), TextOf(Tips + "/Bg/txt_Context"));
+            Assert.Equal(0, PlayerPrefs.GetInt("UserHadBuy_FoodPackage", 0));
+            Assert.Equal("1", PlayerPrefs.GetString("UserUnLockFoodId", "1"));
+        }
+
+        [Fact]
+        public void MessagePopupCancelKeepsTheDishLockedAndConfirmUnlocksIt()
+        {
+            Enter(("UserCurrency", 30));
+            const string dish = "Root/Top/UIMenu_Panel(Clone)/Bg/Center/Page1/FoodItem2";
+            Do("click " + Main + "/Left/Menu_Btn", "wait 3", "click " + dish, "wait 2");
+            Assert.True(Shown(Tips + "/Bg/Btn_Cancel"));
+            Do("click " + Tips + "/Bg/Btn_Cancel", "wait 2");
+            Assert.False(Shown(Tips));
+            Assert.Equal(30, SavedGold);
+            Do("click " + dish, "wait 2", "click " + Tips + "/Bg/Btn_Confirm_Left", "wait 2");
+            Assert.False(Shown(Tips));
+            Assert.Equal(10, SavedGold);
+            Assert.Contains(2, UserBagcomponent.Instan.UserUnlockFoodIds);
+        }
+    }
+}

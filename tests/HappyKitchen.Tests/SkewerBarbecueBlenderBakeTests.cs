@@ -1,0 +1,115 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace HappyKitchen.Tests
+{
+    /// <summary>Steps 4 (skewer), 5 (barbecue), 6 (blender) and 7 (bake), each opened from the step overview of its dish.</summary>
+    public class SkewerBarbecueBlenderBakeTests : GameTest
+    {
+        const string Menu = "Root/Top/UIMenu_Panel(Clone)/Bg";
+        const string Kebab = "Root/Mediu/UIkebab_Panel(Clone)/Blue_Bg";
+        const string Grill = "Root/Mediu/UIBarbecue_Panel(Clone)/Blue";
+        const string Blender = "Root/Mediu/UIBlenderStirring_Panel(Clone)/Green_Bg";
+        const string Oven = "Root/Mediu/UIBack_Panel(Clone)/BG";
+        const string Main = "Root/Mediu/UIMain_Panel(Clone)";
+
+        /// <summary>Unlocks the dish, enters the restaurant, picks it in the menu by its picture (turning pages) and lets the step
+        /// overview open the step at <paramref name="position"/> (the steps before it are taken as done: they belong to other jobs).</summary>
+        private void Cook(int dish, int position)
+        {
+            PlayerPrefs.SetString("UserUnLockFoodId", "1," + dish);
+            Restart();
+            Do("wait 5", "click Root/Home/UIHome_Panel(Clone)/AnimationBg/Btn_Enter", "wait 5", $"click {Main}/Left/Menu_Btn", "wait 3");
+            string item = null;
+            for (int turn = 0; item == null && turn < 5; turn++)
+            {
+                foreach (Image img in Find(Menu + "/Center").GetComponentsInChildren<Image>())
+                    if (img.name == "Food_Img" && img.sprite != null && img.sprite.name == $"menu_{dish:00}")
+                        item = $"{Menu}/Center/{img.transform.parent.parent.name}/{img.transform.parent.name}";
+                if (item == null) Do($"click {Menu}/Border/Btn_Right", "wait 2");
+            }
+            Do($"click {item}", "wait 1");
+            StepMoveComponent.CuurenStepMoveIndex = position;
+            Do("wait 8");
+        }
+
+        /// <summary>Fills the 5 skewers of Meat Skewers, taking the 4 plates in turn.</summary>
+        private static void Skewer()
+        {
+            for (int i = 0; i < 25; i++)
+                Do($"drag {Kebab}/KebabFoodSelect/Btn_Plate{i % 4 + 1}/plateItem {Kebab}/Pegwood(Clone)", i % 5 == 4 ? "wait 3" : "wait 1");
+        }
+
+        private static string SpriteOf(string path) => Find(path).GetComponent<Image>().sprite?.name;
+
+        [Fact]
+        public void SkewerFillsFiveSkewersKeepsThemAndMovesOnToTheBarbecue()
+        {
+            Cook(3, 1);
+            Skewer();
+            Assert.Equal("item_meat_cubes", SpriteOf($"{Kebab}/Fill_Plate/Pos5/Pegwood(Clone)/Item5"));
+            Do("wait 14");
+            Assert.False(Shown("Root/Mediu/UIkebab_Panel(Clone)"));
+            Assert.True(Shown(Grill + "/Grill"));
+            Assert.Equal(5, UserBagcomponent.Instan.PegwoodItmeDataDic[4].Count);
+            Assert.Equal("item_meat_cubes", SpriteOf($"{Grill}/Grill/Pos5/Pegwood(Clone)/Item5"));
+        }
+
+        [Fact]
+        public void SkewerDropOffTheSkewerPutsNothingOnIt()
+        {
+            Cook(3, 1);
+            Do($"drag {Kebab}/KebabFoodSelect/Btn_Plate1/plateItem {Kebab}/Btn_Back", "wait 1");
+            Assert.Null(SpriteOf($"{Kebab}/Pegwood(Clone)/Item1"));
+            Assert.True(Shown("Root/Mediu/UIkebab_Panel(Clone)"));
+            Do($"drag {Kebab}/KebabFoodSelect/Btn_Plate1/plateItem {Kebab}/Pegwood(Clone)", "wait 1");
+            Assert.Equal("item_meat_cubes", SpriteOf($"{Kebab}/Pegwood(Clone)/Item1"));
+        }
+
+        [Fact]
+        public void BarbecuePausesForTheSauceBrushAndTheCuminThenServesTheDish()
+        {
+            Cook(3, 1);
+            Skewer();
+            Do("wait 14");
+            Slider progress = Find("Root/Mediu/UIBarbecue_Panel(Clone)/Slider").GetComponent<Slider>();
+            Assert.Equal(30, progress.value);
+            Do("wait 2");
+            Assert.Equal(30, progress.value);
+            Do($"drag {Grill}/FoodType_Six(Clone)/Brush {Grill}/Grill/Pos3 3", "swipe " + Grill + "/Grill 300 0", "wait 8");
+            Assert.Equal(60, progress.value);
+            Do($"drag {Grill}/RelishDish_Three(Clone)/Relish_Pos1 {Grill}/Grill/Pos3", "wait 24");
+            Assert.False(Shown("Root/Mediu/UIBarbecue_Panel(Clone)"));
+            Assert.Equal("menu_03", SpriteOf(Main + "/Buttom/Plate1"));
+        }
+
+        [Fact]
+        public void BlenderBlendsTheYogurtAndStrawberriesIntoTheBowlThenMovesOn()
+        {
+            Cook(13, 0);
+            Do($"drag {Blender}/Plate_Img/PlateFood_Img {Blender}/Blender", "wait 2",
+               $"drag {Blender}/Plate_Img/PlateFood_Img {Blender}/Blender", "wait 2",
+               $"click {Blender}/Blender/Img_Blender/Btn_Unlock", "wait 3.1");
+            Slider progress = Find("Root/Mediu/UIBlenderStirring_Panel(Clone)/Slider").GetComponent<Slider>();
+            Assert.Equal(80, progress.value);
+            Do("wait 4");
+            Assert.Equal(100, progress.value);
+            Assert.Equal("item_yogurt_slush", SpriteOf($"{Blender}/Blender/Bowl_Img/Img_Food"));
+            Do("wait 10");
+            Assert.False(Shown("Root/Mediu/UIBlenderStirring_Panel(Clone)"));
+            Assert.True(Shown("Root/Mediu/UIPacketStuffing_Panel(Clone)"));
+        }
+
+        [Fact]
+        public void BakeBakesThePizzaInTheOvenThenServesTheDish()
+        {
+            Cook(14, 1);
+            Do($"click {Oven}/Btn_Tray", "wait 1", $"click {Oven}/Oven/Btn_Switch", "wait 5.2");
+            Assert.Equal("item_cheese_pizza", SpriteOf(Oven + "/Btn_Tray/FoodImg"));
+            Do("wait 8");
+            Assert.False(Shown("Root/Mediu/UIBack_Panel(Clone)"));
+            Assert.Equal("menu_14", SpriteOf(Main + "/Buttom/Plate1"));
+        }
+    }
+}
