@@ -62,12 +62,14 @@ namespace UnityEngine
                     else Send("onPurchaseFail", "unpaid");
                     break;
                 case "onPurchaseSubs":
-                    if (Paid) { subscribed = true; Send("OnPurchaseSubsComplete", "{\"productId\":\"" + args[0] + "\",\"purchaseState\":0}"); }
+                    if (Paid) { subscriptions[Simulator.DeviceFolder] = Subscriptions + 1; Send("OnPurchaseSubsComplete", "{\"productId\":\"" + args[0] + "\",\"purchaseState\":0}"); }
                     else Send("onPurchaseFail", "unpaid");
                     break;
                 case "onGetSubsState":
+                    // the game's subscription states: 1 no trial yet, 2 on trial (the first subscription), 4 subscribed
                     long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-                    Send("onQuerySubValidFinishCompltet", (subscribed ? 1 : 0) + "," + now + "," + (subscribed ? now + 7L * 24 * 3600 * 1000 : now));
+                    int state = Subscriptions == 0 ? 1 : Subscriptions == 1 ? 2 : 4;
+                    Send("onQuerySubValidFinishCompltet", state + "," + now + "," + (state == 1 ? now : now + 7L * 24 * 3600 * 1000));
                     break;
                 case "useRedemptionCode": Send("OnRemptionCodeComplete", "false"); break;
             }
@@ -77,7 +79,9 @@ namespace UnityEngine
         /// <summary>Billing: false answers every purchase unpaid. Only a test's own call sets it.</summary>
         public static bool Paid { get; set; }
 
-        private static bool subscribed;
+        /// <summary>The store account's paid subscriptions, kept per phone (device folder) across starts of the game.</summary>
+        private static readonly Dictionary<string, int> subscriptions = new Dictionary<string, int>();
+        private static int Subscriptions => subscriptions.TryGetValue(Simulator.DeviceFolder, out int n) ? n : 0;
         private static readonly List<KeyValuePair<string, string>> queue = new List<KeyValuePair<string, string>>();
 
         /// <summary>UnitySendMessage("Game", method, msg) from the Java side: delivered at the next frame.</summary>
@@ -93,7 +97,7 @@ namespace UnityEngine
         }
 
         /// <summary>Clears the Java side's state (Simulator.Reset).</summary>
-        internal static void Reset() { queue.Clear(); Paid = false; subscribed = false; }
+        internal static void Reset() { queue.Clear(); Paid = false; }
 
         internal static T Convert<T>(object v)
         {

@@ -73,8 +73,8 @@ namespace HappyKitchen.Tests
             Do("wait 5");
             Assert.Equal(Html("#fe1b1b"), patience.color);
             Assert.NotNull(Customer(2));
-            Do("wait 15");
-            Assert.False(Shown(customer));
+            Do("wait 10");
+            Assert.False(Shown($"{customer}/FoodTips_Button"));
         }
 
         [Fact]

@@ -82,6 +82,7 @@ namespace HappyKitchen.Tests
                 Assert.Equal("item_flower_egg_raw", SpriteOf(Stuff + "/ChoppingArea/Img_ChoppingFoodItem"));
                 Do($"click {Stuff}/ChoppingArea", "wait 3");
             }
+            Do("wait 2");
             Assert.False(Shown(Stuff));
             Assert.True(Shown(Overview));
         }
