@@ -142,43 +142,79 @@ namespace HappyKitchen.Tests
         /// <summary>The first-run guide (the Java side sends On_ShowGuide("Y")): not done yet at boot.</summary>
         public class FirstRunGuide : GameTest
         {
+            const string Guide = "Root/Guide/UIGuide_Panel(Clone)";
+
             public FirstRunGuide() : base(guideDone: false) { }
 
-            static string Bubble()
+            /// <summary>Path of the customer sitting at seat 1-3 (the first customer takes seat 1, the second seat 2).</summary>
+            static string Customer(int seat)
             {
-                foreach (Button b in Find(Main + "/Center").GetComponentsInChildren<Button>())
-                    if (b.name == "FoodTips_Button")
-                    {
-                        string path = "";
-                        for (Transform t = b.transform; t != null; t = t.parent) path = "/" + t.name + path;
-                        return path.Substring(1);
-                    }
+                Transform pos = Find(Main + "/Center/ClientPos" + seat).transform;
+                for (int i = 0; i < pos.childCount; i++)
+                    if (pos.GetChild(i).name.StartsWith("SkeletonGraphic") && pos.GetChild(i).gameObject.activeSelf)
+                        return Main + "/Center/ClientPos" + seat + "/" + pos.GetChild(i).name;
                 return null;
             }
 
+            /// <summary>Cooks the fruit salad picked in the menu: chops along the hint line (down cuts first), plates it, stirs it by hand.</summary>
+            static void CookFruitSalad()
+            {
+                const string chop = "Root/Mediu/ChopVegetables_Panel(Clone)/Blue_Bg/", stir = "Root/Mediu/UIManualStirring_Panel(Clone)/Green_Bg/";
+                Do("wait 11");
+                for (int i = 0; i < 10 && Shown(chop + "Chop/TipsLine_Img"); i++)
+                    Do("swipe " + chop + "Chop/TipsLine_Img " + (Find(chop + "Chop/Row_Icon/Num_Img").GetComponent<Image>().sprite.name.EndsWith("_0") ? "100 0" : "0 100"), "wait 0.3");
+                Do("wait 3", "drag " + chop + "Chop/Ingredients_Img " + chop + "Btn_Plate", "wait 13",
+                   "drag " + stir + "Plate_Img/PlateFood_Img " + stir + "Bowl_Img", "wait 3",
+                   "drag " + stir + "RelishDish_Three(Clone)/Relish_Pos1 " + stir + "Bowl_Img", "wait 6.5",
+                   "drag " + stir + "StirTool_Img " + stir + "Bowl_Img 6", "wait 12");
+            }
+
             [Fact]
-            public void StepsShowOnTheirButtonsOnlyThePointedOneTakesClicksAndARestartGoesOn()
+            public void StepsOneToFourPointAtBubbleFirstDishMenuAndSecondDishAndOnlyThePointedOneTakesClicks()
             {
                 Do("wait 5", Enter, "wait 8");
-                Assert.True(Shown("Root/Guide/UIGuide_Panel(Clone)"));
+                string first = Customer(1);
+                Assert.True(Shown(Guide));
                 Assert.Equal(1, PlayerPrefs.GetInt("Guide", 0));
                 Do("click " + Main + "/Left/Menu_Btn", "wait 2");
                 Assert.False(Shown(Menu));
-                Do("click " + Bubble(), "wait 3");
-                Assert.True(Shown(Menu));
-                Assert.True(Shown("Root/Guide/UIGuide_Panel(Clone)"));
+                Do("click " + first + "/FoodTips_Button", "wait 3");
+                Assert.True(Shown(Guide));
                 Assert.Equal(2, PlayerPrefs.GetInt("Guide", 0));
                 Do("click " + Menu + "/Bg/Border/Btn_Close", "wait 2");
                 Assert.True(Shown(Menu));
-                Do("click " + Menu + "/Bg/Center/Page1/FoodItem1", "wait 1");
-                Assert.False(Shown("Root/Guide/UIGuide_Panel(Clone)"));
+                Do(Dish1, "wait 1");
+                Assert.False(Shown(Guide));
 
+                CookFruitSalad();
+                Do("drag " + Main + "/Buttom/Plate1 " + first + "/CollisonAre", "wait 6");
+                Assert.Equal("20", Find(Main + "/Right/CurrencyBg_Img/Currency").GetComponent<Text>().text);
+                Assert.True(Shown(Guide));
+                Assert.Equal(3, PlayerPrefs.GetInt("Guide", 0));
+                Assert.Equal("menu_02", Find(Customer(2) + "/FoodTips_Button/Food_Image").GetComponent<Image>().sprite.name);
+                Do("click " + Main + "/Left/Setting_Btn", "wait 2");
+                Assert.False(Shown("Root/Top/UITips_Setting_Panel(Clone)"));
+                Do("click " + Main + "/Left/Menu_Btn", "wait 3");
+                Assert.True(Shown(Guide));
+                Assert.Equal(4, PlayerPrefs.GetInt("Guide", 0));
+                Do(Dish1, "wait 2");
+                Assert.True(Shown(Menu));
+                Do("click " + Menu + "/Bg/Center/Page1/FoodItem2", "wait 2", "click " + Popup + "/Bg/Btn_Confirm_Left", "wait 3");
+                Assert.False(Shown(Guide));
+                Assert.False(Shown(Menu + "/Bg/Center/Page1/FoodItem2/Lock"));
+            }
+
+            [Fact]
+            public void ARestartGoesOnFromTheSavedStep()
+            {
+                Do("wait 5", Enter, "wait 8");
+                Assert.Equal(1, PlayerPrefs.GetInt("Guide", 0));
                 Restart();
                 Do("wait 5", Enter, "wait 8");
-                Assert.False(Shown("Root/Guide/UIGuide_Panel(Clone)"));
+                Assert.False(Shown(Guide));
+                Do("click " + Customer(1) + "/FoodTips_Button", "wait 3");
+                Assert.True(Shown(Guide));
                 Assert.Equal(2, PlayerPrefs.GetInt("Guide", 0));
-                Do("click " + Main + "/Left/Menu_Btn", "wait 3");
-                Assert.True(Shown(Menu));
             }
         }
     }

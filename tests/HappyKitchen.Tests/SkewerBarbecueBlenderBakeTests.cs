@@ -4,7 +4,7 @@ using Xunit;
 
 namespace HappyKitchen.Tests
 {
-    /// <summary>Steps 4 (skewer), 5 (barbecue), 6 (blender) and 7 (bake), each opened from the step overview of its dish.</summary>
+    /// <summary>Steps 4 (skewer), 5 (barbecue), 6 (blender) and 7 (bake), each reached by playing its dish from the menu.</summary>
     public class SkewerBarbecueBlenderBakeTests : GameTest
     {
         const string Menu = "Root/Top/UIMenu_Panel(Clone)/Bg";
@@ -13,10 +13,10 @@ namespace HappyKitchen.Tests
         const string Blender = "Root/Mediu/UIBlenderStirring_Panel(Clone)/Green_Bg";
         const string Oven = "Root/Mediu/UIBack_Panel(Clone)/BG";
         const string Main = "Root/Mediu/UIMain_Panel(Clone)";
+        const string Chopping = "Root/Mediu/ChopVegetables_Panel(Clone)/Blue_Bg";
 
-        /// <summary>Unlocks the dish, enters the restaurant, picks it in the menu by its picture (turning pages) and lets the step
-        /// overview open the step at <paramref name="position"/> (the steps before it are taken as done: they belong to other jobs).</summary>
-        private void Cook(int dish, int position)
+        /// <summary>Unlocks the dish, enters the restaurant, picks it in the menu by its picture (turning pages) and waits for its first step.</summary>
+        private void Cook(int dish)
         {
             PlayerPrefs.SetString("UserUnLockFoodId", "1," + dish);
             Restart();
@@ -29,16 +29,22 @@ namespace HappyKitchen.Tests
                         item = $"{Menu}/Center/{img.transform.parent.parent.name}/{img.transform.parent.name}";
                 if (item == null) Do($"click {Menu}/Border/Btn_Right", "wait 2");
             }
-            Do($"click {item}", "wait 1");
-            StepMoveComponent.CuurenStepMoveIndex = position;
-            Do("wait 8");
+            Do($"click {item}", "wait 12");
         }
 
-        /// <summary>Fills the 5 skewers of Meat Skewers, taking the 4 plates in turn.</summary>
+        /// <summary>Chops the meat of Meat Skewers as the counters ask, puts it on the plate and waits for the skewer step.</summary>
+        private static void Chop()
+        {
+            for (int i = 0; i < 10 && Shown(Chopping + "/Chop/TipsLine_Img"); i++)
+                Do(SpriteOf(Chopping + "/Chop/Row_Icon/Num_Img").EndsWith("_0") ? $"swipe {Chopping}/Chop/TipsLine_Img 100 0" : $"swipe {Chopping}/Chop/TipsLine_Img 0 100", "wait 0.3");
+            Do("wait 3", $"drag {Chopping}/Chop/Ingredients_Img {Chopping}/Btn_Plate", "wait 14");
+        }
+
+        /// <summary>Fills the 5 skewers of Meat Skewers, taking its 3 plates in turn.</summary>
         private static void Skewer()
         {
             for (int i = 0; i < 25; i++)
-                Do($"drag {Kebab}/KebabFoodSelect/Btn_Plate{i % 4 + 1}/plateItem {Kebab}/Pegwood(Clone)", i % 5 == 4 ? "wait 3" : "wait 1");
+                Do($"drag {Kebab}/KebabFoodSelect/Btn_Plate{i % 3 + 1}/plateItem {Kebab}/Pegwood(Clone)", i % 5 == 4 ? "wait 3" : "wait 1");
         }
 
         private static string SpriteOf(string path) => Find(path).GetComponent<Image>().sprite?.name;
@@ -46,7 +52,9 @@ namespace HappyKitchen.Tests
         [Fact]
         public void SkewerFillsFiveSkewersKeepsThemAndMovesOnToTheBarbecue()
         {
-            Cook(3, 1);
+            Cook(3);
+            Chop();
+            Assert.False(Shown($"{Kebab}/KebabFoodSelect/Btn_Plate4"));
             Skewer();
             Assert.Equal("item_meat_cubes", SpriteOf($"{Kebab}/Fill_Plate/Pos5/Pegwood(Clone)/Item5"));
             Do("wait 14");
@@ -59,7 +67,8 @@ namespace HappyKitchen.Tests
         [Fact]
         public void SkewerDropOffTheSkewerPutsNothingOnIt()
         {
-            Cook(3, 1);
+            Cook(3);
+            Chop();
             Do($"drag {Kebab}/KebabFoodSelect/Btn_Plate1/plateItem {Kebab}/Btn_Back", "wait 1");
             Assert.Null(SpriteOf($"{Kebab}/Pegwood(Clone)/Item1"));
             Assert.True(Shown("Root/Mediu/UIkebab_Panel(Clone)"));
@@ -70,7 +79,8 @@ namespace HappyKitchen.Tests
         [Fact]
         public void BarbecuePausesForTheSauceBrushAndTheCuminThenServesTheDish()
         {
-            Cook(3, 1);
+            Cook(3);
+            Chop();
             Skewer();
             Do("wait 14");
             Slider progress = Find("Root/Mediu/UIBarbecue_Panel(Clone)/Slider").GetComponent<Slider>();
@@ -87,7 +97,7 @@ namespace HappyKitchen.Tests
         [Fact]
         public void BlenderBlendsTheYogurtAndStrawberriesIntoTheBowlThenMovesOn()
         {
-            Cook(13, 0);
+            Cook(13);
             Do($"drag {Blender}/Plate_Img/PlateFood_Img {Blender}/Blender", "wait 2",
                $"drag {Blender}/Plate_Img/PlateFood_Img {Blender}/Blender", "wait 2",
                $"click {Blender}/Blender/Img_Blender/Btn_Unlock", "wait 3.1");
@@ -102,10 +112,33 @@ namespace HappyKitchen.Tests
         }
 
         [Fact]
+        public void BlenderTakesSugarAndPouredMilkThenFillsTheMangoJamOverFiveSeconds()
+        {
+            Cook(7);
+            for (int i = 0; i < 4; i++) Do($"drag {Chopping}/Peel/Img_Peel/FoodItem {Chopping}/Peel/Img_Peel", "wait 1");
+            Do("wait 4", $"drag {Chopping}/Peel/Img_PeelFoodChild {Chopping}/Btn_Plate", "wait 14",
+               $"drag {Blender}/Plate_Img/PlateFood_Img {Blender}/Blender", "wait 3",
+               $"drag {Blender}/FoodType_Three(Clone) {Blender}/Blender", "wait 5",
+               $"drag {Blender}/FoodType_Seven(Clone) {Blender}/Blender", "wait 6");
+            Slider progress = Find("Root/Mediu/UIBlenderStirring_Panel(Clone)/Slider").GetComponent<Slider>();
+            Assert.Equal(50, progress.value);
+            Do($"click {Blender}/Blender/Img_Blender/Btn_Unlock", "wait 5.5");
+            Assert.Equal("item_mango_jam", SpriteOf($"{Blender}/Blender/Bowl_Img/Img_Food"));
+            Assert.InRange(progress.value, 81, 99);
+            Do("wait 3");
+            Assert.Equal(100, progress.value);
+            Do("wait 8");
+            Assert.False(Shown("Root/Mediu/UIBlenderStirring_Panel(Clone)"));
+            Assert.True(Shown("Root/Mediu/UIFrozen_Panel(Clone)"));
+        }
+
+        [Fact]
         public void BakeBakesThePizzaInTheOvenThenServesTheDish()
         {
-            Cook(14, 1);
-            Do($"click {Oven}/Btn_Tray", "wait 1", $"click {Oven}/Oven/Btn_Switch", "wait 5.2");
+            Cook(14);
+            Do($"drag {Chopping}/Grater/Img_GraterDropFood {Chopping}/Grater/Img_Grater 2", "wait 5",
+               $"drag {Chopping}/Grater/Img_GraterFoodChild {Chopping}/Btn_Plate", "wait 12",
+               $"click {Oven}/Btn_Tray", "wait 1", $"click {Oven}/Oven/Btn_Switch", "wait 5.2");
             Assert.Equal("item_cheese_pizza", SpriteOf(Oven + "/Btn_Tray/FoodImg"));
             Do("wait 8");
             Assert.False(Shown("Root/Mediu/UIBack_Panel(Clone)"));

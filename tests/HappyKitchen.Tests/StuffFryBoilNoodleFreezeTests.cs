@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -14,9 +15,11 @@ namespace HappyKitchen.Tests
         const string Boil = "Root/Mediu/UICook_Panel(Clone)/Blue_Bg";
         const string Noodle = "Root/Mediu/UIPressureNoodle_Panel(Clone)/Red_Bg";
         const string Freezer = "Root/Mediu/UIFrozen_Panel(Clone)/BG/Refrigerator";
+        const string Chopping = "Root/Mediu/ChopVegetables_Panel(Clone)/Blue_Bg";
 
         /// <summary>Unlocks the dish, enters the restaurant, opens the dish from the menu (found by its picture, turning pages) and
-        /// lets the step overview open the step at <paramref name="position"/> (earlier steps, other jobs, taken as done).</summary>
+        /// lets the step overview open its first step, or the step at <paramref name="position"/> (the earlier steps, other jobs,
+        /// taken as done: used only where playing them would make the test long).</summary>
         private void Cook(int dish, int position = 0)
         {
             PlayerPrefs.SetString("UserUnLockFoodId", "1," + dish);
@@ -36,20 +39,33 @@ namespace HappyKitchen.Tests
             Do("wait 11");
         }
 
+        /// <summary>Plays the chop step before this step: cuts along the hint line as the counters ask, plates the food.</summary>
+        private static void Chop()
+        {
+            for (int i = 0; i < 10 && Shown(Chopping + "/Chop/TipsLine_Img"); i++)
+                Do(SpriteOf(Chopping + "/Chop/Row_Icon/Num_Img").EndsWith("_0") ? $"swipe {Chopping}/Chop/TipsLine_Img 100 0"
+                    : $"swipe {Chopping}/Chop/TipsLine_Img 0 100", "wait 0.3");
+            Do("wait 3", $"drag {Chopping}/Chop/Ingredients_Img {Chopping}/Btn_Plate", "wait 14");
+        }
+
         private static string SpriteOf(string path) => Find(path).GetComponent<Image>().sprite?.name;
 
         private static float Progress(string path) => Find(path).GetComponent<Slider>().value;
 
         [Fact]
-        public void StuffingWrapsTwoToastsAndMovesOnToBaking()
+        public void StuffingBrushesButterAddsTheEggPoursKetchupWrapsTwoToastsAndMovesOnToBaking()
         {
-            Cook(4); // Sunny Egg Toast: stuffing, bake
+            Cook(4); // Sunny Egg Toast: stuffing (butter brushed, egg from the bowl, ketchup poured), bake
             Assert.True(Shown(Stuff));
             for (int piece = 1; piece <= 2; piece++)
             {
-                Do($"drag {Stuff}/Bowl/Img_Foood {Stuff}/ChoppingArea", "wait 1");
+                Do($"drag {Stuff}/FoodType_Six(Clone)/Brush {Stuff}/ChoppingArea 2", "wait 2");
+                Assert.Equal("item_toast_butter", SpriteOf(Stuff + "/ChoppingArea/Img_ChoppingFoodItem"));
+                Do($"drag {Stuff}/Bowl/Img_Foood {Stuff}/ChoppingArea", "wait 2");
                 Assert.Equal("item_toast_egg", SpriteOf(Stuff + "/ChoppingArea/Img_ChoppingFoodItem"));
-                Do($"click {Stuff}/ChoppingArea", "wait 2.5");
+                Do($"click {Stuff}/ChoppingArea", "wait 1"); // the ketchup is not poured yet: no wrapping
+                Assert.Equal(piece - 1, Find(Stuff + "/Tray/FoodItemGrid1").transform.childCount);
+                Do($"drag {Stuff}/FoodType_Seven(Clone) {Stuff}/ChoppingArea", "wait 5", $"click {Stuff}/ChoppingArea", "wait 3");
                 Assert.Equal(piece, Find(Stuff + "/Tray/FoodItemGrid1").transform.childCount);
             }
             Do("wait 3");
@@ -63,8 +79,9 @@ namespace HappyKitchen.Tests
         public void FillingDroppedOffTheBoardGoesBack()
         {
             Cook(4);
-            Do($"drag {Stuff}/Bowl/Img_Foood {Stuff}/Tray", "wait 1", $"click {Stuff}/ChoppingArea", "wait 3");
-            Assert.Equal("item_toast", SpriteOf(Stuff + "/ChoppingArea/Img_ChoppingFoodItem"));
+            Do($"drag {Stuff}/FoodType_Six(Clone)/Brush {Stuff}/ChoppingArea 2", "wait 2",
+               $"drag {Stuff}/Bowl/Img_Foood {Stuff}/Tray", "wait 1", $"click {Stuff}/ChoppingArea", "wait 3");
+            Assert.Equal("item_toast_butter", SpriteOf(Stuff + "/ChoppingArea/Img_ChoppingFoodItem"));
             Assert.Equal(0, Find(Stuff + "/Tray/FoodItemGrid1").transform.childCount);
             Do($"drag {Stuff}/Bowl/Img_Foood {Stuff}/ChoppingArea", "wait 1");
             Assert.Equal("item_toast_egg", SpriteOf(Stuff + "/ChoppingArea/Img_ChoppingFoodItem"));
@@ -90,7 +107,8 @@ namespace HappyKitchen.Tests
         [Fact]
         public void DeepFryFillsTheNetLiftsItAndEndsAtTheSwitch()
         {
-            Cook(8, 1); // Corn Shrimp Cakes: chop, deep-fry
+            Cook(8); // Corn Shrimp Cakes: chop, deep-fry
+            Chop();
             Do($"click {Fry}/GreenBg/Btn_Switch", "wait 5");
             Assert.Equal(20f, Progress(Fry + "/Slider")); // the plate comes at the step's value and the fire waits
             for (int i = 1; i <= 5; i++)
@@ -111,20 +129,24 @@ namespace HappyKitchen.Tests
         }
 
         [Fact]
-        public void BoilAddsAtEachValueStirsAndEndsAtTheSwitch()
+        public void BoilPoursOilAddsTomatoThenStarchSesameOilAndSaltAtFiftyStirsAndEndsAtTheSwitch()
         {
-            Cook(6, 1); // Curry Rice: peel, boil, plate
-            Do($"click {Boil}/Btn_Switch", "wait 2", $"drag {Boil}/Plate_Img/PlateFood_Img {Boil}/Pot", "wait 14");
-            Assert.Equal(50f, Progress(Boil + "/Slider")); // the curry block waits under the lid
-            Do($"click {Boil}/Pot/Btn_PotCover", "wait 2", $"drag {Boil}/Plate_Img/PlateFood_Img {Boil}/Pot", "wait 2");
-            Assert.Equal(3, Find(Boil + "/Pot/FoodItem").transform.childCount);
+            Cook(11); // Tomato Soup: chop, boil
+            Chop();
+            Do($"click {Boil}/Btn_Switch", "wait 2", $"drag {Boil}/FoodType_Seven(Clone) {Boil}/Pot", "wait 6",
+               $"drag {Boil}/Plate_Img/PlateFood_Img {Boil}/Pot", "wait 14");
+            Assert.Equal(50f, Progress(Boil + "/Slider")); // starch, sesame oil and salt wait under the lid
+            Do($"click {Boil}/Pot/Btn_PotCover", "wait 2", $"drag {Boil}/FoodType_Four(Clone)/Img_Food {Boil}/Pot", "wait 2",
+               $"drag {Boil}/FoodType_Three(Clone) {Boil}/Pot", "wait 4", $"drag {Boil}/RelishDish_Five(Clone)/Relish_Pos1 {Boil}/Pot", "wait 8");
+            Assert.Equal(4, Find(Boil + "/Pot/FoodItem").transform.childCount); // 3 tomato pieces and the starch
+            Assert.Equal(50f, Progress(Boil + "/Slider")); // the spoon is still to stir
             Do($"drag {Boil}/Spoon {Boil}/Pot/SpoonArea 4", "wait 3");
             Assert.False(Shown(Boil + "/Spoon"));
             Do("wait 12");
             Assert.Equal(100f, Progress(Boil + "/Slider"));
-            Do($"click {Boil}/Btn_Switch", "wait 1", $"click {Boil}/Pot/Btn_PotCover", "wait 4");
+            Do($"click {Boil}/Btn_Switch", "wait 1", $"click {Boil}/Pot/Btn_PotCover", "wait 10");
             Assert.False(Shown(Boil));
-            Assert.True(Shown(Overview));
+            Assert.Contains(11, UserBagcomponent.Instan.UserFoodIdBag.Values);
         }
 
         [Fact]
@@ -144,9 +166,25 @@ namespace HappyKitchen.Tests
         }
 
         [Fact]
+        public void NoodlePressMakesFourNoodlesOneAPressOntoThePlateThenTheNoodlesAreStirFried()
+        {
+            Cook(19); // Fried Noodles: noodle press (plain dough, not the noodle animation), stir-fry
+            Do($"drag {Noodle}/NoodlePlate/Img_Food {Noodle}/NoodlePress", "wait 1");
+            for (int press = 1; press <= 4; press++)
+            {
+                Do($"click {Noodle}/NoodlePress/Img_Body/UnLock/Btn_Unlock", "wait 2.5");
+                Assert.Equal(press, Find(Noodle + "/NoodlePress/FillPlate").GetComponentsInChildren<Image>().Count(i => i.sprite?.name == "item_fresh_noodles"));
+            }
+            Do("wait 3");
+            Assert.False(Shown(Noodle));
+            Do("wait 10");
+            Assert.True(Shown("Root/Mediu/UIStirFry_Panel(Clone)"));
+        }
+
+        [Fact]
         public void FreezerTurnsTheHandleClockwiseAndFreezesTheIcePop()
         {
-            Cook(7, 2); // Mango Ice Pop: peel, blender, freeze
+            Cook(7, 2); // Mango Ice Pop: peel, blender, freeze (peel and blender taken as done: playing both makes the test long)
             Do($"swipe {Freezer}/Tray 0 100", "wait 3");
             Assert.False(Shown(Freezer + "/Tips"));
             Do($"hold {Freezer}/Handle 1", "wait 1");

@@ -97,6 +97,7 @@ public class DropRelishDishItem : DropItemBase
         downTimerStart = false;
         isCollision = false;
         keliRelishIsRotate = false;
+        effect = null;
         //层级位置归位
         transform.SetSiblingIndex(initLayerIndex);
         transform.localPosition = initPos;
@@ -232,6 +233,7 @@ public class DropRelishDishItem : DropItemBase
                         //回正
                         transform.DOLocalRotate(Vector3.zero, 0.8f, RotateMode.Fast).OnComplete(() =>
                         {
+                            event_EffectPlayFinsh?.Invoke(currentStepData);
                             OnLevelTween();
                         });
                         return;

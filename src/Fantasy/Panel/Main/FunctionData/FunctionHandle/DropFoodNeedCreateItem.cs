@@ -191,7 +191,8 @@ public class DropFoodNeedCreateItem : DropItemBase
         CurrentStepData = _stepData;
         tag_Target = _targettag;
         isPlaySound = _isPlaySound;
-        transform.parent.gameObject.SetActive(true);
+        transform.parent.gameObject.SetActive(_stepData != null);
+        if (_stepData == null) { Candrop = false; return; }
         showFinger = false;
         img_Self.sprite = SpriteAssestComponent.Instan.GetChopFoodItemSprite(CurrentStepData.StepFoodId);
         img_Self.SetNativeSize();

@@ -65,6 +65,7 @@ public class PeelingComponent : MonoBehaviour
     }
     CurrentStepData = currentStepDatas[index_CurStep];
     peelCount = 4;
+    currentCount = 0;
     dropFoodNeedCreateItem.SetData(CurrentStepData, "ChopPeel", false);
     dropFoodNeedCreateItem.OnMoveTween(true, pos_PeelFoodTarget, graterFoodChildComponent.transform.position, () =>
     {

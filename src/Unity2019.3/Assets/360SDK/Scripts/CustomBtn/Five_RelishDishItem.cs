@@ -419,6 +419,8 @@ public class Three_RelishDishItem : MonoBehaviour
             OnLevel(() =>
             {
                 Event_Finsh?.Invoke();
+                stepDatas.Clear();
+                GameObjectPool.InputPool(this.gameObject);
             });
         }
         else if (stepIndex > 0 && stepIndex % (relisDishItems.Length - 1) == 0)
@@ -498,8 +500,6 @@ public class Three_RelishDishItem : MonoBehaviour
         this.transform.DOLocalMove(pos_Init, 0.5f).OnComplete(() =>
         {
             complete?.Invoke();
-            stepDatas.Clear();
-            GameObjectPool.InputPool(this.gameObject);
         });
     }
     #endregion
