@@ -1,15 +1,11 @@
-using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 namespace HappyKitchen.Tests
 {
-    /// <summary>Issue 7: the chop, grate, peel, stir-fry and hand-stir steps, played from the menu to StepMoveNext.</summary>
+    /// <summary>Issue 7: the chop, grate, peel, stir-fry and hand-stir steps, played from the menu to StepMoveNext (the fruit salad's chop and hand stir to the plate: RestaurantTests).</summary>
     public class CuttingAndStirringTests : GameTest
     {
-        const string Menu = "Root/Top/UIMenu_Panel(Clone)/Bg";
-        const string ChopView = "Root/Mediu/ChopVegetables_Panel(Clone)/Blue_Bg";
-        const string StirView = "Root/Mediu/UIManualStirring_Panel(Clone)/Green_Bg";
         const string FryView = "Root/Mediu/UIStirFry_Panel(Clone)/Green_Bg";
 
         [Fact]
@@ -17,7 +13,7 @@ namespace HappyKitchen.Tests
         {
             Cook(1);
             Chop();
-            Assert.Equal("item_apple_pieces", Sprite(ChopView + "/Btn_Plate/Food_Img"));
+            Assert.Equal("item_apple_pieces", SpriteOf(ChopView + "/Btn_Plate/Food_Img"));
             Do("wait 12");
             Assert.False(Shown("Root/Mediu/ChopVegetables_Panel(Clone)"));
             Assert.True(Shown(StirView + "/Plate_Img/PlateFood_Img"));
@@ -32,22 +28,7 @@ namespace HappyKitchen.Tests
             Assert.True(Shown(ChopView + "/Chop/Ingredients_Img"));
             Assert.False(Shown(ChopView + "/Btn_Plate/Food_Img"));
             Do("drag " + ChopView + "/Chop/Ingredients_Img " + ChopView + "/Btn_Plate", "wait 1");
-            Assert.Equal("item_apple_pieces", Sprite(ChopView + "/Btn_Plate/Food_Img"));
-        }
-
-        [Fact]
-        public void HandStirMixesTheSaladAndFinishesTheDish()
-        {
-            Cook(1);
-            Chop();
-            Do("wait 12",
-               "drag " + StirView + "/Plate_Img/PlateFood_Img " + StirView + "/Bowl_Img", "wait 3",
-               "drag " + StirView + "/RelishDish_Three(Clone)/Relish_Pos1 " + StirView + "/Bowl_Img", "wait 1.5");
-            Assert.True(Shown(StirView + "/Bowl_Img/EffectPos/effect_jianshui(Clone)"));
-            Do("wait 5", "drag " + StirView + "/StirTool_Img " + StirView + "/Bowl_Img 6", "wait 12");
-            Assert.False(Shown("Root/Mediu/UIManualStirring_Panel(Clone)"));
-            Assert.Equal("menu_01", Sprite("Root/Mediu/UIMain_Panel(Clone)/Buttom/Plate1"));
-            Assert.Contains(1, UserBagcomponent.Instan.UserFoodIdBag.Values);
+            Assert.Equal("item_apple_pieces", SpriteOf(ChopView + "/Btn_Plate/Food_Img"));
         }
 
         [Fact]
@@ -56,12 +37,9 @@ namespace HappyKitchen.Tests
             Cook(14);
             string grater = ChopView + "/Grater";
             Do("drag " + grater + "/Img_GraterDropFood " + grater + "/Img_Grater 2", "wait 5");
-            int shreds = 0;
-            foreach (Image image in Find(grater + "/Img_GraterFoodChild").GetComponentsInChildren<Image>())
-                if (image.sprite != null && image.sprite.name == "item_cheese_shreds") shreds++;
-            Assert.Equal(12, shreds);
+            Assert.Equal(12, Count(grater + "/Img_GraterFoodChild", "item_cheese_shreds"));
             Do("drag " + grater + "/Img_GraterFoodChild " + ChopView + "/Btn_Plate", "wait 1");
-            Assert.Equal("item_cheese_shreds", Sprite(ChopView + "/Btn_Plate/Food_Img"));
+            Assert.Equal("item_cheese_shreds", SpriteOf(ChopView + "/Btn_Plate/Food_Img"));
             Do("wait 10");
             Assert.True(Shown("Root/Mediu/UIBack_Panel(Clone)"));
         }
@@ -70,13 +48,11 @@ namespace HappyKitchen.Tests
         public void PeelTakesFourPeelsAndMovesOnToChopping()
         {
             Cook(12);
-            string peel = ChopView + "/Peel";
-            for (int i = 0; i < 4; i++) Do("drag " + peel + "/Img_Peel/FoodItem " + peel + "/Img_Peel", "wait 1");
-            Do("wait 4", "drag " + peel + "/Img_PeelFoodChild " + ChopView + "/Btn_Plate", "wait 1");
-            Assert.Equal("item_potato_peeled", Sprite(ChopView + "/Btn_Plate/Food_Img"));
+            Peel();
+            Assert.Equal("item_potato_peeled", SpriteOf(ChopView + "/Btn_Plate/Food_Img"));
             Do("wait 10");
             Assert.True(Shown(ChopView + "/Chop"));
-            Assert.False(Shown(peel));
+            Assert.False(Shown(ChopView + "/Peel"));
         }
 
         [Fact]
@@ -88,12 +64,12 @@ namespace HappyKitchen.Tests
                "drag " + FryView + "/RelishDish_Five(Clone)/Relish_Pos1 " + FryView + "/Pot_Img", "wait 14",
                "drag " + FryView + "/Plate_Img/FoodItem " + FryView + "/Pot_Img", "wait 2",
                "drag " + FryView + "/Pot_Img/Shovel " + FryView + "/Pot_Img 9", "wait 2");
-            Assert.Equal("item_salt", Sprite(FryView + "/RelishDish_Five(Clone)/Relish_Pos1"));
+            Assert.Equal("item_salt", SpriteOf(FryView + "/RelishDish_Five(Clone)/Relish_Pos1"));
             Do("drag " + FryView + "/RelishDish_Five(Clone)/Relish_Pos1 " + FryView + "/Pot_Img", "wait 8",
                "drag " + FryView + "/Pot_Img/Shovel " + FryView + "/Pot_Img 9", "wait 1",
                "click " + FryView + "/Btn_Switch", "wait 10");
             Assert.False(Shown("Root/Mediu/UIStirFry_Panel(Clone)"));
-            Assert.Equal("menu_02", Sprite("Root/Mediu/UIMain_Panel(Clone)/Buttom/Plate1"));
+            Assert.Equal("menu_02", SpriteOf(Main + "/Buttom/Plate1"));
         }
 
         [Fact]
@@ -109,7 +85,7 @@ namespace HappyKitchen.Tests
                     Assert.Equal(i < 3, Shown(peel + "/Img_Peel/Guide_Finger(Clone)")); // the food comes back under the peeler
                 }
                 Do("wait 4", "drag " + peel + "/Img_PeelFoodChild " + ChopView + "/Btn_Plate", "wait 1");
-                Assert.Equal(peeled, Sprite(ChopView + "/Btn_Plate/Food_Img"));
+                Assert.Equal(peeled, SpriteOf(ChopView + "/Btn_Plate/Food_Img"));
                 Do("wait 5");
             }
             Do("wait 5");
@@ -142,7 +118,7 @@ namespace HappyKitchen.Tests
             Do("drag " + FryView + "/RelishDish_Five(Clone)/Relish_Pos1 " + pot + " 4", "wait 4");
             Assert.Equal(2, Count(pot + "/FoodItem", "item_tomato_sauce_drops")); // the sauce poured from the jar
             Do("drag " + pot + "/Shovel " + pot + " 5", "wait 1", "click " + FryView + "/Btn_Switch", "wait 10");
-            Assert.Equal("menu_05", Sprite("Root/Mediu/UIMain_Panel(Clone)/Buttom/Plate1"));
+            Assert.Equal("menu_05", SpriteOf(Main + "/Buttom/Plate1"));
         }
 
         [Fact]
@@ -155,7 +131,7 @@ namespace HappyKitchen.Tests
                "drag " + StirView + "/Plate_Img/PlateFood_Img " + bowl, "wait 3",
                "drag " + StirView + "/Plate_Img/PlateFood_Img " + bowl, "wait 3");
             for (int i = 1; i <= 3; i++) Do("drag " + relish + i + " " + bowl, "wait 7");
-            Assert.Equal("item_cinnamon", Sprite(relish + "1")); // the fourth comes on the next page
+            Assert.Equal("item_cinnamon", SpriteOf(relish + "1")); // the fourth comes on the next page
             Do("drag " + relish + "1 " + bowl, "wait 7",
                "drag " + StirView + "/FoodType_Four(Clone)/Img_Food " + bowl, "wait 2",
                "click " + StirView + "/Animation_ItemPos/Animation_Egg(Clone)", "wait 1",
@@ -167,59 +143,12 @@ namespace HappyKitchen.Tests
             Assert.True(Shown("Root/Mediu/UIBack_Panel(Clone)"));
         }
 
-        /// <summary>Unlocks the dish, enters the restaurant, finds it in the menu (turning pages), picks it and waits for its first step.</summary>
-        private void Cook(int dishId)
-        {
-            PlayerPrefs.SetString("UserUnLockFoodId", "1," + dishId);
-            Restart();
-            Do("wait 5", "click Root/Home/UIHome_Panel(Clone)/AnimationBg/Btn_Enter", "wait 5",
-               "click Root/Mediu/UIMain_Panel(Clone)/Left/Menu_Btn", "wait 3");
-            string icon = string.Format("menu_{0:00}", dishId);
-            for (int turn = 0; turn < 4; turn++)
-            {
-                foreach (Image image in Find(Menu + "/Center").GetComponentsInChildren<Image>())
-                {
-                    if (image.sprite == null || image.sprite.name != icon || image.name != "Food_Img") continue;
-                    Do("click " + Path(image.transform.parent), "wait 12");
-                    return;
-                }
-                Do("click " + Menu + "/Border/Btn_Right", "wait 1");
-            }
-            Assert.Fail("dish not in the menu: " + icon);
-        }
-
-        /// <summary>Cuts along the hint line as the counters ask (vertical cuts first), then drags the food onto the plate.</summary>
-        private void Chop(bool dragToPlate = true)
-        {
-            string line = ChopView + "/Chop/TipsLine_Img";
-            for (int i = 0; i < 10 && Shown(line); i++)
-            {
-                bool rows = !Sprite(ChopView + "/Chop/Row_Icon/Num_Img").EndsWith("_0");
-                Do(rows ? "swipe " + line + " 0 100" : "swipe " + line + " 100 0", "wait 0.3");
-            }
-            Assert.False(Shown(line));
-            Assert.EndsWith("_0", Sprite(ChopView + "/Chop/Line_Icon/Num_Img"));
-            Do("wait 3");
-            if (dragToPlate) Do("drag " + ChopView + "/Chop/Ingredients_Img " + ChopView + "/Btn_Plate", "wait 1");
-        }
-
-        private static string Sprite(string path)
-        {
-            Sprite sprite = Find(path).GetComponent<Image>().sprite;
-            return sprite != null ? sprite.name : "";
-        }
-
         private static int Count(string path, string sprite)
         {
             int count = 0;
             foreach (Image image in Find(path).GetComponentsInChildren<Image>())
                 if (image.sprite != null && image.sprite.name == sprite) count++;
             return count;
-        }
-
-        private static string Path(Transform t)
-        {
-            return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
         }
     }
 }

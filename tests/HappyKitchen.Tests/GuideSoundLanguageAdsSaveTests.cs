@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace HappyKitchen.Tests
@@ -9,10 +8,8 @@ namespace HappyKitchen.Tests
     /// <summary>Issue 12: loading screen, sound, language, ads and progress kept across restarts (the guide is below).</summary>
     public class GuideSoundLanguageAdsSaveTests : GameTest
     {
-        const string Enter = "click Root/Home/UIHome_Panel(Clone)/AnimationBg/Btn_Enter";
-        const string Main = "Root/Mediu/UIMain_Panel(Clone)";
-        const string Menu = "Root/Top/UIMenu_Panel(Clone)";
-        const string Dish1 = "click " + Menu + "/Bg/Center/Page1/FoodItem1";
+        const string Enter = "click " + Home + "/AnimationBg/Btn_Enter";
+        const string Dish1 = "click " + Menu + "/Center/Page1/FoodItem1";
         const string Loading = "Root/TopMost/UILoading_Panel(Clone)";
         const string Voice = "click Root/Top/UITips_Setting_Panel(Clone)/Img_Bg/Voice/Voice_Bg/Btn_ChangeVoice";
 
@@ -34,7 +31,8 @@ namespace HappyKitchen.Tests
         [Fact]
         public void LoadingShowsItsIconBetweenScreensAndCloses()
         {
-            Do("wait 5", Enter, "wait 5", "click " + Main + "/Left/Menu_Btn", "wait 3", Dish1, "wait 0.2");
+            EnterRestaurant();
+            Do("click " + Main + "/Left/Menu_Btn", "wait 3", Dish1, "wait 0.2");
             Assert.True(Shown(Loading + "/Icon_Img"));
             float shadow = Find(Loading + "/Img_Shadow").transform.localScale.x;
             Do("wait 0.2");
@@ -59,7 +57,8 @@ namespace HappyKitchen.Tests
             Do(Voice, "wait 1");
             Assert.Equal(0, PlayerPrefs.GetInt("Open_Voice", 1));
             Restart();
-            Do("wait 5", Enter, "wait 5", "click " + Main + "/Left/Menu_Btn", "wait 2");
+            EnterRestaurant();
+            Do("click " + Main + "/Left/Menu_Btn", "wait 2");
             Assert.False(Source("BGMSound").isPlaying);
             Assert.False(Source("Sound1").isPlaying);
         }
@@ -82,8 +81,9 @@ namespace HappyKitchen.Tests
         {
             Environment.SetEnvironmentVariable("LANG", lang);
             Restart();
-            Do("wait 5", Enter, "wait 5", "click " + Main + "/Left/Menu_Btn", "wait 3");
-            return Find(Menu + "/Bg/Center/Page1/FoodItem1/Img_FoodNameBg/txt_FoodName").GetComponent<Text>().text;
+            EnterRestaurant();
+            Do("click " + Main + "/Left/Menu_Btn", "wait 3");
+            return TextOf(Menu + "/Center/Page1/FoodItem1/Img_FoodNameBg/txt_FoodName");
         }
 
         /// <summary>Waits in half seconds until the Java side is called with <paramref name="call"/>; the seconds it took (max 300).</summary>
@@ -110,7 +110,8 @@ namespace HappyKitchen.Tests
         [Fact]
         public void ClosedBannerComesBackAfter60ThenAfter120ThenStaysOff()
         {
-            Do("wait 5", Enter, "wait 5", "click " + Main + "/Left/Menu_Btn", "wait 3", Dish1);
+            EnterRestaurant();
+            Do("click " + Main + "/Left/Menu_Btn", "wait 3", Dish1);
             SecondsUntil("showBanner()");
             AndroidAdsComponent ads = Game.Scene.GetComponent<AndroidAdsComponent>();
             ads.On_CloseBannerComplete("1");
@@ -126,18 +127,17 @@ namespace HappyKitchen.Tests
         {
             PlayerPrefs.SetInt("UserCurrency", 50);
             Restart();
-            Do("wait 5", Enter, "wait 5", "click " + Main + "/Left/Menu_Btn", "wait 3",
-               "click " + Menu + "/Bg/Center/Page1/FoodItem2", "wait 2", "click " + Popup + "/Bg/Btn_Confirm_Left", "wait 3");
-            Assert.False(Shown(Menu + "/Bg/Center/Page1/FoodItem2/Lock"));
+            EnterRestaurant();
+            Do("click " + Main + "/Left/Menu_Btn", "wait 3",
+               "click " + Menu + "/Center/Page1/FoodItem2", "wait 2", "click " + Popup + "/Bg/Btn_Confirm_Left", "wait 3");
+            Assert.False(Shown(Menu + "/Center/Page1/FoodItem2/Lock"));
             Restart();
-            Do("wait 5", Enter, "wait 5");
-            Assert.Equal("30", Find(Main + "/Right/CurrencyBg_Img/Currency").GetComponent<Text>().text);
+            EnterRestaurant();
+            Assert.Equal("30", TextOf(Main + "/Right/CurrencyBg_Img/Currency"));
             Do("click " + Main + "/Left/Menu_Btn", "wait 3");
-            Assert.False(Shown(Menu + "/Bg/Center/Page1/FoodItem2/Lock"));
-            Assert.True(Shown(Menu + "/Bg/Center/Page1/FoodItem3/Lock"));
+            Assert.False(Shown(Menu + "/Center/Page1/FoodItem2/Lock"));
+            Assert.True(Shown(Menu + "/Center/Page1/FoodItem3/Lock"));
         }
-
-        const string Popup = "Root/PopUp/UITips_Popup_Panel(Clone)";
 
         /// <summary>The first-run guide (the Java side sends On_ShowGuide("Y")): not done yet at boot.</summary>
         public class FirstRunGuide : GameTest
@@ -146,27 +146,14 @@ namespace HappyKitchen.Tests
 
             public FirstRunGuide() : base(guideDone: false) { }
 
-            /// <summary>Path of the customer sitting at seat 1-3 (the first customer takes seat 1, the second seat 2).</summary>
-            static string Customer(int seat)
-            {
-                Transform pos = Find(Main + "/Center/ClientPos" + seat).transform;
-                for (int i = 0; i < pos.childCount; i++)
-                    if (pos.GetChild(i).name.StartsWith("SkeletonGraphic") && pos.GetChild(i).gameObject.activeSelf)
-                        return Main + "/Center/ClientPos" + seat + "/" + pos.GetChild(i).name;
-                return null;
-            }
-
             /// <summary>Cooks the fruit salad picked in the menu: chops along the hint line (down cuts first), plates it, stirs it by hand.</summary>
             static void CookFruitSalad()
             {
-                const string chop = "Root/Mediu/ChopVegetables_Panel(Clone)/Blue_Bg/", stir = "Root/Mediu/UIManualStirring_Panel(Clone)/Green_Bg/";
                 Do("wait 11");
-                for (int i = 0; i < 10 && Shown(chop + "Chop/TipsLine_Img"); i++)
-                    Do("swipe " + chop + "Chop/TipsLine_Img " + (Find(chop + "Chop/Row_Icon/Num_Img").GetComponent<Image>().sprite.name.EndsWith("_0") ? "100 0" : "0 100"), "wait 0.3");
-                Do("wait 3", "drag " + chop + "Chop/Ingredients_Img " + chop + "Btn_Plate", "wait 13",
-                   "drag " + stir + "Plate_Img/PlateFood_Img " + stir + "Bowl_Img", "wait 3",
-                   "drag " + stir + "RelishDish_Three(Clone)/Relish_Pos1 " + stir + "Bowl_Img", "wait 6.5",
-                   "drag " + stir + "StirTool_Img " + stir + "Bowl_Img 6", "wait 12");
+                Chop();
+                Do("wait 12", "drag " + StirView + "/Plate_Img/PlateFood_Img " + StirView + "/Bowl_Img", "wait 3",
+                   "drag " + StirView + "/RelishDish_Three(Clone)/Relish_Pos1 " + StirView + "/Bowl_Img", "wait 6.5",
+                   "drag " + StirView + "/StirTool_Img " + StirView + "/Bowl_Img 6", "wait 12");
             }
 
             [Fact]
@@ -177,31 +164,31 @@ namespace HappyKitchen.Tests
                 Assert.True(Shown(Guide));
                 Assert.Equal(1, PlayerPrefs.GetInt("Guide", 0));
                 Do("click " + Main + "/Left/Menu_Btn", "wait 2");
-                Assert.False(Shown(Menu));
+                Assert.False(Shown(MenuPanel));
                 Do("click " + first + "/FoodTips_Button", "wait 3");
                 Assert.True(Shown(Guide));
                 Assert.Equal(2, PlayerPrefs.GetInt("Guide", 0));
-                Do("click " + Menu + "/Bg/Border/Btn_Close", "wait 2");
-                Assert.True(Shown(Menu));
+                Do("click " + Menu + "/Border/Btn_Close", "wait 2");
+                Assert.True(Shown(MenuPanel));
                 Do(Dish1, "wait 1");
                 Assert.False(Shown(Guide));
 
                 CookFruitSalad();
                 Do("drag " + Main + "/Buttom/Plate1 " + first + "/CollisonAre", "wait 6");
-                Assert.Equal("20", Find(Main + "/Right/CurrencyBg_Img/Currency").GetComponent<Text>().text);
+                Assert.Equal("20", TextOf(Main + "/Right/CurrencyBg_Img/Currency"));
                 Assert.True(Shown(Guide));
                 Assert.Equal(3, PlayerPrefs.GetInt("Guide", 0));
-                Assert.Equal("menu_02", Find(Customer(2) + "/FoodTips_Button/Food_Image").GetComponent<Image>().sprite.name);
+                Assert.Equal("menu_02", SpriteOf(Customer(2) + "/FoodTips_Button/Food_Image"));
                 Do("click " + Main + "/Left/Setting_Btn", "wait 2");
                 Assert.False(Shown("Root/Top/UITips_Setting_Panel(Clone)"));
                 Do("click " + Main + "/Left/Menu_Btn", "wait 3");
                 Assert.True(Shown(Guide));
                 Assert.Equal(4, PlayerPrefs.GetInt("Guide", 0));
                 Do(Dish1, "wait 2");
-                Assert.True(Shown(Menu));
-                Do("click " + Menu + "/Bg/Center/Page1/FoodItem2", "wait 2", "click " + Popup + "/Bg/Btn_Confirm_Left", "wait 3");
+                Assert.True(Shown(MenuPanel));
+                Do("click " + Menu + "/Center/Page1/FoodItem2", "wait 2", "click " + Popup + "/Bg/Btn_Confirm_Left", "wait 3");
                 Assert.False(Shown(Guide));
-                Assert.False(Shown(Menu + "/Bg/Center/Page1/FoodItem2/Lock"));
+                Assert.False(Shown(Menu + "/Center/Page1/FoodItem2/Lock"));
             }
 
             [Fact]

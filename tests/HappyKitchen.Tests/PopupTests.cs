@@ -9,20 +9,18 @@ namespace HappyKitchen.Tests
     /// about us, rate us, packs, message), played through the player's input.</summary>
     public class PopupTests : GameTest
     {
-        const string Main = "Root/Mediu/UIMain_Panel(Clone)";
         const string Gold = "Root/Top/UITips_ReceiveGold_Panel(Clone)";
         const string Pot = "Root/Top/UITips_SavingPot_Panel(Clone)";
         const string Wheel = "Root/Top/UITips_Turntable_Panel(Clone)";
         const string Share = "Root/Top/UITips_Share_Panel(Clone)";
         const string Setting = "Root/Top/UITips_Setting_Panel(Clone)";
-        const string Tips = "Root/PopUp/UITips_Popup_Panel(Clone)";
 
         /// <summary>Saves the given values, starts again and enters the restaurant.</summary>
         void Enter(params (string key, int value)[] saved)
         {
             foreach (var (key, value) in saved) PlayerPrefs.SetInt(key, value);
             Restart();
-            Do("wait 5", "click Root/Home/UIHome_Panel(Clone)/AnimationBg/Btn_Enter", "wait 5");
+            EnterRestaurant();
         }
 
         /// <summary>As a dish just finished with the saved cook count (the game sets GameConst.FinshOneFood when a dish is done).</summary>
@@ -31,11 +29,9 @@ namespace HappyKitchen.Tests
             PlayerPrefs.SetInt("CookFoodCount", cookFoodCount);
             Restart();
             GameConst.FinshOneFood = true;
-            Do("wait 5", "click Root/Home/UIHome_Panel(Clone)/AnimationBg/Btn_Enter", "wait 5");
+            EnterRestaurant();
         }
 
-        static string TextOf(string path) => Find(path).GetComponent<Text>().text;
-        static string Multilingual(int id) => LanguageComponent.GetMultilingual(id);
         static string Lang => GameConst.IsChinese ? "_CN" : "_EN";
         static int SavedGold => PlayerPrefs.GetInt("UserCurrency", 0);
 
@@ -59,7 +55,7 @@ namespace HappyKitchen.Tests
             for (int i = 0; i < 60 && Shown(Gold + "/Bg/Btn_Receive_Video"); i++) Do("wait 0.034");
             // The player closes the video before its end: the Java side reports the close before any reward.
             Game.Scene.GetComponent<AndroidAdsComponent>().On_AdsClosed("Ads_Video");
-            Assert.Equal(Multilingual(10072), TextOf(Tips + "/Bg/txt_Context"));
+            Assert.Equal(Says(10072), TextOf(Popup + "/Bg/txt_Context"));
             Assert.Equal(0, SavedGold);
         }
 
@@ -81,7 +77,7 @@ namespace HappyKitchen.Tests
         {
             Enter(("SavingPotGoldNum", 4), ("UserHadOpenSavingPotView", 1));
             Do("click " + Main + "/Right/Btn_SavingPot", "wait 2", "click " + Pot + "/Bg/Btn_Receive", "wait 2");
-            Assert.Equal(Multilingual(10071), TextOf(Tips + "/Bg/txt_Context"));
+            Assert.Equal(Says(10071), TextOf(Popup + "/Bg/txt_Context"));
             Assert.Equal(0, SavedGold);
             Assert.Equal(1, PlayerPrefs.GetInt("SavePotLevel", 1));
         }
@@ -101,7 +97,7 @@ namespace HappyKitchen.Tests
         {
             Enter(("SavingPotGoldNum", 100), ("SavePotLevel", 3), ("UserHadOpenSavingPotView", 1));
             Do("click " + Main + "/Right/Btn_SavingPot", "wait 2", "click " + Pot + "/Bg/Btn_Receive_Buy", "wait 3");
-            Assert.Equal(Multilingual(10055), TextOf(Tips + "/Bg/txt_Context"));
+            Assert.Equal(Says(10055), TextOf(Popup + "/Bg/txt_Context"));
             Assert.Equal(0, SavedGold);
             Assert.Equal(3, PlayerPrefs.GetInt("SavePotLevel"));
         }
@@ -155,7 +151,7 @@ namespace HappyKitchen.Tests
             Enter();
             Do("click " + Main + "/Left/Share_Btn", "wait 2", "click " + Share + "/Bg/Btn_Save" + Lang, "wait 2");
             Assert.True(File.Exists(Path.Combine(Device, "Pictures", "Screenshots", "SharePhoto.jpg")));
-            Assert.Equal(Multilingual(10028), TextOf(Tips + "/Bg/txt_Context"));
+            Assert.Equal(Says(10028), TextOf(Popup + "/Bg/txt_Context"));
         }
 
         [Fact]
@@ -180,7 +176,7 @@ namespace HappyKitchen.Tests
             Do("click " + Main + "/Left/Setting_Btn", "wait 2", "click " + Setting + "/Img_Bg/Btn_Exchange", "wait 2");
             Find("Root/Top/UITips_Exchange_Panel(Clone)/Img_BG/Input_ExchangeCode").GetComponent<InputField>().text = "HAPPY2024";
             Do("click Root/Top/UITips_Exchange_Panel(Clone)/Img_BG/Btn_Exchange", "wait 2");
-            Assert.Equal("兑换失败!", TextOf(Tips + "/Bg/txt_Context"));
+            Assert.Equal("兑换失败!", TextOf(Popup + "/Bg/txt_Context"));
             Assert.Equal(0, SavedGold);
         }
 
@@ -221,11 +217,11 @@ namespace HappyKitchen.Tests
             const string pack = "Root/Top/UITipsNovicePackage_Panel(Clone)";
             Assert.True(Shown(pack));
             Do("click " + pack + "/Bg/Btn_Buy", "wait 3");
-            Assert.Equal(Multilingual(10055), TextOf(Tips + "/Bg/txt_Context"));
+            Assert.Equal(Says(10055), TextOf(Popup + "/Bg/txt_Context"));
             Assert.Equal(0, PlayerPrefs.GetInt("UserHadBuy_NovicePackage", 0));
             Assert.DoesNotContain(8, UserBagcomponent.Instan.UserUnlockFoodIds);
             Assert.Equal(0, SavedGold);
-            Do("click " + Tips + "/Bg/Btn_Confirm_Mid", "wait 2", "click " + pack + "/Btn_Close", "wait 2");
+            Do("click " + Popup + "/Bg/Btn_Confirm_Mid", "wait 2", "click " + pack + "/Btn_Close", "wait 2");
             Assert.False(Shown(pack));
         }
 
@@ -236,7 +232,7 @@ namespace HappyKitchen.Tests
             const string pack = "Root/Top/UITipsFoodPackage_Panel(Clone)";
             Assert.True(Shown(pack));
             Do("click " + pack + "/Bg/Btn_Buy", "wait 3");
-            Assert.Equal(Multilingual(10055), TextOf(Tips + "/Bg/txt_Context"));
+            Assert.Equal(Says(10055), TextOf(Popup + "/Bg/txt_Context"));
             Assert.Equal(0, PlayerPrefs.GetInt("UserHadBuy_FoodPackage", 0));
             Assert.Equal("1", PlayerPrefs.GetString("UserUnLockFoodId", "1"));
         }
@@ -245,14 +241,14 @@ namespace HappyKitchen.Tests
         public void MessagePopupCancelKeepsTheDishLockedAndConfirmUnlocksIt()
         {
             Enter(("UserCurrency", 30));
-            const string dish = "Root/Top/UIMenu_Panel(Clone)/Bg/Center/Page1/FoodItem2";
+            const string dish = Menu + "/Center/Page1/FoodItem2";
             Do("click " + Main + "/Left/Menu_Btn", "wait 3", "click " + dish, "wait 2");
-            Assert.True(Shown(Tips + "/Bg/Btn_Cancel"));
-            Do("click " + Tips + "/Bg/Btn_Cancel", "wait 2");
-            Assert.False(Shown(Tips));
+            Assert.True(Shown(Popup + "/Bg/Btn_Cancel"));
+            Do("click " + Popup + "/Bg/Btn_Cancel", "wait 2");
+            Assert.False(Shown(Popup));
             Assert.Equal(30, SavedGold);
-            Do("click " + dish, "wait 2", "click " + Tips + "/Bg/Btn_Confirm_Left", "wait 2");
-            Assert.False(Shown(Tips));
+            Do("click " + dish, "wait 2", "click " + Popup + "/Bg/Btn_Confirm_Left", "wait 2");
+            Assert.False(Shown(Popup));
             Assert.Equal(10, SavedGold);
             Assert.Contains(2, UserBagcomponent.Instan.UserUnlockFoodIds);
         }

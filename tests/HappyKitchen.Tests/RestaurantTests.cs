@@ -9,11 +9,6 @@ namespace HappyKitchen.Tests
     /// <summary>Issue 6: the home page, the restaurant's customers, serving, the menu and cooking a dish from start to finish.</summary>
     public class RestaurantTests : GameTest
     {
-        private const string Home = "Root/Home/UIHome_Panel(Clone)";
-        private const string Main = "Root/Mediu/UIMain_Panel(Clone)";
-        private const string Menu = "Root/Top/UIMenu_Panel(Clone)/Bg";
-        private const string Popup = "Root/PopUp/UITips_Popup_Panel(Clone)";
-
         /// <summary>Saves what the test needs, then starts again.</summary>
         private void Start(Action save = null)
         {
@@ -21,26 +16,9 @@ namespace HappyKitchen.Tests
             Restart();
         }
 
-        /// <summary>A text id in the language the game runs in (the start takes it from the machine).</summary>
-        private static string Says(int id) => LanguageComponent.GetMultilingual(id);
-
         private static Color Html(string html) => ColorUtility.TryParseHtmlString(html, out Color c) ? c : default;
 
-        private static void EnterRestaurant() => Do("wait 5", $"click {Home}/AnimationBg/Btn_Enter", "wait 5");
-
-        private static string Text(string path) => Find(path).GetComponent<Text>().text;
-
-        /// <summary>Path of the customer sitting (or walking) at seat 1-3, null when there is none.</summary>
-        private static string Customer(int seat)
-        {
-            Transform pos = Find($"{Main}/Center/ClientPos{seat}").transform;
-            for (int i = 0; i < pos.childCount; i++)
-                if (pos.GetChild(i).name.StartsWith("SkeletonGraphic") && pos.GetChild(i).gameObject.activeSelf)
-                    return $"{Main}/Center/ClientPos{seat}/{pos.GetChild(i).name}";
-            return null;
-        }
-
-        private static string WantedDish(string customer) => Find($"{customer}/FoodTips_Button/Food_Image").GetComponent<Image>().sprite.name;
+        private static string WantedDish(string customer) => SpriteOf($"{customer}/FoodTips_Button/Food_Image");
 
         [Fact]
         public void HomePageMiniGameSaysComingSoonAndForParentsReachesTheAndroidSide()
@@ -48,7 +26,7 @@ namespace HappyKitchen.Tests
             Start();
             GameConst.CurrentLanguageType = 1; // English, as saved: the for-parents button is not shown in Chinese
             Do("wait 5", $"click {Home}/Bg/Left/Btn_MiniGame", "wait 1");
-            Assert.Equal(Says(10026), Text($"{Popup}/Bg/txt_Context"));
+            Assert.Equal(Says(10026), TextOf($"{Popup}/Bg/txt_Context"));
 
             TextWriter console = Console.Out;
             StringWriter log = new StringWriter();
@@ -62,6 +40,7 @@ namespace HappyKitchen.Tests
         public void ACustomerSitsShowsItsDishAndLosesPatienceThenLeaves()
         {
             Start();
+            Do("wait 5"); // waits out the home page's loading, which in Chinese comes after 2.5 s of the copyright page
             EnterRestaurant();
             string customer = Customer(1);
             Assert.NotNull(customer);
@@ -83,7 +62,7 @@ namespace HappyKitchen.Tests
             Start(() => PlayerPrefs.SetString("UserFoodDataBag", "0&1,1&0,2&0"));
             EnterRestaurant();
             Do($"drag {Main}/Buttom/Plate1 {Customer(1)}/CollisonAre", "wait 6");
-            Assert.Equal("20", Text($"{Main}/Right/CurrencyBg_Img/Currency"));
+            Assert.Equal("20", TextOf($"{Main}/Right/CurrencyBg_Img/Currency"));
             Assert.Equal(20, PlayerPrefs.GetInt("UserCurrency"));
             Assert.Equal(20, UserBagcomponent.Instan.SavingPotGoldNum + UserBagcomponent.Instan.SavingPotOverflowGoldNum);
             Assert.Equal("0&0,1&0,2&0", PlayerPrefs.GetString("UserFoodDataBag"));
@@ -98,7 +77,7 @@ namespace HappyKitchen.Tests
             string customer = Customer(1);
             string wrongPlate = WantedDish(customer) == "menu_01" ? "Plate2" : "Plate1";
             Do($"drag {Main}/Buttom/{wrongPlate} {customer}/CollisonAre", "wait 6");
-            Assert.Equal("0", Text($"{Main}/Right/CurrencyBg_Img/Currency"));
+            Assert.Equal("0", TextOf($"{Main}/Right/CurrencyBg_Img/Currency"));
             Assert.Equal("0&1,1&2,2&0", PlayerPrefs.GetString("UserFoodDataBag"));
             Assert.True(Shown($"{Main}/Buttom/{wrongPlate}"));
             Assert.True(Shown($"{customer}/FoodTips_Button"));
@@ -110,13 +89,13 @@ namespace HappyKitchen.Tests
             Start();
             EnterRestaurant();
             Do($"click {Customer(1)}/FoodTips_Button", "wait 3");
-            Assert.True(Shown("Root/Top/UIMenu_Panel(Clone)"));
+            Assert.True(Shown(MenuPanel));
             Assert.False(Shown($"{Menu}/Border/Btn_Left"));
             Do($"click {Menu}/Border/Btn_Right", "wait 3");
-            Assert.Equal("menu_13", Find($"{Menu}/Center/Page3/FoodItem1/Food_Img").GetComponent<Image>().sprite.name);
+            Assert.Equal("menu_13", SpriteOf($"{Menu}/Center/Page3/FoodItem1/Food_Img"));
             Assert.True(Shown($"{Menu}/Border/Btn_Left"));
             Do($"click {Menu}/Border/Btn_Left", "wait 3");
-            Assert.Equal("menu_05", Find($"{Menu}/Center/Page2/FoodItem1/Food_Img").GetComponent<Image>().sprite.name);
+            Assert.Equal("menu_05", SpriteOf($"{Menu}/Center/Page2/FoodItem1/Food_Img"));
             Assert.False(Shown($"{Menu}/Border/Btn_Left"));
         }
 
@@ -126,11 +105,11 @@ namespace HappyKitchen.Tests
             Start(() => PlayerPrefs.SetInt("UserCurrency", 25));
             EnterRestaurant();
             Do($"click {Main}/Left/Menu_Btn", "wait 3", $"click {Menu}/Center/Page1/FoodItem2", "wait 2");
-            Assert.Equal(Says(10048), Text($"{Popup}/Bg/txt_Context"));
+            Assert.Equal(Says(10048), TextOf($"{Popup}/Bg/txt_Context"));
             Do($"click {Popup}/Bg/Btn_Confirm_Left", "wait 2");
             Assert.Equal("1,2", PlayerPrefs.GetString("UserUnLockFoodId"));
             Assert.Equal(5, PlayerPrefs.GetInt("UserCurrency"));
-            Assert.Equal("5", Text($"{Main}/Right/CurrencyBg_Img/Currency"));
+            Assert.Equal("5", TextOf($"{Main}/Right/CurrencyBg_Img/Currency"));
             Assert.False(Shown($"{Menu}/Center/Page1/FoodItem2/Lock"));
         }
 
@@ -152,32 +131,37 @@ namespace HappyKitchen.Tests
             Start(() => PlayerPrefs.SetString("UserFoodDataBag", "0&1,1&1,2&1"));
             EnterRestaurant();
             Do($"click {Main}/Left/Menu_Btn", "wait 3", $"click {Menu}/Center/Page1/FoodItem1", "wait 2");
-            Assert.Equal(Says(10022), Text($"{Popup}/Bg/txt_Context"));
-            Assert.True(Shown("Root/Top/UIMenu_Panel(Clone)"));
+            Assert.Equal(Says(10022), TextOf($"{Popup}/Bg/txt_Context"));
+            Assert.True(Shown(MenuPanel));
         }
 
         [Fact]
-        public void TheStepOverviewOpensEachStepAndPutsTheDishOnAPlateThenTheCountsPopupRuns()
+        public void TheFruitSaladIsChoppedAndStirredByHandThroughTheStepOverviewOntoAPlateThenTheCountsPopupRuns()
         {
             Start(() => PlayerPrefs.SetInt("CookFoodCount", 2));
             EnterRestaurant();
             Do($"click {Main}/Left/Menu_Btn", "wait 3", $"click {Menu}/Center/Page1/FoodItem1", "wait 1");
-            const string Steps = "Root/Top/UIStepMove_Panel(Clone)/Center1";
-            Assert.Equal("step_chop", Find($"{Steps}/Step1").GetComponent<Image>().sprite.name);
-            Assert.Equal("step_stir", Find($"{Steps}/Step2").GetComponent<Image>().sprite.name);
-            Assert.False(Shown("Root/Top/UIMenu_Panel(Clone)"));
+            const string Steps = Overview + "/Center1";
+            Assert.Equal("step_chop", SpriteOf($"{Steps}/Step1"));
+            Assert.Equal("step_stir", SpriteOf($"{Steps}/Step2"));
+            Assert.False(Shown(MenuPanel));
             Do("wait 7");
             Assert.True(Shown("Root/Mediu/ChopVegetables_Panel(Clone)"));
-            Find("Root/Mediu/ChopVegetables_Panel(Clone)").SendMessage("OnFinsh"); // the chop view's own end (issue 7 plays it)
+            Do("wait 4");
+            Chop();
             Do("wait 3");
             Assert.True(Shown(Steps));
-            Do("wait 8");
+            Do("wait 9");
             Assert.True(Shown("Root/Mediu/UIManualStirring_Panel(Clone)"));
-            Find("Root/Mediu/UIManualStirring_Panel(Clone)").SendMessage("OnFinsh"); // the hand stir view's own end (issue 7)
-            Do("wait 10");
+            Do($"drag {StirView}/Plate_Img/PlateFood_Img {StirView}/Bowl_Img", "wait 3",
+               $"drag {StirView}/RelishDish_Three(Clone)/Relish_Pos1 {StirView}/Bowl_Img", "wait 1.5");
+            Assert.True(Shown($"{StirView}/Bowl_Img/EffectPos/effect_jianshui(Clone)"));
+            Do("wait 5", $"drag {StirView}/StirTool_Img {StirView}/Bowl_Img 6", "wait 12");
+            Assert.False(Shown("Root/Mediu/UIManualStirring_Panel(Clone)"));
             Assert.True(Shown(Main));
             Assert.True(Shown($"{Main}/Buttom/Plate1"));
-            Assert.Equal("menu_01", Find($"{Main}/Buttom/Plate1").GetComponent<Image>().sprite.name);
+            Assert.Equal("menu_01", SpriteOf($"{Main}/Buttom/Plate1"));
+            Assert.Contains(1, UserBagcomponent.Instan.UserFoodIdBag.Values);
             Assert.Equal("0&1,1&0,2&0", PlayerPrefs.GetString("UserFoodDataBag"));
             Assert.Equal(3, PlayerPrefs.GetInt("CookFoodCount"));
             Assert.True(Shown("Root/Top/UITips_Appraise_Panel(Clone)"));

@@ -8,7 +8,6 @@ namespace HappyKitchen.Tests
     /// <summary>The shop (issue 10): 7-day sign-in, gift and China packs, free dishes for videos, subscription.</summary>
     public class ShopTests : GameTest
     {
-        const string Main = "Root/Mediu/UIMain_Panel(Clone)";
         const string Shop = "Root/Top/UIShopping_Panel(Clone)";
         const string Content = Shop + "/Scroll_Panel/Viewport/Content";
         const string FreeFoodTips = "Root/Top/UITips_FreeFood_Panel(Clone)";
@@ -16,7 +15,7 @@ namespace HappyKitchen.Tests
         /// <summary>Waits out the home page's loading (longer in Chinese), enters the restaurant and opens the shop with the given button.</summary>
         static void OpenShop(string button = "Shopping_Btn")
         {
-            Do("wait 10", "click Root/Home/UIHome_Panel(Clone)/AnimationBg/Btn_Enter", "wait 5", "click " + Main + "/Right/" + button, "wait 3");
+            Do("wait 10", "click " + Home + "/AnimationBg/Btn_Enter", "wait 5", "click " + Main + "/Right/" + button, "wait 3");
             Assert.True(Shown(Shop));
         }
 
@@ -112,9 +111,9 @@ namespace HappyKitchen.Tests
             PlayerPrefs.SetString("UserUnLockFoodId", "1,9");
             PlayerPrefs.SetString("9", "9,5,6,False,0");
             Restart();
-            Do("wait 10", "click Root/Home/UIHome_Panel(Clone)/AnimationBg/Btn_Enter", "wait 5", "click " + Main + "/Right/Btn_FreeFood", "wait 3");
+            Do("wait 10", "click " + Home + "/AnimationBg/Btn_Enter", "wait 5", "click " + Main + "/Right/Btn_FreeFood", "wait 3");
             string item = FreeFoodTips + "/FreeFoodItems/JianJiao";
-            Assert.Equal("5/6", Find(item + "/Btn_FoodItem_Video/txt_Progess").GetComponent<Text>().text);
+            Assert.Equal("5/6", TextOf(item + "/Btn_FoodItem_Video/txt_Progess"));
             Do("click " + item + "/Btn_FoodItem_Video", "wait 3", "click " + item + "/Btn_FoodItem_CanRecive", "wait 5");
 
             Assert.Equal(Price(9), Gold);
@@ -126,7 +125,7 @@ namespace HappyKitchen.Tests
         {
             Do("wait 10");
             GameConst.LineType = OnLineType.Google;
-            Do("click Root/Home/UIHome_Panel(Clone)/AnimationBg/Btn_Enter", "wait 5", "click " + Main + "/Right/Shopping_Btn", "wait 3");
+            Do("click " + Home + "/AnimationBg/Btn_Enter", "wait 5", "click " + Main + "/Right/Shopping_Btn", "wait 3");
             Assert.True(Shown(Content + "/Subscription"));
             Assert.False(Shown(Content + "/FreeFood"));
         }
@@ -164,7 +163,7 @@ namespace HappyKitchen.Tests
             Restart();
             Do("wait 10");
             GameConst.LineType = OnLineType.Google;
-            Do("click Root/Home/UIHome_Panel(Clone)/AnimationBg/Btn_Enter", "wait 5", "click " + Main + "/Right/Btn_VIP", "wait 3");
+            Do("click " + Home + "/AnimationBg/Btn_Enter", "wait 5", "click " + Main + "/Right/Btn_VIP", "wait 3");
             AndroidBridge.Paid = true;
             Do("click " + SubTips + "/Bg/Center/Btn_Trial", "wait 8");
 
@@ -198,9 +197,9 @@ namespace HappyKitchen.Tests
         {
             Do("wait 10");
             GameConst.LineType = OnLineType.Google;
-            Do("click Root/Home/UIHome_Panel(Clone)/AnimationBg/Btn_Enter", "wait 5", "click " + Main + "/Left/Menu_Btn", "wait 3",
-               "click Root/Top/UIMenu_Panel(Clone)/Bg/Border/Btn_Right", "wait 2", "click Root/Top/UIMenu_Panel(Clone)/Bg/Border/Btn_Right", "wait 2",
-               "click Root/Top/UIMenu_Panel(Clone)/Bg/Center/Page3/FoodItem3", "wait 3");
+            Do("click " + Home + "/AnimationBg/Btn_Enter", "wait 5", "click " + Main + "/Left/Menu_Btn", "wait 3",
+               "click " + Menu + "/Border/Btn_Right", "wait 2", "click " + Menu + "/Border/Btn_Right", "wait 2",
+               "click " + Menu + "/Center/Page3/FoodItem3", "wait 3");
             Assert.True(Shown(SubTips + "/Bg/Center/Btn_Recive"));
         }
     }

@@ -1,44 +1,16 @@
-using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 namespace HappyKitchen.Tests
 {
-    /// <summary>Steps 4 (skewer), 5 (barbecue), 6 (blender) and 7 (bake), each reached by playing its dish from the menu.</summary>
+    /// <summary>Steps 4 (skewer), 5 (barbecue), 6 (blender, the mango's going on through the freezer) and 7 (bake), each reached by playing its dish from the menu.</summary>
     public class SkewerBarbecueBlenderBakeTests : GameTest
     {
-        const string Menu = "Root/Top/UIMenu_Panel(Clone)/Bg";
         const string Kebab = "Root/Mediu/UIkebab_Panel(Clone)/Blue_Bg";
         const string Grill = "Root/Mediu/UIBarbecue_Panel(Clone)/Blue";
         const string Blender = "Root/Mediu/UIBlenderStirring_Panel(Clone)/Green_Bg";
         const string Oven = "Root/Mediu/UIBack_Panel(Clone)/BG";
-        const string Main = "Root/Mediu/UIMain_Panel(Clone)";
-        const string Chopping = "Root/Mediu/ChopVegetables_Panel(Clone)/Blue_Bg";
-
-        /// <summary>Unlocks the dish, enters the restaurant, picks it in the menu by its picture (turning pages) and waits for its first step.</summary>
-        private void Cook(int dish)
-        {
-            PlayerPrefs.SetString("UserUnLockFoodId", "1," + dish);
-            Restart();
-            Do("wait 5", "click Root/Home/UIHome_Panel(Clone)/AnimationBg/Btn_Enter", "wait 5", $"click {Main}/Left/Menu_Btn", "wait 3");
-            string item = null;
-            for (int turn = 0; item == null && turn < 5; turn++)
-            {
-                foreach (Image img in Find(Menu + "/Center").GetComponentsInChildren<Image>())
-                    if (img.name == "Food_Img" && img.sprite != null && img.sprite.name == $"menu_{dish:00}")
-                        item = $"{Menu}/Center/{img.transform.parent.parent.name}/{img.transform.parent.name}";
-                if (item == null) Do($"click {Menu}/Border/Btn_Right", "wait 2");
-            }
-            Do($"click {item}", "wait 12");
-        }
-
-        /// <summary>Chops the meat of Meat Skewers as the counters ask, puts it on the plate and waits for the skewer step.</summary>
-        private static void Chop()
-        {
-            for (int i = 0; i < 10 && Shown(Chopping + "/Chop/TipsLine_Img"); i++)
-                Do(SpriteOf(Chopping + "/Chop/Row_Icon/Num_Img").EndsWith("_0") ? $"swipe {Chopping}/Chop/TipsLine_Img 100 0" : $"swipe {Chopping}/Chop/TipsLine_Img 0 100", "wait 0.3");
-            Do("wait 3", $"drag {Chopping}/Chop/Ingredients_Img {Chopping}/Btn_Plate", "wait 14");
-        }
+        const string Freezer = "Root/Mediu/UIFrozen_Panel(Clone)/BG/Refrigerator";
 
         /// <summary>Fills the 5 skewers of Meat Skewers, taking its 3 plates in turn.</summary>
         private static void Skewer()
@@ -47,13 +19,12 @@ namespace HappyKitchen.Tests
                 Do($"drag {Kebab}/KebabFoodSelect/Btn_Plate{i % 3 + 1}/plateItem {Kebab}/Pegwood(Clone)", i % 5 == 4 ? "wait 3" : "wait 1");
         }
 
-        private static string SpriteOf(string path) => Find(path).GetComponent<Image>().sprite?.name;
-
         [Fact]
         public void SkewerFillsFiveSkewersKeepsThemAndMovesOnToTheBarbecue()
         {
             Cook(3);
             Chop();
+            Do("wait 13");
             Assert.False(Shown($"{Kebab}/KebabFoodSelect/Btn_Plate4"));
             Skewer();
             Assert.Equal("item_meat_cubes", SpriteOf($"{Kebab}/Fill_Plate/Pos5/Pegwood(Clone)/Item5"));
@@ -69,7 +40,7 @@ namespace HappyKitchen.Tests
         {
             Cook(3);
             Chop();
-            Do($"drag {Kebab}/KebabFoodSelect/Btn_Plate1/plateItem {Kebab}/Btn_Back", "wait 1");
+            Do("wait 13", $"drag {Kebab}/KebabFoodSelect/Btn_Plate1/plateItem {Kebab}/Btn_Back", "wait 1");
             Assert.Null(SpriteOf($"{Kebab}/Pegwood(Clone)/Item1"));
             Assert.True(Shown("Root/Mediu/UIkebab_Panel(Clone)"));
             Do($"drag {Kebab}/KebabFoodSelect/Btn_Plate1/plateItem {Kebab}/Pegwood(Clone)", "wait 1");
@@ -81,6 +52,7 @@ namespace HappyKitchen.Tests
         {
             Cook(3);
             Chop();
+            Do("wait 13");
             Skewer();
             Do("wait 14");
             Slider progress = Find("Root/Mediu/UIBarbecue_Panel(Clone)/Slider").GetComponent<Slider>();
@@ -112,12 +84,11 @@ namespace HappyKitchen.Tests
         }
 
         [Fact]
-        public void BlenderTakesSugarAndPouredMilkThenFillsTheMangoJamOverFiveSeconds()
+        public void BlenderTakesSugarAndPouredMilkThenFillsTheMangoJamOverFiveSecondsThenTheFreezerTurnsTheHandleClockwise()
         {
-            Cook(7);
-            for (int i = 0; i < 4; i++) Do($"drag {Chopping}/Peel/Img_Peel/FoodItem {Chopping}/Peel/Img_Peel", "wait 1");
-            Do("wait 4", $"drag {Chopping}/Peel/Img_PeelFoodChild {Chopping}/Btn_Plate", "wait 14",
-               $"drag {Blender}/Plate_Img/PlateFood_Img {Blender}/Blender", "wait 3",
+            Cook(7); // Mango Ice Pop: peel, blender, freeze
+            Peel();
+            Do("wait 13", $"drag {Blender}/Plate_Img/PlateFood_Img {Blender}/Blender", "wait 3",
                $"drag {Blender}/FoodType_Three(Clone) {Blender}/Blender", "wait 5",
                $"drag {Blender}/FoodType_Seven(Clone) {Blender}/Blender", "wait 6");
             Slider progress = Find("Root/Mediu/UIBlenderStirring_Panel(Clone)/Slider").GetComponent<Slider>();
@@ -130,14 +101,24 @@ namespace HappyKitchen.Tests
             Do("wait 8");
             Assert.False(Shown("Root/Mediu/UIBlenderStirring_Panel(Clone)"));
             Assert.True(Shown("Root/Mediu/UIFrozen_Panel(Clone)"));
+            Do("wait 3", $"swipe {Freezer}/Tray 0 100", "wait 3"); // the freezer takes the tray 2 s after it opens
+            Assert.False(Shown(Freezer + "/Tips"));
+            Do($"hold {Freezer}/Handle 1", "wait 1");
+            Assert.Equal("item_mango_mold", SpriteOf(Freezer + "/Tray/Pot/FoodImg")); // 360 of 1800 degrees
+            Do($"hold {Freezer}/Handle 3");
+            Assert.Equal("item_mango_ice_pop", SpriteOf(Freezer + "/Tray/Pot/FoodImg"));
+            Do("wait 4");
+            Assert.False(Shown("Root/Mediu/UIFrozen_Panel(Clone)"));
+            Do("wait 6");
+            Assert.Contains(7, UserBagcomponent.Instan.UserFoodIdBag.Values);
         }
 
         [Fact]
         public void BakeBakesThePizzaInTheOvenThenServesTheDish()
         {
             Cook(14);
-            Do($"drag {Chopping}/Grater/Img_GraterDropFood {Chopping}/Grater/Img_Grater 2", "wait 5",
-               $"drag {Chopping}/Grater/Img_GraterFoodChild {Chopping}/Btn_Plate", "wait 12",
+            Do($"drag {ChopView}/Grater/Img_GraterDropFood {ChopView}/Grater/Img_Grater 2", "wait 5",
+               $"drag {ChopView}/Grater/Img_GraterFoodChild {ChopView}/Btn_Plate", "wait 12",
                $"click {Oven}/Btn_Tray", "wait 1", $"click {Oven}/Oven/Btn_Switch", "wait 5.2");
             Assert.Equal("item_cheese_pizza", SpriteOf(Oven + "/Btn_Tray/FoodImg"));
             Do("wait 8");

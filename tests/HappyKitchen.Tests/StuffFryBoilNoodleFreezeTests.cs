@@ -1,54 +1,16 @@
 using System.Linq;
-using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 namespace HappyKitchen.Tests
 {
-    /// <summary>Stuffing (8), deep-fry (9), boil (10), noodle press (11) and freeze (12), each opened from the step overview.</summary>
+    /// <summary>Stuffing (8), deep-fry (9), boil (10) and noodle press (11), each opened from the step overview (freeze (12): the mango test in SkewerBarbecueBlenderBakeTests).</summary>
     public class StuffFryBoilNoodleFreezeTests : GameTest
     {
-        const string Menu = "Root/Top/UIMenu_Panel(Clone)/Bg";
-        const string Overview = "Root/Top/UIStepMove_Panel(Clone)";
         const string Stuff = "Root/Mediu/UIPacketStuffing_Panel(Clone)/Blue_Bg";
         const string Fry = "Root/Mediu/UIFried_Panel(Clone)";
         const string Boil = "Root/Mediu/UICook_Panel(Clone)/Blue_Bg";
         const string Noodle = "Root/Mediu/UIPressureNoodle_Panel(Clone)/Red_Bg";
-        const string Freezer = "Root/Mediu/UIFrozen_Panel(Clone)/BG/Refrigerator";
-        const string Chopping = "Root/Mediu/ChopVegetables_Panel(Clone)/Blue_Bg";
-
-        /// <summary>Unlocks the dish, enters the restaurant, opens the dish from the menu (found by its picture, turning pages) and
-        /// lets the step overview open its first step, or the step at <paramref name="position"/> (the earlier steps, other jobs,
-        /// taken as done: used only where playing them would make the test long).</summary>
-        private void Cook(int dish, int position = 0)
-        {
-            PlayerPrefs.SetString("UserUnLockFoodId", "1," + dish);
-            Restart();
-            Do("wait 5", "click Root/Home/UIHome_Panel(Clone)/AnimationBg/Btn_Enter", "wait 5",
-               "click Root/Mediu/UIMain_Panel(Clone)/Left/Menu_Btn", "wait 3");
-            string item = null;
-            for (int turn = 0; item == null && turn < 5; turn++)
-            {
-                foreach (Image img in Find(Menu + "/Center").GetComponentsInChildren<Image>())
-                    if (img.name == "Food_Img" && img.sprite != null && img.sprite.name == $"menu_{dish:00}")
-                        item = $"{Menu}/Center/{img.transform.parent.parent.name}/{img.transform.parent.name}";
-                if (item == null) Do($"click {Menu}/Border/Btn_Right", "wait 2");
-            }
-            Do($"click {item}", "wait 1");
-            StepMoveComponent.CuurenStepMoveIndex = position;
-            Do("wait 11");
-        }
-
-        /// <summary>Plays the chop step before this step: cuts along the hint line as the counters ask, plates the food.</summary>
-        private static void Chop()
-        {
-            for (int i = 0; i < 10 && Shown(Chopping + "/Chop/TipsLine_Img"); i++)
-                Do(SpriteOf(Chopping + "/Chop/Row_Icon/Num_Img").EndsWith("_0") ? $"swipe {Chopping}/Chop/TipsLine_Img 100 0"
-                    : $"swipe {Chopping}/Chop/TipsLine_Img 0 100", "wait 0.3");
-            Do("wait 3", $"drag {Chopping}/Chop/Ingredients_Img {Chopping}/Btn_Plate", "wait 14");
-        }
-
-        private static string SpriteOf(string path) => Find(path).GetComponent<Image>().sprite?.name;
 
         private static float Progress(string path) => Find(path).GetComponent<Slider>().value;
 
@@ -109,7 +71,7 @@ namespace HappyKitchen.Tests
         {
             Cook(8); // Corn Shrimp Cakes: chop, deep-fry
             Chop();
-            Do($"click {Fry}/GreenBg/Btn_Switch", "wait 5");
+            Do("wait 13", $"click {Fry}/GreenBg/Btn_Switch", "wait 5");
             Assert.Equal(20f, Progress(Fry + "/Slider")); // the plate comes at the step's value and the fire waits
             for (int i = 1; i <= 5; i++)
                 Do($"drag {Fry}/GreenBg/Btn_Plate/plateItem{i} {Fry}/GreenBg/TuckNet", "wait 1");
@@ -133,7 +95,7 @@ namespace HappyKitchen.Tests
         {
             Cook(11); // Tomato Soup: chop, boil
             Chop();
-            Do($"click {Boil}/Btn_Switch", "wait 2", $"drag {Boil}/FoodType_Seven(Clone) {Boil}/Pot", "wait 6",
+            Do("wait 13", $"click {Boil}/Btn_Switch", "wait 2", $"drag {Boil}/FoodType_Seven(Clone) {Boil}/Pot", "wait 6",
                $"drag {Boil}/Plate_Img/PlateFood_Img {Boil}/Pot", "wait 14");
             Assert.Equal(50f, Progress(Boil + "/Slider")); // starch, sesame oil and salt wait under the lid
             Do($"click {Boil}/Pot/Btn_PotCover", "wait 2", $"drag {Boil}/FoodType_Four(Clone)/Img_Food {Boil}/Pot", "wait 2",
@@ -179,22 +141,6 @@ namespace HappyKitchen.Tests
             Assert.False(Shown(Noodle));
             Do("wait 10");
             Assert.True(Shown("Root/Mediu/UIStirFry_Panel(Clone)"));
-        }
-
-        [Fact]
-        public void FreezerTurnsTheHandleClockwiseAndFreezesTheIcePop()
-        {
-            Cook(7, 2); // Mango Ice Pop: peel, blender, freeze (peel and blender taken as done: playing both makes the test long)
-            Do($"swipe {Freezer}/Tray 0 100", "wait 3");
-            Assert.False(Shown(Freezer + "/Tips"));
-            Do($"hold {Freezer}/Handle 1", "wait 1");
-            Assert.Equal("item_mango_mold", SpriteOf(Freezer + "/Tray/Pot/FoodImg")); // 360 of 1800 degrees
-            Do($"hold {Freezer}/Handle 3");
-            Assert.Equal("item_mango_ice_pop", SpriteOf(Freezer + "/Tray/Pot/FoodImg"));
-            Do("wait 4");
-            Assert.False(Shown("Root/Mediu/UIFrozen_Panel(Clone)"));
-            Do("wait 6");
-            Assert.Contains(7, UserBagcomponent.Instan.UserFoodIdBag.Values);
         }
     }
 }
