@@ -54,12 +54,7 @@ namespace UnityEngine
         public static bool Drag(GameObject go, GameObject target, float seconds = 0f)
         {
             if (!IsLive(go) || !IsLive(target)) return false;
-            PointerEventData data = Press(go);
-            GameObject downTarget = Send<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown(d));
-            GameObject dragTarget = DragHandlerOf(go);
-            Frame();
-            data.pointerCurrentRaycast.gameObject = go;
-            if (dragTarget != null) Execute<IBeginDragHandler>(dragTarget, data, (h, d) => h.OnBeginDrag(d));
+            PointerEventData data = BeginDrag(go, out GameObject downTarget, out GameObject dragTarget);
             Vector2 from = ScreenPos(go);
             Vector2 to = IsLive(target) ? ScreenPos(target) : from;
             for (int i = 1; i <= DragFrames; i++)
@@ -77,12 +72,7 @@ namespace UnityEngine
         public static bool Swipe(GameObject go, float dx, float dy)
         {
             if (!IsLive(go)) return false;
-            PointerEventData data = Press(go);
-            GameObject downTarget = Send<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown(d));
-            GameObject dragTarget = DragHandlerOf(go);
-            Frame();
-            data.pointerCurrentRaycast.gameObject = go;
-            if (dragTarget != null) Execute<IBeginDragHandler>(dragTarget, data, (h, d) => h.OnBeginDrag(d));
+            PointerEventData data = BeginDrag(go, out GameObject downTarget, out GameObject dragTarget);
             Vector2 from = Input.pointerPosition;
             Vector2 by = new Vector2(dx, dy);
             for (int i = 1; i <= SwipeFrames; i++)
@@ -95,12 +85,7 @@ namespace UnityEngine
         public static bool Hold(GameObject go, float seconds)
         {
             if (!IsLive(go)) return false;
-            PointerEventData data = Press(go);
-            GameObject downTarget = Send<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown(d));
-            GameObject dragTarget = DragHandlerOf(go);
-            Frame();
-            data.pointerCurrentRaycast.gameObject = go;
-            if (dragTarget != null) Execute<IBeginDragHandler>(dragTarget, data, (h, d) => h.OnBeginDrag(d));
+            PointerEventData data = BeginDrag(go, out GameObject downTarget, out GameObject dragTarget);
             Vector2 centre = data.pressPosition;
             int frames = FramesFor(seconds);
             for (int i = 1; i <= frames; i++)
@@ -161,6 +146,18 @@ namespace UnityEngine
             data.pointerCurrentRaycast = Hit(over, p);
             if (IsLive(dragTarget)) Execute<IDragHandler>(dragTarget, data, (h, d) => h.OnDrag(d));
             Frame();
+        }
+
+        /// <summary>Press on go (pointer down), a frame, then begin-drag on go's drag handler if it has one.</summary>
+        static PointerEventData BeginDrag(GameObject go, out GameObject downTarget, out GameObject dragTarget)
+        {
+            PointerEventData data = Press(go);
+            downTarget = Send<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown(d));
+            dragTarget = DragHandlerOf(go);
+            Frame();
+            data.pointerCurrentRaycast.gameObject = go;
+            if (dragTarget != null) Execute<IBeginDragHandler>(dragTarget, data, (h, d) => h.OnBeginDrag(d));
+            return data;
         }
 
         static bool EndDrag(PointerEventData data, GameObject downTarget, GameObject dragTarget, GameObject over)
