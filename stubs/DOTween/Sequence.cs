@@ -113,15 +113,7 @@ namespace DG.Tweening
             if (!MoveTimeline(timelinePos, target, silent)) return false;
             fullPosition = newFull;
             isComplete = complete;
-            if (silent) return true;
-            Fire(onUpdate);
-            if (!active) return false;
-            if (complete && !wasComplete)
-            {
-                Fire(onComplete);
-                if (!active) return false;
-            }
-            return true;
+            return silent || FireStep(complete, wasComplete);
         }
 
         // Moves the timeline from one (raw) position to another, playing the nested tweens and callbacks between.

@@ -54,6 +54,15 @@ namespace DG.Tweening
             }
         }
 
+        // Fires OnUpdate, then OnComplete on the step that completes; false when a callback killed the tween.
+        internal bool FireStep(bool complete, bool wasComplete)
+        {
+            Fire(onUpdate);
+            if (!active) return false;
+            if (complete && !wasComplete) Fire(onComplete);
+            return active;
+        }
+
         // Splits a time into a loop index and a position inside that loop.
         internal void Split(float full, out int loopIdx, out float pos, out bool complete)
         {
@@ -137,15 +146,7 @@ namespace DG.Tweening
             Apply(eased, loopType == LoopType.Incremental ? loopIdx : 0);
             bool wasComplete = isComplete;
             isComplete = complete;
-            if (silent) return true;
-            Fire(onUpdate);
-            if (!active) return false;
-            if (complete && !wasComplete)
-            {
-                Fire(onComplete);
-                if (!active) return false;
-            }
-            return true;
+            return silent || FireStep(complete, wasComplete);
         }
     }
 }
