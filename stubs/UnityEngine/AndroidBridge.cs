@@ -12,12 +12,7 @@ namespace UnityEngine
     {
         internal readonly string m_ClassName;
         public AndroidJavaObject(string className, params object[] args) { m_ClassName = className; }
-        public void Call(string methodName, params object[] args) => AndroidBridge.Answer(m_ClassName, methodName, args);
-        public T Call<T>(string methodName, params object[] args) => AndroidBridge.Convert<T>(AndroidBridge.Answer(m_ClassName, methodName, args));
         public void CallStatic(string methodName, params object[] args) => AndroidBridge.Answer(m_ClassName, methodName, args);
-        public T CallStatic<T>(string methodName, params object[] args) => AndroidBridge.Convert<T>(AndroidBridge.Answer(m_ClassName, methodName, args));
-        public T Get<T>(string fieldName) => AndroidBridge.Convert<T>(AndroidBridge.Answer(m_ClassName, "get:" + fieldName, Array.Empty<object>()));
-        public T GetStatic<T>(string fieldName) => AndroidBridge.Convert<T>(AndroidBridge.Answer(m_ClassName, "get:" + fieldName, Array.Empty<object>()));
         public void Dispose() { }
     }
 
@@ -29,14 +24,10 @@ namespace UnityEngine
     /// <summary>The Java side of the game's SDK, as the stand-in plays it.</summary>
     public static class AndroidBridge
     {
-        /// <summary>Hook for the stand-in's own use: sees every Java call (class, method, args); may return the Java result.</summary>
-        internal static Func<string, string, object[], object> OnCall = null;
-
-        /// <summary>One Java call from the game. Returns the Java method's result (null for void).</summary>
-        internal static object Answer(string className, string methodName, object[] args)
+        /// <summary>One Java call from the game (all are void: the answers come back as messages).</summary>
+        internal static void Answer(string className, string methodName, object[] args)
         {
             Debug.Log("[Android] " + className + "." + methodName + "(" + string.Join(", ", args ?? Array.Empty<object>()) + ")");
-            object result = OnCall?.Invoke(className, methodName, args);
             switch (methodName)
             {
                 case "gameStart":
@@ -73,7 +64,6 @@ namespace UnityEngine
                     break;
                 case "useRedemptionCode": Send("OnRemptionCodeComplete", "false"); break;
             }
-            return result;
         }
 
         /// <summary>Billing: false answers every purchase unpaid. Only a test's own call sets it.</summary>
@@ -98,12 +88,5 @@ namespace UnityEngine
 
         /// <summary>Clears the Java side's state (Simulator.Reset).</summary>
         internal static void Reset() { queue.Clear(); Paid = false; }
-
-        internal static T Convert<T>(object v)
-        {
-            if (v == null) return default;
-            if (v is T t) return t;
-            return (T)System.Convert.ChangeType(v, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
-        }
     }
 }

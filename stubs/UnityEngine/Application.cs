@@ -26,10 +26,8 @@ namespace UnityEngine
         public const string Identifier = "com.torrovo.happykitchenworld.free";
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static bool isEditor => false;
-        public static bool isMobilePlatform => true;
         public static bool isPlaying => true;
         public static string identifier => Identifier;
-        public static string version => "1.0";
         /// <summary>Chinese when LANG starts with zh, else English.</summary>
         public static SystemLanguage systemLanguage
         {
@@ -42,11 +40,7 @@ namespace UnityEngine
         /// <summary>&lt;DeviceFolder&gt;/Android/data/com.torrovo.happykitchenworld.free/files</summary>
         public static string persistentDataPath => Path.Combine(Simulator.DeviceFolder, "Android", "data", Identifier, "files");
         public static string dataPath => Path.Combine(Simulator.DeviceFolder, "data", "app", Identifier, "base.apk");
-        public static string streamingAssetsPath => "jar:file://" + dataPath + "!/assets";
-        public static string temporaryCachePath => Path.Combine(Simulator.DeviceFolder, "Android", "data", Identifier, "cache");
-        public static int targetFrameRate { get; set; } = 30;
         public static void OpenURL(string url) => Debug.Log("[Application.OpenURL] " + url);
-        public static void Quit() => Debug.Log("[Application.Quit]");
     }
 
     public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
@@ -55,13 +49,10 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.WriteLine(Str(message));
         public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Console.WriteLine("[Warning] " + Str(message));
         public static void LogWarning(object message, Object context) => LogWarning(message);
-        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
         public static void LogError(object message) => Console.Error.WriteLine("[Error] " + Str(message));
         public static void LogError(object message, Object context) => LogError(message);
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception exception) => Console.Error.WriteLine("[Exception] " + exception);
         public static void LogException(Exception exception, Object context) => LogException(exception);
         static string Str(object o) => o == null ? "Null" : o.ToString();
@@ -71,33 +62,22 @@ namespace UnityEngine
     {
         public static int width => 1920;
         public static int height => 1080;
-        public static float dpi => 320f;
-        public static int sleepTimeout { get; set; }
     }
-
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
     /// <summary>The simulated clock: frames of Simulator.FrameTime seconds.</summary>
     public static class Time
     {
-        internal static double s_Time, s_RealTime;
+        internal static double s_Time;
         static int s_FrameCount;
         public static float time => (float)s_Time;
-        public static float unscaledTime => (float)s_RealTime;
-        public static float realtimeSinceStartup => (float)s_RealTime;
-        public static float timeSinceLevelLoad => (float)s_Time;
         public static float deltaTime => Simulator.FrameTime * timeScale;
-        public static float unscaledDeltaTime => Simulator.FrameTime;
-        public static float smoothDeltaTime => deltaTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount => s_FrameCount;
         internal static void Advance(float dt)
         {
             s_FrameCount++;
             s_Time += dt * timeScale;
-            s_RealTime += dt;
         }
-        internal static void ResetClock() { s_Time = 0; s_RealTime = 0; s_FrameCount = 0; timeScale = 1f; }
+        internal static void ResetClock() { s_Time = 0; s_FrameCount = 0; timeScale = 1f; }
     }
 }

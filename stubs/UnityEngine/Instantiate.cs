@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's Object.Instantiate (Unity engine): a deep copy of a GameObject hierarchy and its components.
 // As Unity does, each component copy is made fresh (constructor and field initialisers run) and then gets the values of the
-// original's serialised fields (public or [SerializeField], of serialisable types; for the stand-in's own component types
+// original's serialised fields (public, of serialisable types; for the stand-in's own component types
 // all plain-value, string and engine-object fields); references to objects inside the copied hierarchy point to the copies.
 using System;
 using System.Collections;
@@ -83,7 +83,7 @@ namespace UnityEngine
             dt.m_LocalScale = st.m_LocalScale;
             if (st is RectTransform sr && dt is RectTransform dr)
             {
-                dr.m_SizeDelta = sr.m_SizeDelta; dr.m_Pivot = sr.m_Pivot; dr.m_AnchorMin = sr.m_AnchorMin; dr.m_AnchorMax = sr.m_AnchorMax;
+                dr.m_SizeDelta = sr.m_SizeDelta; dr.m_Pivot = sr.m_Pivot;
             }
             foreach (var c in src.m_Components)
             {
@@ -130,7 +130,7 @@ namespace UnityEngine
         static bool UnitySerialized(FieldInfo f)
         {
             if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
-            if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) return false;
+            if (!f.IsPublic) return false;   // no private field of the game is [SerializeField]
             return SerializableType(f.FieldType, true);
         }
         static bool SerializableType(Type t, bool allowCollection)

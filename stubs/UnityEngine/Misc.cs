@@ -1,5 +1,5 @@
 // Stand-in for smaller UnityEngine types (Unity engine): Camera, RectTransformUtility (plain: world x,y = screen x,y),
-// LayerMask, the inspector attributes, WWW (offline: no request leaves the machine) and JsonUtility (System.Text.Json,
+// LayerMask, the inspector attribute HideInInspector, WWW (offline: no request leaves the machine) and JsonUtility (System.Text.Json,
 // fields only as Unity serialises them).
 using System;
 using System.Collections.Generic;
@@ -24,15 +24,9 @@ namespace UnityEngine
                 return null;
             }
         }
-        public bool orthographic { get; set; } = true;
-        public float orthographicSize { get; set; } = 5f;
-        public float fieldOfView { get; set; } = 60f;
         public float depth { get; set; }
-        public Color backgroundColor { get; set; }
         public Vector3 WorldToScreenPoint(Vector3 position) => position;
         public Vector3 ScreenToWorldPoint(Vector3 position) => position;
-        public Vector3 WorldToViewportPoint(Vector3 position) => new Vector3(position.x / Screen.width, position.y / Screen.height, position.z);
-        public Vector3 ViewportToWorldPoint(Vector3 position) => new Vector3(position.x * Screen.width, position.y * Screen.height, position.z);
     }
 
     public static class RectTransformUtility
@@ -51,13 +45,6 @@ namespace UnityEngine
             worldPoint = new Vector3(screenPoint.x, screenPoint.y, rect != null ? rect.position.z : 0f);
             return true;
         }
-        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
-        {
-            Vector3 l = rect.InverseTransformPoint(new Vector3(screenPoint.x, screenPoint.y, rect.position.z));
-            localPoint = new Vector2(l.x, l.y);
-            return true;
-        }
-        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) => new Vector2(worldPoint.x, worldPoint.y);
     }
 
     public struct LayerMask
@@ -65,23 +52,12 @@ namespace UnityEngine
         static readonly string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
         public int value { get; set; }
         public static int NameToLayer(string layerName) => Array.IndexOf(s_Names, layerName) is int i && i >= 0 && layerName != "" ? i : -1;
-        public static string LayerToName(int layer) => layer >= 0 && layer < s_Names.Length ? s_Names[layer] : "";
-        public static int GetMask(params string[] layerNames) { int m = 0; foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
         public static implicit operator int(LayerMask mask) => mask.value;
         public static implicit operator LayerMask(int intVal) => new LayerMask { value = intVal };
     }
 
     // ---- inspector attributes (no effect here) ----
-    public sealed class SerializeField : Attribute { }
     public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public readonly float height; public SpaceAttribute() { height = 8; } public SpaceAttribute(float height) { this.height = height; } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
 
     /// <summary>Offline: every request ends at once with an error, as with no network; nothing leaves the machine.</summary>
     public class WWW : CustomYieldInstruction, IDisposable
@@ -101,15 +77,13 @@ namespace UnityEngine
 
     public static class JsonUtility
     {
-        static readonly JsonSerializerOptions s_Options = MakeOptions(false);
-        static readonly JsonSerializerOptions s_Pretty = MakeOptions(true);
+        static readonly JsonSerializerOptions s_Options = MakeOptions();
 
-        static JsonSerializerOptions MakeOptions(bool indented)
+        static JsonSerializerOptions MakeOptions()
         {
             var o = new JsonSerializerOptions
             {
                 IncludeFields = true,
-                WriteIndented = indented,
                 NumberHandling = JsonNumberHandling.AllowReadingFromString | JsonNumberHandling.AllowNamedFloatingPointLiterals,
                 AllowTrailingCommas = true,
                 ReadCommentHandling = JsonCommentHandling.Skip,
@@ -120,7 +94,7 @@ namespace UnityEngine
             return o;
         }
 
-        /// <summary>As Unity: public fields and [SerializeField] private fields; no properties, no [NonSerialized], no engine objects.</summary>
+        /// <summary>As Unity: public fields (the game marks no private field [SerializeField]); no properties, no [NonSerialized], no engine objects.</summary>
         static void UnityFieldsOnly(JsonTypeInfo ti)
         {
             if (ti.Kind != JsonTypeInfoKind.Object) return;
@@ -133,29 +107,10 @@ namespace UnityEngine
                 }
                 else ti.Properties.RemoveAt(i);
             }
-            foreach (var f in ti.Type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
-            {
-                if (!f.IsDefined(typeof(SerializeField), false) || typeof(Object).IsAssignableFrom(f.FieldType)) continue;
-                var fi = f;
-                var p = ti.CreateJsonPropertyInfo(fi.FieldType, fi.Name);
-                p.Get = o => fi.GetValue(o);
-                p.Set = (o, v) => fi.SetValue(o, v);
-                ti.Properties.Add(p);
-            }
         }
 
         public static T FromJson<T>(string json) => string.IsNullOrEmpty(json) ? default : JsonSerializer.Deserialize<T>(json, s_Options);
         public static object FromJson(string json, Type type) => string.IsNullOrEmpty(json) ? null : JsonSerializer.Deserialize(json, type, s_Options);
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            var fresh = FromJson(json, objectToOverwrite.GetType());
-            var doc = JsonDocument.Parse(json);
-            for (Type t = objectToOverwrite.GetType(); t != null && t != typeof(object); t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (doc.RootElement.TryGetProperty(f.Name, out _)) f.SetValue(objectToOverwrite, f.GetValue(fresh));
-        }
-        public static string ToJson(object obj) => ToJson(obj, false);
-        public static string ToJson(object obj, bool prettyPrint) => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? s_Pretty : s_Options);
     }
 }
 

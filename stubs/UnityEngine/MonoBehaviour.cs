@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's MonoBehaviour and coroutine types (Unity engine): Invoke/InvokeRepeating/CancelInvoke/IsInvoking,
-// StartCoroutine/StopCoroutine, Coroutine, YieldInstruction, WaitForSeconds, WaitForEndOfFrame, WaitUntil, WaitWhile.
+// StartCoroutine/StopCoroutine, Coroutine, YieldInstruction, WaitForSeconds, WaitForEndOfFrame, CustomYieldInstruction.
 // The life calls (Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy) are made by Simulator on the simulated clock.
 using System;
 using System.Collections;
@@ -9,8 +9,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool m_Awoken, m_Started, m_OnEnabledCalled;
-
-        public static void print(object message) => Debug.Log(message);
 
         public void Invoke(string methodName, float time) => Simulator.AddInvoke(this, methodName, time, -1f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Simulator.AddInvoke(this, methodName, time, repeatRate);
@@ -33,7 +31,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) => Simulator.StopCoroutine(this, null, routine);
         /// <summary>As in Unity, stops only coroutines started by name; the game starts none that way.</summary>
         public void StopCoroutine(string methodName) { }
-        public void StopAllCoroutines() => Simulator.StopAllCoroutines(this);
     }
 
     public class YieldInstruction { }
@@ -57,23 +54,7 @@ namespace UnityEngine
         internal float m_Seconds;
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        double m_End = -1;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_End < 0) m_End = Time.s_RealTime + waitTime;
-                if (Time.s_RealTime + 1e-6 < m_End) return true;
-                m_End = -1; return false;
-            }
-        }
-    }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -81,17 +62,5 @@ namespace UnityEngine
         public object Current => null;
         public bool MoveNext() => keepWaiting;
         public virtual void Reset() { }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => !m_Predicate();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => m_Predicate();
     }
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
         internal bool m_Destroyed;
 
         public virtual string name { get => m_Name; set => m_Name = value ?? ""; }
-        public int GetInstanceID() => m_InstanceId;
         public override string ToString() => IsNull(this) ? "null" : name + " (" + GetType().FullName + ")";
         public override bool Equals(object other) => other is Object o ? this == o : (other == null && IsNull(this));
         public override int GetHashCode() => m_InstanceId;
@@ -49,25 +48,6 @@ namespace UnityEngine
         {
             if (IsNull(obj)) return;
             Simulator.QueueDestroy(obj, t);
-        }
-        public static void DestroyImmediate(Object obj) => Simulator.DestroyNow(obj);
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Simulator.DestroyNow(obj);
-        public static void DontDestroyOnLoad(Object target) { }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (var go in Simulator.AllSceneObjects(false))
-                foreach (var c in go.m_Components)
-                    if (c is T t && (!(c is Behaviour b) || b.enabled)) return t;
-            return null;
-        }
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            var list = new List<T>();
-            foreach (var go in Simulator.AllSceneObjects(false))
-                foreach (var c in go.m_Components)
-                    if (c is T t && (!(c is Behaviour b) || b.enabled)) list.Add(t);
-            return list.ToArray();
         }
     }
 
@@ -145,9 +125,6 @@ namespace UnityEngine
             if (type == null || !typeof(Component).IsAssignableFrom(type)) throw new ArgumentException("AddComponent: not a Component type: " + type);
             if (typeof(Transform).IsAssignableFrom(type)) return m_Transform;
             if (type.IsAbstract || type.IsInterface) { Debug.LogError("AddComponent asking for invalid type " + type.Name); return null; }
-            foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var rt in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (rt != null && GetComponentNoCreate(rt) == null) AddComponent(rt);
             var c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = this;
             m_Components.Add(c);
@@ -294,12 +271,6 @@ namespace UnityEngine
             foreach (var go in Simulator.AllSceneObjects(true)) if (go.tag == tag) return go;
             return null;
         }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var list = new List<GameObject>();
-            foreach (var go in Simulator.AllSceneObjects(true)) if (go.tag == tag) list.Add(go);
-            return list.ToArray();
-        }
     }
 
     public class Component : Object
@@ -339,15 +310,5 @@ namespace UnityEngine
                 if (this is MonoBehaviour mb && !m_Destroyed) Simulator.RefreshBehaviour(mb);
             }
         }
-        public bool isActiveAndEnabled => m_Enabled && m_GameObject != null && m_GameObject.IsLive;
-    }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        internal Type m_Type0, m_Type1, m_Type2;
-        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
     }
 }

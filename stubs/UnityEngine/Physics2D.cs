@@ -6,9 +6,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
-    public enum ForceMode2D { Force = 0, Impulse = 1 }
-
     public class Collider2D : Behaviour
     {
         public bool isTrigger { get; set; }
@@ -38,26 +35,15 @@ namespace UnityEngine
 
     public sealed class Rigidbody2D : Component
     {
-        public RigidbodyType2D bodyType { get; set; }
-        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        public float gravityScale { get; set; } = 1f;
-        public float mass { get; set; } = 1f;
         public Vector2 velocity { get; set; }
-        public float angularVelocity { get; set; }
-        public bool simulated { get; set; } = true;
-        /// <summary>Kept as velocity only; the stand-in moves nothing.</summary>
-        public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
-        public void AddForce(Vector2 force, ForceMode2D mode) { velocity += mode == ForceMode2D.Impulse ? force / mass : force * (Time.deltaTime / mass); }
+        /// <summary>Kept as velocity only (mass 1); the stand-in moves nothing.</summary>
+        public void AddForce(Vector2 force) { velocity += force * Time.deltaTime; }
     }
 
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody { get; internal set; }
-        public Rigidbody2D otherRigidbody { get; internal set; }
         public GameObject gameObject => collider != null ? collider.gameObject : null;
-        public Transform transform => collider != null ? collider.transform : null;
     }
 
     public static partial class Simulator
@@ -106,8 +92,8 @@ namespace UnityEngine
             }
             else
             {
-                SendContact(a, "OnCollision" + suffix, new Collision2D { collider = b, otherCollider = a, rigidbody = b.attachedRigidbody, otherRigidbody = a.attachedRigidbody });
-                SendContact(b, "OnCollision" + suffix, new Collision2D { collider = a, otherCollider = b, rigidbody = a.attachedRigidbody, otherRigidbody = b.attachedRigidbody });
+                SendContact(a, "OnCollision" + suffix, new Collision2D { collider = b });
+                SendContact(b, "OnCollision" + suffix, new Collision2D { collider = a });
             }
         }
         static void SendContact(Collider2D self, string message, object arg)

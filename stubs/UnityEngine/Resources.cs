@@ -95,8 +95,6 @@ namespace UnityEngine
         public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest(Load(path, typeof(T)));
         public static ResourceRequest LoadAsync(string path) => new ResourceRequest(Load(path, typeof(Object)));
         public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest(Load(path, type));
-        public static void UnloadAsset(Object assetToUnload) { }
-        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
     }
 
     /// <summary>Done at once.</summary>
@@ -141,11 +139,7 @@ namespace UnityEngine
         internal int m_Width, m_Height;
         public virtual int width { get => m_Width; set => m_Width = value; }
         public virtual int height { get => m_Height; set => m_Height = value; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
     }
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, BGRA32 = 14 }
 
     public sealed class Texture2D : Texture
@@ -196,7 +190,6 @@ namespace UnityEngine
             Chunk(png, "IEND", Array.Empty<byte>());
             return png.ToArray();
         }
-        public byte[] EncodeToJPG() => EncodeToPNG();
 
         static void WriteBE(byte[] b, int o, uint v) { b[o] = (byte)(v >> 24); b[o + 1] = (byte)(v >> 16); b[o + 2] = (byte)(v >> 8); b[o + 3] = (byte)v; }
         static void Chunk(Stream s, string type, byte[] data)
@@ -275,9 +268,7 @@ namespace UnityEngine
         double m_StartTime;
         public AudioClip clip { get => m_Clip; set => m_Clip = value; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public bool isPlaying
         {
@@ -292,9 +283,6 @@ namespace UnityEngine
         public void Play(ulong delay) => Play();
         public void Stop() { m_Playing = false; m_Paused = false; }
         public void Pause() { if (isPlaying) m_Paused = true; }
-        public void UnPause() { if (m_Paused) { m_Paused = false; } }
-        public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
     }
 
     /// <summary>Play state only; nothing is drawn.</summary>

@@ -190,7 +190,8 @@ namespace UnityEngine
 
         // As Unity's raycast hits the topmost graphic: the last active object drawn after go (later in the hierarchy, so not its
         // ancestor) with an ICanvasRaycastFilter (the guide mask) that answers true for the click point takes the click instead of go.
-        // Placeholders have 0x0 rects, so such a filter's object is taken to cover the whole screen. And placeholders all sit at the
+        // Placeholders' rects are not the missing art's: every RectTransform starts at sizeDelta 100x100 (Transform.cs), so a
+        // filter's object is taken to cover the whole screen (its own rect is not checked). And placeholders all sit at the
         // origin, one over another, so the filter is asked about a point that only go (and its children) covers: go is set aside
         // for the question and put back. Null when nothing covers go.
         static GameObject CoverOver(GameObject go)

@@ -93,7 +93,8 @@ namespace UnityEngine
         }
 
         /// <summary>A fresh start of the app's process, as Unity's domain reload: the static fields of the scripts in
-        /// this assembly get their first values again (constants stay; static readonly fields are left as they are).</summary>
+        /// this assembly get their first values again (constants stay). Writable statics are cleared and then set again by the
+        /// type's initializer, which is run again; static readonly fields are not cleared, but that initializer assigns them anew.</summary>
         public static void ReloadStatics(Assembly scripts)
         {
             const BindingFlags statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;

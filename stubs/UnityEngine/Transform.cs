@@ -1,14 +1,13 @@
 // Stand-in for UnityEngine's Transform and RectTransform (Unity engine): a real parent/child tree with local and world
 // position, rotation and scale. Every GameObject here carries a RectTransform (world x,y = screen x,y; UI on an overlay canvas).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum Space { World = 0, Self = 1 }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform m_Parent;
         internal readonly List<Transform> m_Children = new List<Transform>();
@@ -52,8 +51,6 @@ namespace UnityEngine
             v = Quaternion.Inverse(m_LocalRotation) * (v - m_LocalPosition);
             return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
         static float Div(float a, float b) => b == 0f ? 0f : a / b;
 
         public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
@@ -71,13 +68,6 @@ namespace UnityEngine
             if (relativeTo == Space.Self) localRotation = m_LocalRotation * q;
             else rotation = q * rotation;
         }
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            if (relativeTo == Space.World) position = position + translation;
-            else position = position + TransformDirection(translation);
-        }
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
 
         // ---- hierarchy ----
         public Transform parent { get => m_Parent; set => SetParent(value, true); }
@@ -89,7 +79,6 @@ namespace UnityEngine
             return m_Children[index];
         }
         public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_Parent) if (t == p) return true; return false; }
-        public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
@@ -126,17 +115,9 @@ namespace UnityEngine
             var list = m_Parent.m_Children; list.Remove(this);
             list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
         }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
         /// <summary>Child by name or "A/B" path (inactive ones too). On a placeholder prefab a missing child is made.</summary>
-        public Transform Find(string path) => FindImpl(path, true);
-        /// <summary>The stand-in's own lookup: never makes placeholder children.</summary>
-        internal Transform FindNoCreate(string path) => FindImpl(path, false);
-        /// <summary>The children as they are (the stand-in's own use; makes nothing).</summary>
-        internal IEnumerable<Transform> ChildrenNoCreate => m_Children.ToArray();
-
-        Transform FindImpl(string path, bool create)
+        public Transform Find(string path)
         {
             if (path == null) return null;
             Transform t = this;
@@ -147,7 +128,7 @@ namespace UnityEngine
                 foreach (var ch in t.m_Children) if (!ch.m_Destroyed && ch.m_GameObject.m_Name == part) { next = ch; break; }
                 if (next == null)
                 {
-                    if (!create || !t.m_GameObject.IsPlaceholder) return null;
+                    if (!t.m_GameObject.IsPlaceholder) return null;
                     next = MakePlaceholderChild(t, part);
                 }
                 t = next;
@@ -171,12 +152,9 @@ namespace UnityEngine
     public sealed class RectTransform : Transform
     {
         public enum Axis { Horizontal = 0, Vertical = 1 }
-        public enum Edge { Left = 0, Right = 1, Top = 2, Bottom = 3 }
 
         internal Vector2 m_SizeDelta = new Vector2(100f, 100f);
         internal Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
-        internal Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
-        internal Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
 
         internal RectTransform() { }
 
@@ -193,8 +171,6 @@ namespace UnityEngine
         }
         public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
         public Vector2 pivot { get => m_Pivot; set => m_Pivot = value; }
-        public Vector2 anchorMin { get => m_AnchorMin; set => m_AnchorMin = value; }
-        public Vector2 anchorMax { get => m_AnchorMax; set => m_AnchorMax = value; }
         /// <summary>Local rect: sizeDelta around the pivot.</summary>
         public Rect rect => new Rect(-m_Pivot.x * m_SizeDelta.x, -m_Pivot.y * m_SizeDelta.y, m_SizeDelta.x, m_SizeDelta.y);
         public Vector2 offsetMin
@@ -222,14 +198,6 @@ namespace UnityEngine
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
             if (axis == Axis.Horizontal) m_SizeDelta.x = size; else m_SizeDelta.y = size;
-        }
-        public void GetWorldCorners(Vector3[] corners)
-        {
-            Rect r = rect;
-            corners[0] = TransformPoint(new Vector3(r.xMin, r.yMin, 0));
-            corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0));
-            corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0));
-            corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0));
         }
     }
 }
