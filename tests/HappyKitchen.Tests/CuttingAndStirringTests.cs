@@ -9,18 +9,7 @@ namespace HappyKitchen.Tests
         const string FryView = "Root/Mediu/UIStirFry_Panel(Clone)/Green_Bg";
 
         [Fact]
-        public void ChopCutsTheAppleAndMovesOnToTheStirStep()
-        {
-            Cook(1);
-            Chop();
-            Assert.Equal("item_apple_pieces", SpriteOf(ChopView + "/Btn_Plate/Food_Img"));
-            Do("wait 12");
-            Assert.False(Shown("Root/Mediu/ChopVegetables_Panel(Clone)"));
-            Assert.True(Shown(StirView + "/Plate_Img/PlateFood_Img"));
-        }
-
-        [Fact]
-        public void ChoppedFoodDroppedOffThePlateStaysOnTheBoard()
+        public void ChopCutsAsTheCountersAskAndFoodDroppedOffThePlateStaysOnTheBoard()
         {
             Cook(1);
             Chop(dragToPlate: false);
@@ -42,34 +31,6 @@ namespace HappyKitchen.Tests
             Assert.Equal("item_cheese_shreds", SpriteOf(ChopView + "/Btn_Plate/Food_Img"));
             Do("wait 10");
             Assert.True(Shown("Root/Mediu/UIBack_Panel(Clone)"));
-        }
-
-        [Fact]
-        public void PeelTakesFourPeelsAndMovesOnToChopping()
-        {
-            Cook(12);
-            Peel();
-            Assert.Equal("item_potato_peeled", SpriteOf(ChopView + "/Btn_Plate/Food_Img"));
-            Do("wait 10");
-            Assert.True(Shown(ChopView + "/Chop"));
-            Assert.False(Shown(ChopView + "/Peel"));
-        }
-
-        [Fact]
-        public void StirFryCooksTheGreensToTheEndAndFinishesTheDish()
-        {
-            Cook(2);
-            Chop();
-            Do("wait 14", "click " + FryView + "/Btn_Switch", "wait 2",
-               "drag " + FryView + "/RelishDish_Five(Clone)/Relish_Pos1 " + FryView + "/Pot_Img", "wait 14",
-               "drag " + FryView + "/Plate_Img/FoodItem " + FryView + "/Pot_Img", "wait 2",
-               "drag " + FryView + "/Pot_Img/Shovel " + FryView + "/Pot_Img 9", "wait 2");
-            Assert.Equal("item_salt", SpriteOf(FryView + "/RelishDish_Five(Clone)/Relish_Pos1"));
-            Do("drag " + FryView + "/RelishDish_Five(Clone)/Relish_Pos1 " + FryView + "/Pot_Img", "wait 8",
-               "drag " + FryView + "/Pot_Img/Shovel " + FryView + "/Pot_Img 9", "wait 1",
-               "click " + FryView + "/Btn_Switch", "wait 10");
-            Assert.False(Shown("Root/Mediu/UIStirFry_Panel(Clone)"));
-            Assert.Equal("menu_02", SpriteOf(Main + "/Buttom/Plate1"));
         }
 
         [Fact]

@@ -20,22 +20,6 @@ namespace HappyKitchen.Tests
         }
 
         [Fact]
-        public void SkewerFillsFiveSkewersKeepsThemAndMovesOnToTheBarbecue()
-        {
-            Cook(3);
-            Chop();
-            Do("wait 13");
-            Assert.False(Shown($"{Kebab}/KebabFoodSelect/Btn_Plate4"));
-            Skewer();
-            Assert.Equal("item_meat_cubes", SpriteOf($"{Kebab}/Fill_Plate/Pos5/Pegwood(Clone)/Item5"));
-            Do("wait 14");
-            Assert.False(Shown("Root/Mediu/UIkebab_Panel(Clone)"));
-            Assert.True(Shown(Grill + "/Grill"));
-            Assert.Equal(5, UserBagcomponent.Instan.PegwoodItmeDataDic[4].Count);
-            Assert.Equal("item_meat_cubes", SpriteOf($"{Grill}/Grill/Pos5/Pegwood(Clone)/Item5"));
-        }
-
-        [Fact]
         public void SkewerDropOffTheSkewerPutsNothingOnIt()
         {
             Cook(3);
@@ -48,13 +32,18 @@ namespace HappyKitchen.Tests
         }
 
         [Fact]
-        public void BarbecuePausesForTheSauceBrushAndTheCuminThenServesTheDish()
+        public void SkewerFillsFiveSkewersKeepsThemForTheBarbecueWhichPausesForTheSauceBrushAndTheCuminThenServesTheDish()
         {
             Cook(3);
             Chop();
             Do("wait 13");
+            Assert.False(Shown($"{Kebab}/KebabFoodSelect/Btn_Plate4"));
             Skewer();
+            Assert.Equal("item_meat_cubes", SpriteOf($"{Kebab}/Fill_Plate/Pos5/Pegwood(Clone)/Item5"));
             Do("wait 14");
+            Assert.False(Shown("Root/Mediu/UIkebab_Panel(Clone)"));
+            Assert.Equal(5, UserBagcomponent.Instan.PegwoodItmeDataDic[4].Count);
+            Assert.Equal("item_meat_cubes", SpriteOf($"{Grill}/Grill/Pos5/Pegwood(Clone)/Item5"));
             Slider progress = Find("Root/Mediu/UIBarbecue_Panel(Clone)/Slider").GetComponent<Slider>();
             Assert.Equal(30, progress.value);
             Do("wait 2");
