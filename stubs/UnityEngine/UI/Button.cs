@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.UI.Button (Unity UI): onClick fires on a pointer click while the button is active, enabled and interactable.
-using System.Runtime.CompilerServices;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -9,14 +8,9 @@ namespace UnityEngine.UI
     {
         public class ButtonClickedEvent : UnityEvent { }
 
-        // Listeners added at run time belong to this button only (kept outside its fields): a copy made by Instantiate starts
+        // Listeners added at run time belong to this button only: Instantiate does not copy the event, so a copy starts
         // with none, as in Unity.
-        static readonly ConditionalWeakTable<Button, ButtonClickedEvent> events = new ConditionalWeakTable<Button, ButtonClickedEvent>();
-        public ButtonClickedEvent onClick
-        {
-            get { return events.GetValue(this, b => new ButtonClickedEvent()); }
-            set { events.AddOrUpdate(this, value); }
-        }
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {

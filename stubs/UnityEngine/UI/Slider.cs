@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.UI.Slider (Unity UI): a clamped value with onValueChanged.
 // The game's slider prefabs (missing here) are progress bars that run 0..100, so maxValue starts at 100 (Unity's own default is 1).
-using System.Runtime.CompilerServices;
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -12,13 +11,8 @@ namespace UnityEngine.UI
         public float minValue = 0f;
         public float maxValue = 100f;
 
-        // Run-time listeners belong to this slider only (kept outside its fields): an Instantiate copy starts with none, as in Unity.
-        static readonly ConditionalWeakTable<Slider, SliderEvent> events = new ConditionalWeakTable<Slider, SliderEvent>();
-        public SliderEvent onValueChanged
-        {
-            get { return events.GetValue(this, s => new SliderEvent()); }
-            set { events.AddOrUpdate(this, value); }
-        }
+        // Run-time listeners belong to this slider only: Instantiate does not copy the event, so a copy starts with none.
+        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 
         float m_Value;
         public virtual float value
