@@ -29,7 +29,7 @@ namespace Player
             foreach (string source in new[] { "BGMSound", "Sound_Loop", "Sound_Relish", "Sound1", "Sound2", "Sound3", "Sound4", "Sound5" })
             {
                 GameObject go = new GameObject(source);
-                go.AddComponent<AudioSource>();
+                go.AddComponent<AudioSource>().loop = source == "Sound_Loop" || source == "Sound_Relish"; // the scene's endless loops
                 go.transform.SetParent(soundPlayer.transform, false);
             }
 
@@ -51,6 +51,9 @@ namespace Player
                 case "screen":
                     Console.WriteLine(Simulator.Screen());
                     return true;
+                case "closebanner":
+                    if (!AndroidBridge.CloseBanner()) Console.WriteLine("no banner shows");
+                    return true;
                 case "wait" when args.Length == 2 && TryNumber(args[1], out float seconds):
                     Simulator.Run(seconds);
                     return true;
@@ -69,7 +72,7 @@ namespace Player
                     Report(Find(args[1]), go => Simulator.Hold(go, hold));
                     return true;
                 default:
-                    Console.WriteLine($"unknown command: {line.Trim()} (click PATH, drag PATH TARGET_PATH [SECONDS], swipe PATH DX DY, hold PATH SECONDS, wait SECONDS, screen, quit)");
+                    Console.WriteLine($"unknown command: {line.Trim()} (click PATH, drag PATH TARGET_PATH [SECONDS], swipe PATH DX DY, hold PATH SECONDS, closebanner, wait SECONDS, screen, quit)");
                     return true;
             }
         }

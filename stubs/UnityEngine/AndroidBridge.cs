@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine's Android bridge (AndroidJavaClass / AndroidJavaObject, Unity engine) and for the Java side of
 // the game's SDK (com.torrovo.happykitchenworld.free.UnityPlayerActivity). Every Java call goes to AndroidBridge.Answer,
 // where the Java side's answers are written (as SendMessage calls on the game object, at the next frame).
-// Ads: a video, more games and a native ad are there; a video plays to the end. Switches are on. Billing answers
+// Ads: a video, more games and a native ad are there; a video plays to the end; the banner can be closed (CloseBanner). Switches are on. Billing answers
 // unpaid unless a test sets Paid; the redemption-code server always refuses.
 using System;
 using System.Collections.Generic;
@@ -63,8 +63,23 @@ namespace UnityEngine
                     Send("onQuerySubValidFinishCompltet", state + "," + now + "," + (state == 1 ? now : now + 7L * 24 * 3600 * 1000));
                     break;
                 case "useRedemptionCode": Send("OnRemptionCodeComplete", "false"); break;
+                case "showBanner": bannerShown = true; break;
+                case "hidle_Ads_Banner": bannerShown = false; break;
             }
         }
+
+        /// <summary>The user taps the close button of the shown banner: the Java side hides it and sends how many times the
+        /// user has closed it. False when no banner shows.</summary>
+        public static bool CloseBanner()
+        {
+            if (!bannerShown) return false;
+            bannerShown = false;
+            Send("On_CloseBannerComplete", (++bannerCloses).ToString());
+            return true;
+        }
+
+        private static bool bannerShown;
+        private static int bannerCloses;
 
         /// <summary>Billing: false answers every purchase unpaid. Only a test's own call sets it.</summary>
         public static bool Paid { get; set; }
@@ -87,6 +102,6 @@ namespace UnityEngine
         }
 
         /// <summary>Clears the Java side's state (Simulator.Reset).</summary>
-        internal static void Reset() { queue.Clear(); Paid = false; }
+        internal static void Reset() { queue.Clear(); Paid = false; bannerShown = false; bannerCloses = 0; }
     }
 }

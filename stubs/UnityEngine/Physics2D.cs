@@ -1,6 +1,9 @@
 // Stand-in for UnityEngine's 2D physics (Unity engine): Collider2D, BoxCollider2D, Rigidbody2D, Collision2D. No motion is
 // simulated; each frame the boxes (world position, size x lossyScale, offset) are checked for overlap and
-// OnTriggerEnter2D/Stay2D/Exit2D or OnCollisionEnter2D/Stay2D/Exit2D are sent when one side has a Rigidbody2D.
+// OnTriggerEnter2D/Stay2D/Exit2D or OnCollisionEnter2D/Stay2D/Exit2D are sent when one side has a Rigidbody2D (the missing
+// prefabs' bodies are not known: a placeholder's collider is taken to carry one). An object dragged onto another
+// (Simulator.Drag) touches only that target while the pointer is over it: in Unity it lies away from the target
+// until dragged onto it, where the placeholders, all at the origin, already overlap.
 using System;
 using System.Collections.Generic;
 
@@ -62,10 +65,9 @@ namespace UnityEngine
                 {
                     BoxCollider2D a = cols[i], b = cols[j];
                     Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if (ra == null && rb == null) continue;
+                    if (ra == null && rb == null && !a.m_GameObject.IsPlaceholder && !b.m_GameObject.IsPlaceholder) continue;
                     if (ra != null && ra == rb) continue;
-                    Rect x = a.WorldBox(), y = b.WorldBox();
-                    if (!(x.xMax > y.xMin && x.xMin < y.xMax && x.yMax > y.yMin && x.yMin < y.yMax)) continue;
+                    if (!Touch(a, b)) continue;
                     var key = (a, b);
                     bool trigger = a.isTrigger || b.isTrigger;
                     now[key] = trigger;
@@ -82,6 +84,15 @@ namespace UnityEngine
             s_Contacts.Clear();
             foreach (var kv in now) s_Contacts[kv.Key] = kv.Value;
         }
+
+        static bool Touch(BoxCollider2D a, BoxCollider2D b)
+        {
+            bool aHeld = Under(a, s_Held), bHeld = Under(b, s_Held);
+            if (aHeld != bHeld) return Under(aHeld ? b : a, s_Over);
+            Rect x = a.WorldBox(), y = b.WorldBox();
+            return x.xMax > y.xMin && x.xMin < y.xMax && x.yMax > y.yMin && x.yMin < y.yMax;
+        }
+        static bool Under(Collider2D c, GameObject go) => go != null && c.transform.IsChildOf(go.transform);
 
         static void Contact(BoxCollider2D a, BoxCollider2D b, bool trigger, string suffix)
         {

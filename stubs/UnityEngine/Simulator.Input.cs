@@ -16,6 +16,9 @@ namespace UnityEngine
         const float CircleRadius = 60f;
         const float CircleSeconds = 0.5f; // one turn of the rubbing/stirring circle
 
+        // The object that Drag holds and the object the pointer is over (Physics2D: what the held object touches).
+        static GameObject s_Held, s_Over;
+
         static partial void OnFrameStart() { }
 
         static partial void OnFrameEnd()
@@ -30,6 +33,7 @@ namespace UnityEngine
             Input.pointerPosition = Vector2.zero;
             Input.lastFramePosition = Vector2.zero;
             Input.pressed = Input.down = Input.up = false;
+            s_Held = s_Over = null;
         }
 
         /// <summary>Pointer down, a frame, pointer up and click on go (handlers on go or up its parents; Button.onClick), a frame.</summary>
@@ -54,6 +58,7 @@ namespace UnityEngine
         public static bool Drag(GameObject go, GameObject target, float seconds = 0f)
         {
             if (!IsLive(go) || !IsLive(target)) return false;
+            s_Held = go;
             PointerEventData data = BeginDrag(go, out GameObject downTarget, out GameObject dragTarget);
             Vector2 from = ScreenPos(go);
             Vector2 to = IsLive(target) ? ScreenPos(target) : from;
@@ -144,6 +149,7 @@ namespace UnityEngine
             data.position = p;
             Input.pointerPosition = p;
             data.pointerCurrentRaycast = Hit(over, p);
+            s_Over = over;
             if (IsLive(dragTarget)) Execute<IDragHandler>(dragTarget, data, (h, d) => h.OnDrag(d));
             Frame();
         }
@@ -166,6 +172,7 @@ namespace UnityEngine
             data.pointerCurrentRaycast = Hit(IsLive(over) ? over : null, data.position);
             if (IsLive(dragTarget)) Execute<IEndDragHandler>(dragTarget, data, (h, d) => h.OnEndDrag(d));
             Release();
+            s_Held = s_Over = null;
             if (IsLive(downTarget)) Execute<IPointerUpHandler>(downTarget, data, (h, d) => h.OnPointerUp(d));
             Frame();
             return true;
@@ -179,10 +186,12 @@ namespace UnityEngine
             return t;
         }
 
+        // Unity's raycaster skips a graphic whose raycastTarget is off: the point hits nothing that the game reads.
         static RaycastResult Hit(GameObject go, Vector2 p)
         {
             RaycastResult r = new RaycastResult();
-            r.gameObject = go;
+            List<Graphic> graphics = HandlersOn<Graphic>(go);
+            r.gameObject = graphics.Count > 0 && graphics.TrueForAll(g => !g.raycastTarget) ? null : go;
             r.screenPosition = p;
             r.worldPosition = new Vector3(p.x, p.y, 0f);
             return r;

@@ -21,9 +21,9 @@ namespace HappyKitchen.Tests
         }
 
         [Fact]
-        public void GrateRubsTwelveShredsOntoThePlateAndMovesOnToBaking()
+        public void GrateRubsTwelveShredsOntoThePlateAndMovesOnToBakingThenGratesASecondDish()
         {
-            Cook(14);
+            Cook(14, 17);
             string grater = ChopView + "/Grater";
             Do("drag " + grater + "/Img_GraterDropFood " + grater + "/Img_Grater 2", "wait 5");
             Assert.Equal(12, Count(grater + "/Img_GraterFoodChild", "item_cheese_shreds"));
@@ -31,6 +31,10 @@ namespace HappyKitchen.Tests
             Assert.Equal("item_cheese_shreds", SpriteOf(ChopView + "/Btn_Plate/Food_Img"));
             Do("wait 10");
             Assert.True(Shown("Root/Mediu/UIBack_Panel(Clone)"));
+            Do("click Root/Mediu/UIBack_Panel(Clone)/BG/Btn_Back", "wait 5");
+            Order(17);
+            Do("drag " + grater + "/Img_GraterDropFood " + grater + "/Img_Grater 2", "wait 5");
+            Assert.Equal(12, Count(grater + "/Img_GraterFoodChild", "item_carrot_grated"));
         }
 
         [Fact]

@@ -71,12 +71,18 @@ namespace HappyKitchen.Tests
             return null;
         }
 
-        /// <summary>Unlocks the dish, enters the restaurant, picks it in the menu by its picture (turning pages) and waits for its first step.</summary>
-        protected void Cook(int dish)
+        /// <summary>Unlocks the dish (and <paramref name="unlockedToo"/>), enters the restaurant and orders it (Order).</summary>
+        protected void Cook(int dish, params int[] unlockedToo)
         {
-            PlayerPrefs.SetString("UserUnLockFoodId", "1," + dish);
+            PlayerPrefs.SetString("UserUnLockFoodId", "1," + dish + string.Concat(Array.ConvertAll(unlockedToo, d => "," + d)));
             Restart();
             EnterRestaurant();
+            Order(dish);
+        }
+
+        /// <summary>From the restaurant, picks the dish in the menu by its picture (turning pages) and waits for its first step.</summary>
+        protected static void Order(int dish)
+        {
             Do("click " + Main + "/Left/Menu_Btn", "wait 3");
             for (int turn = 0; turn < 4; turn++)
             {

@@ -113,13 +113,13 @@ namespace HappyKitchen.Tests
             EnterRestaurant();
             Do("click " + Main + "/Left/Menu_Btn", "wait 3", Dish1);
             SecondsUntil("showBanner()");
-            AndroidAdsComponent ads = Game.Scene.GetComponent<AndroidAdsComponent>();
-            ads.On_CloseBannerComplete("1");
+            Do("closebanner");
             Assert.InRange(SecondsUntil("showBanner()"), 59.5f, 60.5f);
-            ads.On_CloseBannerComplete("2");
+            Do("closebanner");
             Assert.InRange(SecondsUntil("showBanner()"), 119.5f, 120.5f);
-            ads.On_CloseBannerComplete("3");
+            Do("closebanner");
             Assert.DoesNotContain("showBanner()", Logged("wait 200"));
+            Assert.Contains("no banner shows", Logged("closebanner"));
         }
 
         [Fact]

@@ -120,7 +120,11 @@ namespace HappyKitchen.Tests
             Enter();
             // A fixed random sequence where the wheel first lands on "spin again" (0 gold), then on gold.
             Random.InitState(4);
-            Do("click " + Main + "/Left/Turntable_Btn", "wait 2", "click " + Wheel + "/Bg/Btn_Start", "wait 10");
+            Do("click " + Main + "/Left/Turntable_Btn", "wait 2", "click " + Wheel + "/Bg/Btn_Start", "wait 3");
+            AudioSource loop = Find("SoundPlayer/Sound_Loop").GetComponent<AudioSource>();
+            Assert.True(loop.isPlaying && loop.clip.name == "wheel_loop"); // the loop sound lasts the whole turn
+            Do("wait 7");
+            Assert.False(loop.isPlaying);
             Assert.Equal(0, SavedGold);
             Assert.True(Shown(Wheel + "/Bg/Btn_Start/Img_Ads"));
             Do("click " + Wheel + "/Bg/Btn_Start", "wait 10");

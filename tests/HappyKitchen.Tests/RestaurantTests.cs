@@ -57,10 +57,13 @@ namespace HappyKitchen.Tests
         }
 
         [Fact]
-        public void ServingTheWantedDishPaysItsSellPrice()
+        public void ServingTheWantedDishPaysItsSellPriceOnceTheCustomerSits()
         {
             Start(() => PlayerPrefs.SetString("UserFoodDataBag", "0&1,1&0,2&0"));
-            EnterRestaurant();
+            Do("wait 5", "click " + Home + "/AnimationBg/Btn_Enter", "wait 1");
+            Do($"drag {Main}/Buttom/Plate1 {Customer(1)}/CollisonAre", "wait 4"); // still walking in: its drop area takes no input
+            Assert.Equal("0&1,1&0,2&0", PlayerPrefs.GetString("UserFoodDataBag"));
+            Assert.True(Shown($"{Main}/Buttom/Plate1"));
             Do($"drag {Main}/Buttom/Plate1 {Customer(1)}/CollisonAre", "wait 6");
             Assert.Equal("20", TextOf($"{Main}/Right/CurrencyBg_Img/Currency"));
             Assert.Equal(20, PlayerPrefs.GetInt("UserCurrency"));

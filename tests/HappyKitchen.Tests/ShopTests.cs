@@ -88,8 +88,10 @@ namespace HappyKitchen.Tests
         }
 
         [Fact]
-        public void FreeDishUnlocksAfterItsVideos()
+        public void FreeDishUnlocksAfterItsVideosAlsoOnceTheSignInIsComplete()
         {
+            PlayerPrefs.SetInt("UserLastSignDay", 7);
+            Restart();
             OpenShop();
             string item = Content + "/FreeFood/Info/ChaoFan";
             for (int i = 0; i < 4; i++)

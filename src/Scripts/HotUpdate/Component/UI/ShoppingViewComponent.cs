@@ -129,6 +129,7 @@ public class ShoppingViewComponent : UIBaseComponent
         }
         else
         {
+            SystemTimeHelper.GetTimerStamp(timer => currentTimer = timer);
             CanSign = false;
         }
     }

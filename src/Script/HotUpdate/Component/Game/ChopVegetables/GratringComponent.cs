@@ -117,7 +117,6 @@ public class GratringComponent : MonoBehaviour
     CurentData = currentStepDatas[index_CurStep];
     OnGraterEnterTween(() =>
     {
-      if (trans_Grater.GetComponent<Rigidbody2D>() == null) trans_Grater.gameObject.AddComponent<Rigidbody2D>(); //刨子到位后才碰撞
       graterDropFood.OnEnterTween(CurentData, "ChopGrater", "ChopGraterFoodChild",
       pos_GraterDropFoodTarget, trans_Grater.position, () =>
       {
