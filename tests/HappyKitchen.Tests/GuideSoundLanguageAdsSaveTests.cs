@@ -54,8 +54,10 @@ namespace HappyKitchen.Tests
             Assert.Equal(0f, Source("Sound1").volume);
             Do(Voice, "wait 1");
             Assert.Equal(1f, Source("Sound1").volume);
-            Do(Voice, "wait 1");
+            Assert.Equal(1, PlayerPrefs.GetInt("Open_Voice", 0));
+            Do(Voice, "wait 1", "click Root/Top/UITips_Setting_Panel(Clone)/Img_Bg/Btn_Close", "wait 2");
             Assert.Equal(0, PlayerPrefs.GetInt("Open_Voice", 1));
+            Assert.False(Shown("Root/Top/UITips_Setting_Panel(Clone)"));
             Restart();
             EnterRestaurant();
             Do("click " + Main + "/Left/Menu_Btn", "wait 2");

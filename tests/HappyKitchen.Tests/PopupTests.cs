@@ -159,21 +159,6 @@ namespace HappyKitchen.Tests
         }
 
         [Fact]
-        public void SettingsSoundSwitchTurnsAllSoundOffAndBackOn()
-        {
-            Enter();
-            AudioSource effects = Find("SoundPlayer/Sound1").GetComponent<AudioSource>();
-            Do("click " + Main + "/Left/Setting_Btn", "wait 2", "click " + Setting + "/Img_Bg/Voice/Voice_Bg/Btn_ChangeVoice", "wait 1");
-            Assert.Equal(0, PlayerPrefs.GetInt("Open_Voice", 1));
-            Assert.Equal(0f, effects.volume);
-            Do("click " + Setting + "/Img_Bg/Voice/Voice_Bg/Btn_ChangeVoice", "wait 1");
-            Assert.Equal(1, PlayerPrefs.GetInt("Open_Voice", 0));
-            Assert.Equal(1f, effects.volume);
-            Do("click " + Setting + "/Img_Bg/Btn_Close", "wait 2");
-            Assert.False(Shown(Setting));
-        }
-
-        [Fact]
         public void RedeemCodeIsRefusedAndTheRefusalShows()
         {
             Enter();
@@ -242,11 +227,12 @@ namespace HappyKitchen.Tests
         }
 
         [Fact]
-        public void MessagePopupCancelKeepsTheDishLockedAndConfirmUnlocksIt()
+        public void MessagePopupCancelKeepsTheDishLockedAndConfirmUnlocksItForItsPrice()
         {
             Enter(("UserCurrency", 30));
             const string dish = Menu + "/Center/Page1/FoodItem2";
             Do("click " + Main + "/Left/Menu_Btn", "wait 3", "click " + dish, "wait 2");
+            Assert.Equal(Says(10048), TextOf(Popup + "/Bg/txt_Context"));
             Assert.True(Shown(Popup + "/Bg/Btn_Cancel"));
             Do("click " + Popup + "/Bg/Btn_Cancel", "wait 2");
             Assert.False(Shown(Popup));
@@ -254,7 +240,10 @@ namespace HappyKitchen.Tests
             Do("click " + dish, "wait 2", "click " + Popup + "/Bg/Btn_Confirm_Left", "wait 2");
             Assert.False(Shown(Popup));
             Assert.Equal(10, SavedGold);
+            Assert.Equal("10", TextOf(Main + "/Right/CurrencyBg_Img/Currency"));
             Assert.Contains(2, UserBagcomponent.Instan.UserUnlockFoodIds);
+            Assert.Equal("1,2", PlayerPrefs.GetString("UserUnLockFoodId"));
+            Assert.False(Shown(dish + "/Lock"));
         }
     }
 }

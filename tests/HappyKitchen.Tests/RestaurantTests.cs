@@ -103,20 +103,6 @@ namespace HappyKitchen.Tests
         }
 
         [Fact]
-        public void ALockedDishIsUnlockedForItsPriceAfterConfirming()
-        {
-            Start(() => PlayerPrefs.SetInt("UserCurrency", 25));
-            EnterRestaurant();
-            Do($"click {Main}/Left/Menu_Btn", "wait 3", $"click {Menu}/Center/Page1/FoodItem2", "wait 2");
-            Assert.Equal(Says(10048), TextOf($"{Popup}/Bg/txt_Context"));
-            Do($"click {Popup}/Bg/Btn_Confirm_Left", "wait 2");
-            Assert.Equal("1,2", PlayerPrefs.GetString("UserUnLockFoodId"));
-            Assert.Equal(5, PlayerPrefs.GetInt("UserCurrency"));
-            Assert.Equal("5", TextOf($"{Main}/Right/CurrencyBg_Img/Currency"));
-            Assert.False(Shown($"{Menu}/Center/Page1/FoodItem2/Lock"));
-        }
-
-        [Fact]
         public void ADishTooDearOpensTheFreeGoldPopup()
         {
             Start(() => PlayerPrefs.SetInt("UserCurrency", 19));

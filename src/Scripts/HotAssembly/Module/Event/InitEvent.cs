@@ -150,12 +150,6 @@ public class FoodType_Seven : DropItemBase
 				});
 			}, 1f, -50f,true);
 		}
-		else
-		{
-			img_FoodItem.gameObject.SetActive(false);
-			Event_EffectFinsh?.Invoke(this.currentStepData);
-			transform.DOLocalRotate(Vector3.zero, 0.75f).OnComplete(() => OnLevelTween());
-		}
 	}
 
 	public override void OnBeginDrag(PointerEventData eventData)

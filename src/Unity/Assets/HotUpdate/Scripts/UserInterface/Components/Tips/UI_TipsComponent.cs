@@ -212,7 +212,7 @@ public class Tips_SubscriptionView : UIBaseComponent
             {
                 if (value)
                 {
-                    if (GameConst.CurrentPlatform == (int)PlatformType.IOS)
+                    if (GameConst.CurrentPlatform == (int)PlatformType.ANDROID)
                     {
                         this.txt_Btn_Subscription_Text.text = $"{this.purchasesData.Price_RMB}元/周";
                         this.txt_Btn_TrailTips2.text = $"之后{this.purchasesData.Price_RMB}元/周";
