@@ -1,4 +1,4 @@
-// Stand-in for DOTween's (Demigiant) enums and callback type: Ease, LoopType, RotateMode, TweenCallback.
+// Stand-in for DOTween's (Demigiant) enums and callback type: Ease, RotateMode, TweenCallback.
 // Only the values the game's scripts use, plus OutQuad (DOTween's default ease).
 
 namespace DG.Tweening
@@ -8,21 +8,12 @@ namespace DG.Tweening
     public enum Ease
     {
         Linear,
-        InQuad,
         OutQuad,
-        InOutQuad,
         InCubic,
         InOutQuart,
         InQuint,
         InBack,
         OutBack
-    }
-
-    public enum LoopType
-    {
-        Restart,
-        Yoyo,
-        Incremental
     }
 
     public enum RotateMode
@@ -43,9 +34,7 @@ namespace DG.Tweening
             switch (ease)
             {
                 case Ease.Linear: return t;
-                case Ease.InQuad: return t * t;
                 case Ease.OutQuad: return -t * (t - 2f);
-                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
                 case Ease.InCubic: return t * t * t;
                 case Ease.InOutQuart:
                     if (t < 0.5f) return 8f * t * t * t * t;

@@ -63,8 +63,6 @@ namespace DG.Tweening
             }
         }
 
-        bool IsBackwardLoop(int loopIdx) => loopType == LoopType.Yoyo && (loopIdx % 2) == 1;
-
         float Eased(float raw)
         {
             if (duration <= 0f) return 0f;
@@ -95,22 +93,18 @@ namespace DG.Tweening
             Split(newFull, out loopIdx, out pos, out complete);
             while (seqLoop < loopIdx)
             {
-                if (!MoveTimeline(timelinePos, IsBackwardLoop(seqLoop) ? 0f : duration, silent)) return false;
+                if (!MoveTimeline(timelinePos, duration, silent)) return false;
                 seqLoop++;
-                if (loopType != LoopType.Yoyo)
-                {
-                    if (!MoveTimeline(timelinePos, 0f, true)) return false; // rewind for the next loop
-                    freshStart = true;
-                }
+                if (!MoveTimeline(timelinePos, 0f, true)) return false; // rewind for the next loop
+                freshStart = true;
             }
             while (seqLoop > loopIdx)
             {
-                if (!MoveTimeline(timelinePos, IsBackwardLoop(seqLoop) ? duration : 0f, silent)) return false;
+                if (!MoveTimeline(timelinePos, 0f, silent)) return false;
                 seqLoop--;
-                if (loopType != LoopType.Yoyo && !MoveTimeline(timelinePos, duration, true)) return false;
+                if (!MoveTimeline(timelinePos, duration, true)) return false;
             }
-            float target = IsBackwardLoop(loopIdx) ? duration - pos : pos;
-            if (!MoveTimeline(timelinePos, target, silent)) return false;
+            if (!MoveTimeline(timelinePos, pos, silent)) return false;
             fullPosition = newFull;
             isComplete = complete;
             return silent || FireStep(complete, wasComplete);

@@ -1,5 +1,5 @@
 // Stand-in for DOTween's (Demigiant) Tween and Tweener classes: a tween that runs on the engine stand-in's clock
-// (advanced by the hidden "[DOTween]" object's Update), with loops (Restart/Yoyo/Incremental), easing,
+// (advanced by the hidden "[DOTween]" object's Update), with loops (each loop restarts), easing,
 // auto-kill and the OnUpdate/OnComplete callbacks. A tween whose target was destroyed stops quietly.
 
 using System;
@@ -11,7 +11,6 @@ namespace DG.Tweening
     {
         internal object target;
         internal int loops = 1;
-        internal LoopType loopType = LoopType.Restart;
         internal Ease easeType;
         internal bool autoKill = true;
         internal bool active = true;
@@ -119,8 +118,8 @@ namespace DG.Tweening
 
         internal abstract void Startup();
 
-        // eased: 0..1 along the tween; loopIdx used for Incremental loops.
-        internal abstract void Apply(float eased, int loopIdx);
+        // eased: 0..1 along the tween.
+        internal abstract void Apply(float eased);
 
         internal override bool GotoFull(float newFull, bool silent)
         {
@@ -139,11 +138,9 @@ namespace DG.Tweening
             }
             int loopIdx; float pos; bool complete;
             Split(newFull, out loopIdx, out pos, out complete);
-            float t = pos;
-            if (loopType == LoopType.Yoyo && (loopIdx % 2) == 1) t = duration - pos;
-            float ratio = duration > 0f ? t / duration : ((loopType == LoopType.Yoyo && (loopIdx % 2) == 1) ? 0f : 1f);
+            float ratio = duration > 0f ? pos / duration : 1f;
             float eased = ratio >= 1f ? 1f : (ratio <= 0f ? 0f : EaseCurves.Evaluate(easeType, ratio));
-            Apply(eased, loopType == LoopType.Incremental ? loopIdx : 0);
+            Apply(eased);
             bool wasComplete = isComplete;
             isComplete = complete;
             return silent || FireStep(complete, wasComplete);

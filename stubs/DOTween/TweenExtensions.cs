@@ -18,16 +18,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
-        {
-            if (t != null && t.active && !t.startupDone)
-            {
-                t.loops = loops == 0 ? 1 : loops;
-                t.loopType = loopType;
-            }
-            return t;
-        }
-
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tween
         {
             if (t != null && t.active) t.autoKill = autoKillOnCompletion;

@@ -45,16 +45,11 @@ namespace DG.Tweening.Core
             if (adjustChange != null) changeValue = adjustChange(changeValue);
         }
 
-        internal override void Apply(float eased, int loopIdx)
+        internal override void Apply(float eased)
         {
             T2 v;
-            if (loopIdx == 0 && eased >= 1f && adjustChange == null) v = endValue;
-            else
-            {
-                T2 s = startValue;
-                if (loopIdx > 0) s = math.Add(s, math.Scale(changeValue, loopIdx));
-                v = math.Add(s, math.Scale(changeValue, eased));
-            }
+            if (eased >= 1f && adjustChange == null) v = endValue;
+            else v = math.Add(startValue, math.Scale(changeValue, eased));
             if (snap != null) v = snap(v);
             setter((T1)(object)v);
         }

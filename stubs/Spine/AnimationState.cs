@@ -1,7 +1,7 @@
 // Stand-in for the Spine runtime's (Esoteric Software, namespace Spine) AnimationState, TrackEntry, Animation,
 // Event and EventData: no skeleton data, no rendering. The state keeps the animation that was set on each track;
 // every animation lasts 1 s of (scaled) time: a looping one fires Complete at each loop, one that does not loop
-// fires Complete once and then holds, or hands over to the entry queued with AddAnimation.
+// fires Complete once and then holds.
 
 using System.Collections.Generic;
 
@@ -27,31 +27,9 @@ namespace Spine
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
             while (tracks.Count <= trackIndex) tracks.Add(null);
-            TrackEntry entry = new TrackEntry(trackIndex, new Animation(animationName), loop);
+            TrackEntry entry = new TrackEntry(new Animation(animationName), loop);
             tracks[trackIndex] = entry;
             return entry;
-        }
-
-        public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
-        {
-            while (tracks.Count <= trackIndex) tracks.Add(null);
-            TrackEntry last = tracks[trackIndex];
-            if (last == null) return SetAnimation(trackIndex, animationName, loop);
-            while (last.next != null) last = last.next;
-            TrackEntry entry = new TrackEntry(trackIndex, new Animation(animationName), loop);
-            if (delay <= 0f)
-            {
-                if (last.Loop) delay += AnimationDuration * (1 + (int)(last.TrackTime / AnimationDuration));
-                else delay += System.Math.Max(AnimationDuration, last.TrackTime);
-            }
-            entry.Delay = delay;
-            last.next = entry;
-            return entry;
-        }
-
-        public TrackEntry GetCurrent(int trackIndex)
-        {
-            return trackIndex >= 0 && trackIndex < tracks.Count ? tracks[trackIndex] : null;
         }
 
         // Advances every track by delta seconds of animation time.
@@ -74,14 +52,6 @@ namespace Spine
                 {
                     FireComplete(entry);
                 }
-                if (tracks[i] != entry) continue; // a callback set another animation
-                TrackEntry next = entry.next;
-                if (next != null && entry.TrackTime >= next.Delay)
-                {
-                    next.TrackTime = entry.TrackTime - next.Delay;
-                    entry.next = null;
-                    tracks[i] = next;
-                }
             }
         }
 
@@ -96,21 +66,16 @@ namespace Spine
     {
         public event AnimationState.TrackEntryDelegate Complete;
 
-        internal TrackEntry next;
-
-        internal TrackEntry(int trackIndex, Animation animation, bool loop)
+        internal TrackEntry(Animation animation, bool loop)
         {
-            TrackIndex = trackIndex;
             Animation = animation;
             Loop = loop;
         }
 
-        public int TrackIndex { get; private set; }
         public Animation Animation { get; private set; }
         public bool Loop { get; set; }
         public float TimeScale { get; set; } = 1f;
         public float TrackTime { get; set; }
-        public float Delay { get; set; }
 
         internal void OnComplete()
         {
@@ -134,21 +99,11 @@ namespace Spine
 
     public class Event
     {
-        public Event(EventData data)
-        {
-            Data = data;
-        }
-
         public EventData Data { get; private set; }
     }
 
     public class EventData
     {
-        public EventData(string name)
-        {
-            Name = name;
-        }
-
         public string Name { get; private set; }
     }
 }

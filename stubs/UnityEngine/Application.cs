@@ -7,18 +7,12 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
+        IPhonePlayer = 8, Android = 11
     }
 
     public enum SystemLanguage
     {
-        Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7, Danish = 8,
-        Dutch = 9, English = 10, Estonian = 11, Faroese = 12, Finnish = 13, French = 14, German = 15, Greek = 16, Hebrew = 17,
-        Icelandic = 19, Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23, Latvian = 24, Lithuanian = 25, Norwegian = 26,
-        Polish = 27, Portuguese = 28, Romanian = 29, Russian = 30, SerboCroatian = 31, Slovak = 32, Slovenian = 33, Spanish = 34,
-        Swedish = 35, Thai = 36, Turkish = 37, Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41,
-        Unknown = 42, Hungarian = 18
+        Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41
     }
 
     public static class Application
@@ -26,8 +20,6 @@ namespace UnityEngine
         public const string Identifier = "com.torrovo.happykitchenworld.free";
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static bool isEditor => false;
-        public static bool isPlaying => true;
-        public static string identifier => Identifier;
         /// <summary>Chinese when LANG starts with zh, else English.</summary>
         public static SystemLanguage systemLanguage
         {
@@ -43,18 +35,12 @@ namespace UnityEngine
         public static void OpenURL(string url) => Debug.Log("[Application.OpenURL] " + url);
     }
 
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
-
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(Str(message));
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Console.WriteLine("[Warning] " + Str(message));
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Console.Error.WriteLine("[Error] " + Str(message));
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception exception) => Console.Error.WriteLine("[Exception] " + exception);
-        public static void LogException(Exception exception, Object context) => LogException(exception);
         static string Str(object o) => o == null ? "Null" : o.ToString();
     }
 
@@ -69,7 +55,6 @@ namespace UnityEngine
     {
         internal static double s_Time;
         static int s_FrameCount;
-        public static float time => (float)s_Time;
         public static float deltaTime => Simulator.FrameTime * timeScale;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount => s_FrameCount;

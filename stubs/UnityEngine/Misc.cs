@@ -24,14 +24,12 @@ namespace UnityEngine
                 return null;
             }
         }
-        public float depth { get; set; }
         public Vector3 WorldToScreenPoint(Vector3 position) => position;
         public Vector3 ScreenToWorldPoint(Vector3 position) => position;
     }
 
     public static class RectTransformUtility
     {
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) => RectangleContainsScreenPoint(rect, screenPoint, null);
         /// <summary>The point, brought into rect's local space, lies in rect.rect.</summary>
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
         {
@@ -50,10 +48,7 @@ namespace UnityEngine
     public struct LayerMask
     {
         static readonly string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-        public int value { get; set; }
         public static int NameToLayer(string layerName) => Array.IndexOf(s_Names, layerName) is int i && i >= 0 && layerName != "" ? i : -1;
-        public static implicit operator int(LayerMask mask) => mask.value;
-        public static implicit operator LayerMask(int intVal) => new LayerMask { value = intVal };
     }
 
     // ---- inspector attributes (no effect here) ----
@@ -63,14 +58,10 @@ namespace UnityEngine
     public class WWW : CustomYieldInstruction, IDisposable
     {
         public WWW(string url) { this.url = url; }
-        public WWW(string url, byte[] postData) : this(url) { }
         public string url { get; }
         public bool isDone => true;
-        public float progress => 1f;
         public string error => "Cannot resolve destination host (offline stand-in)";
         public string text => "";
-        public byte[] bytes => Array.Empty<byte>();
-        public Texture2D texture => new Texture2D(2, 2);
         public override bool keepWaiting => false;
         public void Dispose() { }
     }
@@ -110,7 +101,6 @@ namespace UnityEngine
         }
 
         public static T FromJson<T>(string json) => string.IsNullOrEmpty(json) ? default : JsonSerializer.Deserialize<T>(json, s_Options);
-        public static object FromJson(string json, Type type) => string.IsNullOrEmpty(json) ? null : JsonSerializer.Deserialize(json, type, s_Options);
     }
 }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's MonoBehaviour and coroutine types (Unity engine): Invoke/InvokeRepeating/CancelInvoke/IsInvoking,
+// Stand-in for UnityEngine's MonoBehaviour and coroutine types (Unity engine): Invoke/CancelInvoke,
 // StartCoroutine/StopCoroutine, Coroutine, YieldInstruction, WaitForSeconds, WaitForEndOfFrame, CustomYieldInstruction.
 // The life calls (Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy) are made by Simulator on the simulated clock.
 using System;
@@ -10,12 +10,8 @@ namespace UnityEngine
     {
         internal bool m_Awoken, m_Started, m_OnEnabledCalled;
 
-        public void Invoke(string methodName, float time) => Simulator.AddInvoke(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Simulator.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Simulator.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => Simulator.CancelInvoke(this, methodName ?? "");
-        public bool IsInvoking() => Simulator.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => Simulator.IsInvoking(this, methodName ?? "");
+        public void Invoke(string methodName, float time) => Simulator.AddInvoke(this, methodName, time);
+        public void CancelInvoke() => Simulator.CancelInvoke(this);
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -27,8 +23,6 @@ namespace UnityEngine
             }
             return Simulator.StartCoroutine(this, routine);
         }
-        public void StopCoroutine(Coroutine routine) => Simulator.StopCoroutine(this, routine, null);
-        public void StopCoroutine(IEnumerator routine) => Simulator.StopCoroutine(this, null, routine);
         /// <summary>As in Unity, stops only coroutines started by name; the game starts none that way.</summary>
         public void StopCoroutine(string methodName) { }
     }
@@ -38,7 +32,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Root;
         internal readonly System.Collections.Generic.Stack<IEnumerator> m_Stack = new System.Collections.Generic.Stack<IEnumerator>();
         internal bool m_Done;
         internal double m_ResumeTime = double.NegativeInfinity;

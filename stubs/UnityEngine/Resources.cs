@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine's Resources and asset types (Unity engine): TextAssets are read from files beside the game;
 // every other asset (prefab, sprite, texture, sound, material) is a blank placeholder named after the last part of its path
 // (the art is missing). Also TextAsset, Sprite, Texture, Texture2D (with a small real PNG encoder), Material, AudioClip,
-// AudioSource (play state only, no sound), ParticleSystem (play state only), ResourceRequest/AsyncOperation.
+// AudioSource (play state only, no sound), ParticleSystem (nothing is played), ResourceRequest/AsyncOperation.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,7 +34,6 @@ namespace UnityEngine
         }
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static Object Load(string path, Type type)
         {
             if (path == null) return null;
@@ -90,23 +89,14 @@ namespace UnityEngine
             }
             return list.ToArray();
         }
-        public static Object[] LoadAll(string path) => LoadAll<Object>(path);
 
         public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest(Load(path, typeof(T)));
-        public static ResourceRequest LoadAsync(string path) => new ResourceRequest(Load(path, typeof(Object)));
-        public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest(Load(path, type));
     }
 
     /// <summary>Done at once.</summary>
     public class AsyncOperation : YieldInstruction
     {
-        Action<AsyncOperation> m_Completed;
         public bool isDone => true;
-        public float progress => 1f;
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        /// <summary>Already done: a handler runs when it is added.</summary>
-        public event Action<AsyncOperation> completed { add { m_Completed += value; value?.Invoke(this); } remove { m_Completed -= value; } }
     }
 
     public class ResourceRequest : AsyncOperation
@@ -119,8 +109,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] m_Bytes;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
         public string text
         {
@@ -130,7 +118,6 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(m_Bytes, skip, m_Bytes.Length - skip);
             }
         }
-        public byte[] bytes => m_Bytes;
         public override string ToString() => text;
     }
 
@@ -140,7 +127,7 @@ namespace UnityEngine
         public virtual int width { get => m_Width; set => m_Width = value; }
         public virtual int height { get => m_Height; set => m_Height = value; }
     }
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, BGRA32 = 14 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
     public sealed class Texture2D : Texture
     {
@@ -152,19 +139,15 @@ namespace UnityEngine
         {
             m_Width = width; m_Height = height; m_Format = textureFormat;
         }
-        public TextureFormat format => m_Format;
         /// <summary>Reads the "screen": the stand-in draws nothing, so the pixels become plain white.</summary>
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) => m_Fill = new Color32Fill(255, 255, 255, 255);
-        public void ReadPixels(Rect source, int destX, int destY) => ReadPixels(source, destX, destY, true);
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 
         /// <summary>A real PNG of width x height, one plain colour.</summary>
         public byte[] EncodeToPNG()
         {
             int w = Math.Max(1, m_Width), h = Math.Max(1, m_Height);
-            bool alpha = m_Format != TextureFormat.RGB24 && m_Format != TextureFormat.RGB565;
+            bool alpha = m_Format != TextureFormat.RGB24;
             int bpp = alpha ? 4 : 3;
             var row = new byte[1 + w * bpp];
             for (int x = 0; x < w; x++)
@@ -220,39 +203,14 @@ namespace UnityEngine
     public sealed class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
-        public Rect textureRect => rect;
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / 100f, rect.height / 100f, 0));
         Sprite() { }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, texture != null ? texture.name : "");
         internal static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, string name) =>
-            new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), name = name ?? "" };
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => Create(texture, rect, pivot);
+            new Sprite { texture = texture, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), name = name ?? "" };
     }
 
-    public struct Bounds
-    {
-        public Vector3 center, size;
-        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-        public Vector3 extents => size * 0.5f;
-        public Vector3 min => center - extents;
-        public Vector3 max => center + extents;
-    }
-
-    public class Shader : Object
-    {
-        public static Shader Find(string name) => new Shader { name = name };
-    }
-
-    public class Material : Object
-    {
-        public Material() { }
-        public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
-        public Material(Material source) { shader = source.shader; color = source.color; name = source.name; }
-        public Shader shader { get; set; }
-        public Color color { get; set; } = Color.white;
-    }
+    public class Material : Object { }
 
     public sealed class AudioClip : Object
     {
@@ -269,7 +227,6 @@ namespace UnityEngine
         public AudioClip clip { get => m_Clip; set => m_Clip = value; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public bool isPlaying
         {
             get
@@ -280,39 +237,21 @@ namespace UnityEngine
             }
         }
         public void Play() { m_Playing = m_Clip != null; m_Paused = false; m_StartTime = Time.s_Time; }
-        public void Play(ulong delay) => Play();
         public void Stop() { m_Playing = false; m_Paused = false; }
         public void Pause() { if (isPlaying) m_Paused = true; }
     }
 
-    /// <summary>Play state only; nothing is drawn.</summary>
+    /// <summary>Nothing is played or drawn.</summary>
     public sealed class ParticleSystem : Component
     {
-        bool m_Playing;
         internal MainModule m_Main = new MainModule();
-        public bool isPlaying => m_Playing;
-        public bool isStopped => !m_Playing;
-        public void Play() => Play(true);
-        public void Play(bool withChildren)
-        {
-            m_Playing = true;
-            if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) if (p != this) p.m_Playing = true;
-        }
-        public void Stop() => Stop(true);
-        public void Stop(bool withChildren)
-        {
-            m_Playing = false;
-            if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) if (p != this) p.m_Playing = false;
-        }
-        public void Pause() => m_Playing = false;
-        public void Clear() { }
+        public void Play() { }
+        public void Stop() { }
         public MainModule main => m_Main;
 
         public sealed class MainModule
         {
             public bool loop { get; set; }
-            public float duration { get; set; } = 1f;
-            public bool playOnAwake { get; set; } = true;
             public MinMaxCurve startLifetime { get; set; } = 5f;
         }
 

@@ -3,7 +3,6 @@ namespace UnityEngine.SceneManagement
 {
     public struct Scene
     {
-        public string name => "Main";
         public GameObject[] GetRootGameObjects() => Simulator.Roots.FindAll(g => !g.m_Destroyed).ToArray();
     }
 

@@ -25,13 +25,11 @@ namespace UnityEngine
         {
             Input.down = false;
             Input.up = false;
-            Input.lastFramePosition = Input.pointerPosition;
         }
 
         static partial void OnReset()
         {
             Input.pointerPosition = Vector2.zero;
-            Input.lastFramePosition = Vector2.zero;
             Input.pressed = Input.down = Input.up = false;
             s_Held = s_Over = null;
         }

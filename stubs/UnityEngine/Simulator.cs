@@ -226,27 +226,22 @@ namespace UnityEngine
         }
 
         // =============== Invoke ===============
-        sealed class InvokeEntry { public MonoBehaviour Owner; public string Name; public double Time; public float Repeat; public bool Dead; }
+        sealed class InvokeEntry { public MonoBehaviour Owner; public string Name; public double Time; public bool Dead; }
         static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
 
-        internal static void AddInvoke(MonoBehaviour mb, string name, float delay, float repeat)
+        internal static void AddInvoke(MonoBehaviour mb, string name, float delay)
         {
             if (Lookup(mb.GetType(), name) == null)
             {
                 Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + name + " couldn't be called.");
                 return;
             }
-            s_Invokes.Add(new InvokeEntry { Owner = mb, Name = name, Time = Time.s_Time + Math.Max(0f, delay), Repeat = repeat });
+            s_Invokes.Add(new InvokeEntry { Owner = mb, Name = name, Time = Time.s_Time + Math.Max(0f, delay) });
         }
-        internal static void CancelInvoke(MonoBehaviour mb, string name)
+        internal static void CancelInvoke(MonoBehaviour mb)
         {
-            foreach (var e in s_Invokes) if (e.Owner == (object)mb && (name == null || e.Name == name)) e.Dead = true;
+            foreach (var e in s_Invokes) if (e.Owner == (object)mb) e.Dead = true;
             s_Invokes.RemoveAll(e => e.Dead);
-        }
-        internal static bool IsInvoking(MonoBehaviour mb, string name)
-        {
-            foreach (var e in s_Invokes) if (!e.Dead && e.Owner == (object)mb && (name == null || e.Name == name)) return true;
-            return false;
         }
         static void RunInvokes()
         {
@@ -255,7 +250,7 @@ namespace UnityEngine
                 if (e.Dead) continue;
                 if (e.Owner.m_Destroyed) { e.Dead = true; continue; }
                 if (e.Time > Time.s_Time + 1e-6) continue;
-                if (e.Repeat > 0) e.Time += e.Repeat; else e.Dead = true;
+                e.Dead = true;
                 CallMethod(e.Owner, e.Name, null, false);
             }
             s_Invokes.RemoveAll(e => e.Dead);
@@ -267,16 +262,11 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
         {
-            var c = new Coroutine { m_Owner = mb, m_Root = routine };
+            var c = new Coroutine { m_Owner = mb };
             c.m_Stack.Push(routine);
             s_Coroutines.Add(c);
             Step(c);
             return c;
-        }
-        internal static void StopCoroutine(MonoBehaviour mb, Coroutine c, IEnumerator routine)
-        {
-            foreach (var x in s_Coroutines)
-                if (x.m_Owner == (object)mb && ((c != null && x == c) || (routine != null && x.m_Root == routine))) x.m_Done = true;
         }
         internal static void StopAllCoroutines(MonoBehaviour mb)
         {
