@@ -1,8 +1,8 @@
 // Stand-in for UnityEngine's Android bridge (AndroidJavaClass / AndroidJavaObject, Unity engine) and for the Java side of
 // the game's SDK (com.torrovo.happykitchenworld.free.UnityPlayerActivity). Every Java call goes to AndroidBridge.Answer,
 // where the Java side's answers are written (as SendMessage calls on the game object, at the next frame).
-// Ads: a video, more games and a native ad are there; a video plays to the end; the banner can be closed (CloseBanner). Switches are on. Billing answers
-// unpaid unless a test sets Paid; the redemption-code server always refuses.
+// Ads: a video, more games and a native ad are there; a video plays to the end; the banner can be closed (CloseBanner).
+// Switches are on. Billing answers unpaid unless a test sets Paid; the redemption-code server always refuses.
 using System;
 using System.Collections.Generic;
 

@@ -14,7 +14,7 @@ namespace UnityEngine
         static readonly MethodInfo s_MemberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        internal static Object Clone(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original, Transform parent)
         {
             if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -33,27 +33,13 @@ namespace UnityEngine
             foreach (var (from, to) in pairs) CopyFields(from, to, map);
 
             Transform rt = root.m_Transform;
+            root.m_IsAsset = false;
             if (!Object.IsNull(parent))
             {
-                Vector3 wp = src.m_Transform.position, ws = src.m_Transform.lossyScale;
-                Quaternion wr = src.m_Transform.rotation;
-                root.m_IsAsset = false;
                 rt.m_Parent = parent;
                 parent.m_Children.Add(rt);
-                if (position.HasValue) { rt.position = position.Value; rt.rotation = rotation.Value; }
-                else if (worldPositionStays)
-                {
-                    rt.position = wp; rt.rotation = wr;
-                    Vector3 ps = parent.lossyScale;
-                    rt.m_LocalScale = new Vector3(ps.x == 0 ? 0 : ws.x / ps.x, ps.y == 0 ? 0 : ws.y / ps.y, ps.z == 0 ? 0 : ws.z / ps.z);
-                }
             }
-            else
-            {
-                root.m_IsAsset = false;
-                Simulator.Roots.Add(root);
-                if (position.HasValue) { rt.m_LocalPosition = position.Value; rt.m_LocalRotation = rotation.Value; }
-            }
+            else Simulator.Roots.Add(root);
             Simulator.RefreshTree(root);
             MarkBornLive(root);
             return original is Component c ? (Object)map[c] : root;
