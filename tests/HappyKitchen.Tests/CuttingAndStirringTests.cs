@@ -1,3 +1,4 @@
+using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
@@ -13,6 +14,10 @@ namespace HappyKitchen.Tests
         {
             Cook(1);
             Chop(dragToPlate: false);
+            Transform arrow = Find(ChopView + "/Chop/TipsLine_Img/TipsArrow_Img").transform;
+            Vector3 stopped = arrow.localPosition;
+            Do("wait 0.5");
+            Assert.Equal(stopped, arrow.localPosition); // the hint arrow stops with the last cut
             Do("drag " + ChopView + "/Chop/Ingredients_Img " + ChopView + "/Btn_Back", "wait 1");
             Assert.True(Shown(ChopView + "/Chop/Ingredients_Img"));
             Assert.False(Shown(ChopView + "/Btn_Plate/Food_Img"));

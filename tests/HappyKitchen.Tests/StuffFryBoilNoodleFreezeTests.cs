@@ -98,6 +98,8 @@ namespace HappyKitchen.Tests
             Do("wait 13", $"click {Boil}/Btn_Switch", "wait 2", $"drag {Boil}/FoodType_Seven(Clone) {Boil}/Pot", "wait 6",
                $"drag {Boil}/Plate_Img/PlateFood_Img {Boil}/Pot", "wait 14");
             Assert.Equal(50f, Progress(Boil + "/Slider")); // starch, sesame oil and salt wait under the lid
+            Do($"click {Boil}/Btn_Switch", "wait 3");
+            Assert.Equal(50f, Progress(Boil + "/Slider")); // the switch does not run the fire on past them
             Do($"click {Boil}/Pot/Btn_PotCover", "wait 2", $"drag {Boil}/FoodType_Four(Clone)/Img_Food {Boil}/Pot", "wait 2",
                $"drag {Boil}/FoodType_Three(Clone) {Boil}/Pot", "wait 4", $"drag {Boil}/RelishDish_Five(Clone)/Relish_Pos1 {Boil}/Pot", "wait 8");
             Assert.Equal(4, Find(Boil + "/Pot/FoodItem").transform.childCount); // 3 tomato pieces and the starch

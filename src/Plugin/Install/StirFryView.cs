@@ -340,7 +340,12 @@ public class StirFryViewComponent : UIBaseComponent
             five_RelishDishItem.Event_EffectFinsh = OnRelishEffectEnd;
             five_RelishDishItem.Event_StepFinsh = () =>
             {
-                if (foodItemList.Count > 0)
+                relishDataList.Clear();
+                if (foodItemDataList.Count > 0)
+                {
+                    JustStepData();
+                }
+                else if (foodItemList.Count > 0)
                 {
                     shovelComponent.Enter = true;
                 }

@@ -98,7 +98,7 @@ public class CutTextureComponent : MonoBehaviour
         {
             for (int j = 0; j < objList.GetLength(1); j++)
             {
-                if (i > objList.GetLength(0) - cutcount)
+                if (i >= objList.GetLength(0) - cutcount)
                 {
                     pos = objList[i, j].transform.position;
                     pos.y += cutEffec;

@@ -372,7 +372,7 @@ public class FrozenViewComponent : UIBaseComponent {
                         eu_ProgessInit.z = Mathf.Clamp(eu_ProgessInit.z, -180, 0);
                         trans_Progess.localEulerAngles = eu_ProgessInit;
                         //进度完成 
-                        if (trans_Progess.localEulerAngles.z == 180)
+                        if (eu_ProgessInit.z == -180)
                         {
                             if (stepEndData != null)
                             {
@@ -457,6 +457,8 @@ public class FrozenViewComponent : UIBaseComponent {
         base.OnClose();
 
         Game.Scene.GetComponent<EffectComponent>().InputPool(effectDic);
+        tween_Tips?.Kill();
+        tween_RotateTips?.Kill();
 
         this.trans_Door.localPosition = this.vec_DoorOpenPos;
         this.trans_Tray.localPosition = this.vec_TrayOpenPos;

@@ -211,6 +211,7 @@ public class BarbecueViewComponent : UIBaseComponent
     {
 			ChinaBannerControl.Instance.HidleBanner(true);
 
+        CancelInvoke();
         base.OnClose();
         FoodType_Six?.OnClose();
         timer = 0;

@@ -189,6 +189,7 @@ public class GratringComponent : MonoBehaviour
   {
     trans_Tips.localPosition = pos_TipsInit;
     trans_Tips.gameObject.SetActive(true);
+    tips_Tween?.Kill();
     tips_Tween = DOTween.Sequence();
     tips_Tween.Append(trans_Tips.DOLocalMove(pos_TipsTarget, 1f));
     tips_Tween.AppendCallback(() =>
@@ -209,6 +210,7 @@ public class GratringComponent : MonoBehaviour
 
   public void OnClose()
   {
+    tips_Tween?.Kill();
     trans_Tips.gameObject.SetActive(false);
     trans_Tips.localPosition = pos_TipsInit;
     trans_Grater.localPosition = pos_GraterInit;

@@ -140,6 +140,7 @@ public class ChopLineTips : MonoBehaviour
             tipsArrow_TargetY = tipsArro_InitY - rect_Self.sizeDelta.y / 2 - rect_Self.sizeDelta.y / 6;
             Vector3 targetpos = new Vector3(img_TipsArrow.transform.localPosition.x, tipsArrow_TargetY, img_TipsArrow.transform.localPosition.z);
             Vector3 intitpos = vec_ArrowInitPos;
+            tween?.Kill();
             tween = DOTween.To(() => intitpos, x => intitpos = x, targetpos, 1f).SetLoops(-1).OnUpdate(() =>
             {
                 img_TipsArrow.transform.localPosition = intitpos;

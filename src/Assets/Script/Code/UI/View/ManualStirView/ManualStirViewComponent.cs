@@ -329,6 +329,10 @@ public class ManualStirViewComponent : UIBaseComponent
         isPushEgg = stepData.StepFoodId == 10010;
         if (isPushEgg)
         {
+            if (stir_Egg != null)
+            {
+                GameObject.Destroy(stir_Egg.gameObject);
+            }
             stir_Egg = LoadObjectHelper.LoadUIItemByType("UI/Animation_Item/StirEgg_Animation", Vector3.zero, trans_StirEggAnimationParnet).GetComponent<SkeletonGraphic>();
             egg_Size = 1;
             needShowEggAnima = true;

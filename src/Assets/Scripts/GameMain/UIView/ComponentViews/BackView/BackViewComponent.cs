@@ -23,6 +23,7 @@ public class BackViewComponent : UIBaseComponent
     private StepEndData stepEndData;
 
     private Sequence tween_Tips;
+    private Tween tween_Tray;
 
     //可以把食物放进烤箱
     private bool canPushFood;
@@ -147,7 +148,7 @@ public class BackViewComponent : UIBaseComponent
                 img_FoodItem.sprite = stepEndData.EndSprite;
                 img_FoodItem.SetNativeSize();
             }
-            btn_Tray.transform.DOLocalMove(vec_TrayInitPos, 0.5f).OnComplete(OnFinsh);
+            tween_Tray = btn_Tray.transform.DOLocalMove(vec_TrayInitPos, 0.5f).OnComplete(OnFinsh);
         }
     }
 
@@ -181,6 +182,7 @@ public class BackViewComponent : UIBaseComponent
         base.OnClose();
 
         OnCloseTipsTween();
+        tween_Tray?.Kill();
         canPushFood = false;
         foodInOven = false;
         isBaking = false;

@@ -196,7 +196,7 @@ public class FriedTuckNet : MonoBehaviour
 
     public void OnClose()
     {
-        transform.localPosition = vec_TargetPos;
+        transform.localPosition = vec_InitPos;
         img_OilTop.color = color_Show;
         img_Tween.transform.localPosition = vec_TweenInitPos;
         img_Tween.transform.localScale = Vector3.one * 1.1f;

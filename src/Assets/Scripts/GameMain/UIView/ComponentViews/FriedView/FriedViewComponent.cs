@@ -201,7 +201,7 @@ public class FriedViewComponent:UIBaseComponent
                 OnPlateLevel();
                 friedTuckNet.OnTuckNetPutDownTween(() =>
                 {  //离开后在执行解除暂停
-                    pause = false;
+                    pause = !isOpenFire;
                 });
             }
             else

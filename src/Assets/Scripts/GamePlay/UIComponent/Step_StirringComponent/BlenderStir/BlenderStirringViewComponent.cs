@@ -257,6 +257,7 @@ public class BlenderStirringViewComponent : UIBaseComponent
 
         blenderComponent.OnClose();
         foodType_Three?.OnClose();
+        foodType_Seven?.OnClose();
         dropPlateFoodItem.OnClose();
     }
 }

@@ -347,7 +347,7 @@ public class CookViewComponent : UIBaseComponent
             }
             else
             {
-                pause = false;
+                if (!ShowFire) pause = false;
                 OnSwitchTipsCloseTween();
                 ShowFire = true;
                 cookPotItem.ShowEffect("Effect/effect_shuipao", null);
@@ -360,6 +360,7 @@ public class CookViewComponent : UIBaseComponent
     {
         Color test = Color.white;
         ShowFingerTips = true;
+        tween_SwitchTips?.Kill();
         tween_SwitchTips = DOTween.To(() => test, x => test = x, Color.red, 0.8f).SetLoops(-1).OnUpdate(() =>
               {
                   img_SwitchIcon.color = test;
@@ -438,6 +439,7 @@ public class CookViewComponent : UIBaseComponent
     {
         ChinaBannerControl.Instance.HidleBanner(true);
         base.OnClose();
+        tween_SwitchTips?.Kill();
         img_SwitchIcon.color = Color.white;
         ShowFire = false;
         dropPlateFoodItem.OnClose();
