@@ -1,3 +1,4 @@
+using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
@@ -100,6 +101,19 @@ namespace HappyKitchen.Tests
             Assert.False(Shown("Root/Mediu/UIFrozen_Panel(Clone)"));
             Do("wait 6");
             Assert.Contains(7, UserBagcomponent.Instan.UserFoodIdBag.Values);
+        }
+
+        [Fact]
+        public void BarbecueLeftByBackWithinThreeSecondsStaysQuiet()
+        {
+            Cook(3);
+            Chop();
+            Do("wait 13");
+            Skewer();
+            for (int i = 0; i < 60 && !Shown(Grill); i++) Do("wait 0.5");
+            Do($"click {Grill}/Btn_Back", "wait 5");
+            Assert.True(Shown(Main));
+            Assert.False(Find("SoundPlayer/Sound_Loop").GetComponent<AudioSource>().isPlaying); // no grill sound over the restaurant
         }
 
         [Fact]
