@@ -720,6 +720,7 @@ public class StirFryViewComponent : UIBaseComponent
     public override void OnClose()
     {
         ChinaBannerControl.Instance.HidleBanner(true);
+        CancelInvoke();
 
         base.OnClose();
         cookFinsh = false;

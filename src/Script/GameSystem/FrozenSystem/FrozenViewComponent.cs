@@ -454,6 +454,7 @@ public class FrozenViewComponent : UIBaseComponent {
     public override void OnClose()
     {
         ChinaBannerControl.Instance.HidleBanner(true);
+        CancelInvoke();
         base.OnClose();
 
         Game.Scene.GetComponent<EffectComponent>().InputPool(effectDic);

@@ -210,6 +210,7 @@ public class GratringComponent : MonoBehaviour
 
   public void OnClose()
   {
+    CancelInvoke();
     tips_Tween?.Kill();
     trans_Tips.gameObject.SetActive(false);
     trans_Tips.localPosition = pos_TipsInit;

@@ -421,6 +421,7 @@ public class ManualStirViewComponent : UIBaseComponent
     public override void OnClose()
     {
         ChinaBannerControl.Instance.HidleBanner();
+        CancelInvoke();
         base.OnClose();
         if (stir_Egg != null)
         {

@@ -466,6 +466,7 @@ public class FriedViewComponent:UIBaseComponent
     {
         SoundSystem.StopPlaySound_Loop();
         ChinaBannerControl.Instance.HidleBanner(true);
+        CancelInvoke();
 
         base.OnClose();
         friedTuckNet.OnClose();

@@ -251,6 +251,7 @@ public class BlenderStirringViewComponent : UIBaseComponent
     public override void OnClose()
     {
         ChinaBannerControl.Instance.HidleBanner(true);
+        CancelInvoke();
         base.OnClose();
         indexFoodItem = 0;
         bowlPushFoodCount = 0;

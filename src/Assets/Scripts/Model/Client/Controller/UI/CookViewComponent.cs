@@ -438,6 +438,7 @@ public class CookViewComponent : UIBaseComponent
     public override void OnClose()
     {
         ChinaBannerControl.Instance.HidleBanner(true);
+        CancelInvoke();
         base.OnClose();
         tween_SwitchTips?.Kill();
         img_SwitchIcon.color = Color.white;
