@@ -200,7 +200,7 @@ public class FriedViewComponent:UIBaseComponent
                 //盘子离开
                 OnPlateLevel();
                 friedTuckNet.OnTuckNetPutDownTween(() =>
-                {  //离开后在执行解除暂停
+                {  //离开后在执行解除暂停（关着火则仍暂停）
                     pause = !isOpenFire;
                 });
             }
