@@ -34,6 +34,12 @@ namespace HappyKitchen.Tests
             try { Do($"click {Home}/Bg/Left/Btn_ForParent", "wait 1"); }
             finally { Console.SetOut(console); }
             Assert.Contains("UnityPlayerActivity.showParentsMail()", log.ToString());
+            Do($"click {Home}/Bg/Left/Btn_ForParent", "wait 0.05", $"click {Home}/Bg/Left/Btn_ForParent", "wait 1"); // again while it still springs back
+            Assert.Equal(1f, Find($"{Home}/Bg/Left/Btn_ForParent").transform.localScale.x, 3);
+
+            GameConst.LineType = OnLineType.Google; // back home on the Google line, the logo takes the English skin
+            Do("click " + Home + "/AnimationBg/Btn_Enter", "wait 5", $"click {Main}/Left/Back_Btn", "wait 6");
+            Assert.Equal("en", Find($"{Home}/AnimationBg/Anition_Logo").GetComponent<Spine.Unity.SkeletonGraphic>().initialSkinName);
         }
 
         [Fact]
@@ -70,6 +76,16 @@ namespace HappyKitchen.Tests
             Assert.Equal(20, UserBagcomponent.Instan.SavingPotGoldNum + UserBagcomponent.Instan.SavingPotOverflowGoldNum);
             Assert.Equal("0&0,1&0,2&0", PlayerPrefs.GetString("UserFoodDataBag"));
             Assert.False(Shown($"{Main}/Buttom/Plate1"));
+        }
+
+        [Fact]
+        public void TwoCustomersServedTogetherBothPay()
+        {
+            Start(() => PlayerPrefs.SetString("UserFoodDataBag", "0&1,1&1,2&0"));
+            EnterRestaurant();
+            Do("wait 10");
+            Do($"drag {Main}/Buttom/Plate1 {Customer(1)}/CollisonAre", $"drag {Main}/Buttom/Plate2 {Customer(2)}/CollisonAre", "wait 10");
+            Assert.Equal(40, PlayerPrefs.GetInt("UserCurrency"));
         }
 
         [Fact]

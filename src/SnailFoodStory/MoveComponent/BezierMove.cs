@@ -24,6 +24,7 @@ public class BezierMove : MonoBehaviour
             _allposArry = new List<Vector3>();
         }
         _segmentNum = segmentNum;
+        _index = 0;
         for (int i = 1; i <= _segmentNum; i++)
         {
             //贝塞尔曲线算法

@@ -155,8 +155,8 @@ public class UIComponent : MonoBehaviour
         if (!uidata.NullData)
         {
             uidatas[uitype] = uidata;
-            var rr = Resources.LoadAsync<GameObject>(uidata.FileName + uidata.ViewName);
-            if (rr.isDone)
+            var rr = Resources.LoadAsync<GameObject>(uidata.HeadName + "/" + uidata.FileName + "/" + uidata.ViewName);
+            if (rr.asset != null)
             {
                 go = rr.asset as GameObject;
                 go = GameObject.Instantiate(go);

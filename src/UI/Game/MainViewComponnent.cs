@@ -439,7 +439,8 @@ public class MainViewComponnent : UIBaseComponent
         plate.transform.localScale= Vector3.one;
         plate.gameObject.SetActive(true);
 
-        nullPlateTween = DOTween.Sequence();
+        Sequence plateTween = DOTween.Sequence();
+        nullPlateTween = plateTween;
         nullPlateTween
             .Append(plate.DOLocalMove(Vector3.zero, 0.2f))
             .Append(plate.DOLocalRotate(Vector3.forward * -10, 0.22f))
@@ -452,8 +453,9 @@ public class MainViewComponnent : UIBaseComponent
             {
                 plate.localEulerAngles = Vector3.zero;
                 plate.gameObject.SetActive(false);
+                plate.transform.localPosition = nullPlateInitPos[index];
                 
-                nullPlateTween?.Kill();
+                plateTween?.Kill();
                 
                 OnPersonEatttingFinsh(goldCount,index);
             });

@@ -87,7 +87,7 @@ public class EffectComponent : MonoBehaviour
             throw new Exception("显示特效集合为空");
         }
         GameObject result = null;
-        if (effectDic.ContainsKey(effectType))
+        if (effectDic.ContainsKey(effectType) && effectDic[effectType].transform.parent == parent)
         {
             result = effectDic[effectType];
             result.SetActive(true);
@@ -124,7 +124,7 @@ public class EffectComponent : MonoBehaviour
         else
         {
             int index = JudgeEffectListTool(effects, effectType);
-            if (index == -1)
+            if (index == -1 || effects[index].transform.parent != parent)
             {
                 temp = ShowEffect(effectType, parent, lifetimer, complete, size);
                 effects.Add(temp);

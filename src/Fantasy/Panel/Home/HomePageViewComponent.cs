@@ -148,11 +148,11 @@ public class HomePageViewComponent : UIBaseComponent
             anima_EnterButton.AnimationState.SetAnimation(0, "idle", true);
             if (GameConst.IsChinese)
             {
-                anima_Logo_Google.initialSkinName = "en";
+                anima_Logo_Google.initialSkinName = "cn";
             }
             else
             {
-                anima_Logo_Google.initialSkinName = "cn";
+                anima_Logo_Google.initialSkinName = "en";
             }
             anima_Logo_Google.Initialize(true);
         }

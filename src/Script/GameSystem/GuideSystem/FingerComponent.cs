@@ -153,6 +153,7 @@ public class FingerComponent : MonoBehaviour
         skeletonGraphic.AnimationState.SetAnimation(0, "idle", true);
         skeletonGraphic.color = color_Show;
 
+        drop_Tips?.Kill();
         drop_Tips = DOTween.Sequence();
         drop_Tips.Append(transform.DOMove(pos_target, 1.2f));
         drop_Tips.AppendCallback(() =>

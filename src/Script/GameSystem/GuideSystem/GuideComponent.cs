@@ -108,6 +108,7 @@ public class GuideComponent : UIBaseComponent {
         for (int i = 0; i < btnUrls.Length; i++)
         {
             currentTrans = currentTrans.Find(btnUrls[i]);
+            if (currentTrans == null) return null;
         }
         Log.LogErr("查找的路径：  " + guideData.Follow + "  , 查找到的按钮的名称; " + currentTrans.name);
         return currentTrans.GetComponent<Button>();

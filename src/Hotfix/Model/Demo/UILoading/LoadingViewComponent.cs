@@ -68,9 +68,7 @@ public class LoadingViewComponent : UIBaseComponent
             }
             else
             {
-                if (isfirstEnter)
-                    return;
-
+                if (!isfirstEnter)
                 Game.Scene.GetComponent<AndroidAdsComponent>().Had_Ads_Native((hasAds) =>
                 {
                     if (hasAds)

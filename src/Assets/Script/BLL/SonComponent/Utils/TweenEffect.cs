@@ -15,6 +15,12 @@ public static class TweenEffect
     private static List<Button> lockButtons = new List<Button>();
 
     /// <summary>
+    /// 正在播放点击动画的按钮(每次点击一项)及其动画前的大小
+    /// </summary>
+    private static List<Button> playButtons = new List<Button>();
+    private static Dictionary<Button, Vector3> initScales = new Dictionary<Button, Vector3>();
+
+    /// <summary>
     /// 按钮点击效果 按下缩小再弹回 完成后执行回调
     /// </summary>
     /// <param name="btn">点击的按钮</param>
@@ -32,13 +38,19 @@ public static class TweenEffect
         }
 
         Transform trans = btn.transform;
-        Vector3 initScale = trans.localScale;
+        if (!playButtons.Contains(btn))
+        {
+            initScales[btn] = trans.localScale;
+        }
+        playButtons.Add(btn);
+        Vector3 initScale = initScales[btn];
         Sequence sequence = DOTween.Sequence();
         sequence.Append(trans.DOScale(initScale * 0.85f, 0.08f));
         sequence.Append(trans.DOScale(initScale, 0.08f));
         sequence.AppendCallback(() =>
         {
             lockButtons.Remove(btn);
+            playButtons.Remove(btn);
             complete?.Invoke();
         });
     }
