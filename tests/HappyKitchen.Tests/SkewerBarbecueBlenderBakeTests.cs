@@ -94,6 +94,8 @@ namespace HappyKitchen.Tests
             Assert.False(Shown(Freezer + "/Tips"));
             Do($"hold {Freezer}/Handle 1", "wait 1");
             Assert.Equal("item_mango_mold", SpriteOf(Freezer + "/Tray/Pot/FoodImg")); // 360 of 1800 degrees
+            Do("wait 0.5", $"hold {Freezer}/Handle 0.2"); // the first turn's steam is back in the pool: the next turn steams at the freezer again
+            Assert.NotNull(Find(Freezer + "/IceEffectPos/effect_zhengqi(Clone)"));
             Do($"hold {Freezer}/Handle 3");
             Assert.Equal("item_mango_ice_pop", SpriteOf(Freezer + "/Tray/Pot/FoodImg"));
             Do("wait 4");
