@@ -51,6 +51,7 @@ public static class TweenEffect
         {
             lockButtons.Remove(btn);
             playButtons.Remove(btn);
+            if (!playButtons.Contains(btn)) initScales.Remove(btn);
             complete?.Invoke();
         });
     }
