@@ -114,6 +114,30 @@ namespace HappyKitchen.Tests
         }
 
         [Fact]
+        public void BoilOilDraggedAgainWhileItPoursIsPouredOnceAndTheFireWaitsForTheTomato()
+        {
+            Cook(11);
+            Chop();
+            Do("wait 13", $"click {Boil}/Btn_Switch", "wait 2", $"drag {Boil}/FoodType_Seven(Clone) {Boil}/Pot",
+               $"drag {Boil}/FoodType_Seven(Clone) {Boil}/Pot", "wait 14"); // the second drag comes while the oil tips
+            Assert.True(Shown(Boil + "/Plate_Img/PlateFood_Img"));
+            Assert.Equal(0f, Progress(Boil + "/Slider")); // the tomato is not in yet: the fire waits
+        }
+
+        [Fact]
+        public void BoilTomatoLetGoOverNothingGoesBackToThePlate()
+        {
+            Cook(11);
+            Chop();
+            Do("wait 13", $"click {Boil}/Btn_Switch", "wait 2", $"drag {Boil}/FoodType_Seven(Clone) {Boil}/Pot", "wait 6",
+               $"swipe {Boil}/Plate_Img/PlateFood_Img 300 0", "wait 2"); // let go where nothing is hit
+            Assert.Equal(0, Find(Boil + "/Pot/FoodItem").transform.childCount);
+            Assert.True(Shown(Boil + "/Plate_Img/PlateFood_Img"));
+            Do($"drag {Boil}/Plate_Img/PlateFood_Img {Boil}/Pot", "wait 2");
+            Assert.Equal(3, Find(Boil + "/Pot/FoodItem").transform.childCount);
+        }
+
+        [Fact]
         public void NoodlePressMakesNoodlesThenTheSoupIsBoiled()
         {
             Cook(10); // Noodle Soup: noodle press, boil

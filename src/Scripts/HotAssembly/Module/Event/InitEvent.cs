@@ -142,6 +142,7 @@ public class FoodType_Seven : DropItemBase
 					SoundSystem.StopSoundPlay_Relish();
 					///入对象池
 					GameObjectPool.InputPool(effect_Reyou);
+					effect_Reyou = null;
 				}
 				Event_EffectFinsh?.Invoke(this.currentStepData);
 				transform.DOLocalRotate(Vector3.zero, 0.75f).OnComplete(() =>
@@ -149,6 +150,21 @@ public class FoodType_Seven : DropItemBase
 					OnLevelTween();
 				});
 			}, 1f, -50f,true);
+		}
+		else
+		{
+			img_FoodItem.gameObject.SetActive(false);
+			if(effect_Reyou != null)
+			{
+				SoundSystem.StopSoundPlay_Relish();
+				GameObjectPool.InputPool(effect_Reyou);
+				effect_Reyou = null;
+			}
+			Event_EffectFinsh?.Invoke(this.currentStepData);
+			transform.DOLocalRotate(Vector3.zero, 0.75f).OnComplete(() =>
+			{
+				OnLevelTween();
+			});
 		}
 	}
 
@@ -191,6 +207,7 @@ public class FoodType_Seven : DropItemBase
 		{
 			if (eventData.pointerCurrentRaycast.gameObject.tag == tag_Target) 
 			{
+				canDrop = false;
 				transform.localPosition = pos_TweenStay;
 				transform.DOLocalRotate(eu_RotateTarget, 0.8f).OnComplete(() =>
 				{
@@ -215,6 +232,7 @@ public class FoodType_Seven : DropItemBase
 		if(effect!=null)
 		{
 			Game.Scene.GetComponent<EffectComponent>().InputPool(effect);
+			effect = null;
 		}
 		transform.localEulerAngles = Vector3.zero;
 		ShowFinger = false;
@@ -807,6 +825,7 @@ public class FoodType_Three : DropItemBase
 		if(effect!=null)
 		{
 			Game.Scene.GetComponent<EffectComponent>().InputPool(effect);
+			effect = null;
 		}
 		GameObjectPool.InputPool(gameObject);
 	}

@@ -276,7 +276,7 @@ public class DropPlateFoodItem : DropItemBase
         }
         base.OnEndDrag(eventData);
         //检测碰撞目标
-        if (eventData.pointerCurrentRaycast.gameObject != null && eventData.pointerCurrentRaycast.gameObject.tag != currentJudgeTag)
+        if (eventData.pointerCurrentRaycast.gameObject == null || eventData.pointerCurrentRaycast.gameObject.tag != currentJudgeTag)
         {
             //碰撞失败,回归原位
             Return();
