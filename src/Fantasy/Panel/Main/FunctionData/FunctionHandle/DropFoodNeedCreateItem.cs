@@ -339,6 +339,7 @@ public class DropFoodNeedCreateItem : DropItemBase
         if (obj_Child != null)
         {
             GameObjectPool.InputPool(obj_Child);
+            obj_Child = null;
         }
         fingerComponent?.OnClose();
         fingerComponent = null;

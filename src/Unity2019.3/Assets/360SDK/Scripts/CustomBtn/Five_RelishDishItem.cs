@@ -423,7 +423,7 @@ public class Three_RelishDishItem : MonoBehaviour
                 GameObjectPool.InputPool(this.gameObject);
             });
         }
-        else if (stepIndex > 0 && stepIndex % (relisDishItems.Length - 1) == 0)
+        else if (stepIndex > 0 && (stepIndex + 1) % relisDishItems.Length == 0)
         {
             OnLevel(() =>
             {
