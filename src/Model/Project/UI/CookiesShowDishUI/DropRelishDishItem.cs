@@ -227,6 +227,7 @@ public class DropRelishDishItem : DropItemBase
                         {
                             effect.gameObject.SetActive(false);
                             Game.Scene.GetComponent<EffectComponent>().InputPool(effect);
+                            effect = null;
                         }
 
                         SoundSystem.StopSoundPlay_Relish();
@@ -262,6 +263,7 @@ public class DropRelishDishItem : DropItemBase
             SoundSystem.StopSoundPlay_Relish();
 
             keliRelishIsRotate = false;
+            downTimerStart = false;
             //回正
             if (tween_RotateByKeli != null)
             {
@@ -307,7 +309,11 @@ public class DropRelishDishItem : DropItemBase
                     ShowEffect(() =>
                     {
                         SoundSystem.StopSoundPlay_Relish();
-                        Game.Scene.GetComponent<EffectComponent>().InputPool(effect);
+                        if (effect != null)
+                        {
+                            Game.Scene.GetComponent<EffectComponent>().InputPool(effect);
+                            effect = null;
+                        }
                         //回调播放完成的
                         event_EffectPlayFinsh?.Invoke(currentStepData);
                         OnLevelTween();
