@@ -101,6 +101,7 @@ public class Tips_ReceiveGoldComponent : UIBaseComponent {
             return;
         }
         canClick = false;
+        CancelInvoke();
         SoundSystem.PlaySound(18);
         lightRotate = false;
 
@@ -140,12 +141,6 @@ public class Tips_ReceiveGoldComponent : UIBaseComponent {
     }
     void PlayVideo()
     {
-        SystemTimeHelper.GetTimerStamp((timer)=> 
-        {
-            UserBagcomponent.Instan.LastReceiveGoldTimeStamp = timer;
-            SaveGameDataHelper.SaveUserLastReciveGoldTimeStamp();
-        });
-        
         Game.Scene.GetComponent<AndroidAdsComponent>().Show_Ads_Video("freeCoin", ()=> 
         {
             Log.LogErr("视频广告被关闭");
@@ -155,6 +150,11 @@ public class Tips_ReceiveGoldComponent : UIBaseComponent {
             }, null, null);
         }, ()=> 
         {
+            SystemTimeHelper.GetTimerStamp((timer)=> 
+            {
+                UserBagcomponent.Instan.LastReceiveGoldTimeStamp = timer;
+                SaveGameDataHelper.SaveUserLastReciveGoldTimeStamp();
+            });
             //领取金币
             ReciveGoldEffect(goldNum);
 
@@ -185,6 +185,7 @@ public class Tips_ReceiveGoldComponent : UIBaseComponent {
 
     void DelayHIdleCurrencyShow()
     {
+        canClick = false;
         txt_Currency.transform.parent.gameObject.SetActive(false);
         CloseView();
     }

@@ -102,6 +102,7 @@ public class Tips_SettingComponent : UIBaseComponent
         {
             return;
         }
+        canClick = false;
        
         SoundSystem.PlaySound(18);
         TweenEffect.BtnClickEffect(sender, false, () =>

@@ -154,8 +154,19 @@ namespace HappyKitchen.Tests
         {
             Enter();
             Do("click " + Main + "/Left/Share_Btn", "wait 2", "click " + Share + "/Bg/Btn_Save" + Lang, "wait 2");
-            Assert.True(File.Exists(Path.Combine(Device, "Pictures", "Screenshots", "SharePhoto.jpg")));
+            Assert.True(File.Exists(Path.Combine(Device, "Pictures", "Screenshots", "SharePhoto.png")));
             Assert.Equal(Says(10028), TextOf(Popup + "/Bg/txt_Context"));
+        }
+
+        [Fact]
+        public void ShareSaveKeepsThePhonesOwnScreenshots()
+        {
+            string own = Path.Combine(Device, "Pictures", "Screenshots", "Screenshot_1.png");
+            Directory.CreateDirectory(Path.GetDirectoryName(own));
+            File.WriteAllText(own, "own");
+            Enter();
+            Do("click " + Main + "/Left/Share_Btn", "wait 2", "click " + Share + "/Bg/Btn_Save" + Lang, "wait 2");
+            Assert.True(File.Exists(own));
         }
 
         [Fact]
@@ -227,6 +238,17 @@ namespace HappyKitchen.Tests
         }
 
         [Fact]
+        public void RotationAfterTheTwelfthDishShowsNoBoughtPackNorTheRating()
+        {
+            PlayerPrefs.SetInt("UserHadBuy_NovicePackage", 1);
+            PlayerPrefs.SetInt("UserHadBuy_FoodPackage", 1);
+            PlayerPrefs.SetInt("HasAppraise", 1);
+            EnterAfterDish(12);
+            Assert.False(Shown("Root/Top/UITipsFoodPackage_Panel(Clone)"));
+            Assert.False(Shown("Root/Top/UITips_Appraise_Panel(Clone)"));
+        }
+
+        [Fact]
         public void MessagePopupCancelKeepsTheDishLockedAndConfirmUnlocksItForItsPrice()
         {
             Enter(("UserCurrency", 30));
@@ -244,6 +266,16 @@ namespace HappyKitchen.Tests
             Assert.Contains(2, UserBagcomponent.Instan.UserUnlockFoodIds);
             Assert.Equal("1,2", PlayerPrefs.GetString("UserUnLockFoodId"));
             Assert.False(Shown(dish + "/Lock"));
+        }
+
+        [Fact]
+        public void MessagePopupConfirmTappedTwiceQuicklyPaysThePriceOnce()
+        {
+            Enter(("UserCurrency", 50));
+            const string dish = Menu + "/Center/Page1/FoodItem2";
+            Do("click " + Main + "/Left/Menu_Btn", "wait 3", "click " + dish, "wait 2");
+            Do("click " + Popup + "/Bg/Btn_Confirm_Left", "click " + Popup + "/Bg/Btn_Confirm_Left", "wait 2");
+            Assert.Equal(30, SavedGold);
         }
     }
 }

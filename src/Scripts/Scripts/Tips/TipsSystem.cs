@@ -14,6 +14,6 @@ public static class TipsSystem
     public static void ShowTips(string context, int tipstype = TipsPopUpType.OneConfrimButton, bool showAds = false, string titletext = "", System.Action confrimcomplete = null, System.Action cancelcomplete = null, System.Action closecomplete = null)
     {
         Game.Scene.GetComponent<UIComponent>().Show<Tips_PopupComponent>("Tips&UITips_Popup_Panel&PopUp").GetComponent<Tips_PopupComponent>()
-            .SetData(context, tipstype, showAds, titletext == "" ? string.Empty : titletext, confrimcomplete, cancelcomplete);
+            .SetData(context, tipstype, showAds, titletext == "" ? string.Empty : titletext, confrimcomplete, cancelcomplete, closecomplete);
     }
 }

@@ -66,6 +66,7 @@ public class Tips_AppraiseComponent : UIBaseComponent
     {
         if (!canClick)
             return;
+        canClick = false;
 
         SoundSystem.PlaySound(18);
         TweenEffect.BtnClickEffect(sender, false, () =>

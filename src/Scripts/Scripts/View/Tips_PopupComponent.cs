@@ -141,12 +141,14 @@ public class Tips_PopupComponent : UIBaseComponent
     /// <param name="tipstype">按钮显示的类型</param>
     /// <param name="confrimcomplete">点击确定按钮执行的事件</param>
     /// <param name="cancelcomplete">点击取消按钮执行的事件</param>
-    public void SetData(string context, int tipstype, bool showAds,string titletext = "", System.Action confrimcomplete = null, System.Action cancelcomplete = null)
+    /// <param name="closecomplete">弹窗关闭后执行的事件</param>
+    public void SetData(string context, int tipstype, bool showAds,string titletext = "", System.Action confrimcomplete = null, System.Action cancelcomplete = null, System.Action closecomplete = null)
     {
         canClick = false;
         needShowAds = showAds;
         confirmEvent = confrimcomplete;
         cancelEvent = cancelcomplete;
+        closeEvent = closecomplete;
 
         img_Mask.color = color_MaskInit;
 
@@ -217,6 +219,7 @@ public class Tips_PopupComponent : UIBaseComponent
     {
         if (!canClick)
             return;
+        canClick = false;
 
         SoundSystem.PlaySound(18);
         TweenEffect.BtnClickEffect(sender, false, () =>
@@ -224,6 +227,7 @@ public class Tips_PopupComponent : UIBaseComponent
             TweenEffect.TipsViewCloseEffect(transform, img_Mask, () =>
             {
                 Game.Scene.GetComponent<UIComponent>().Close("Tips&UITips_Popup_Panel&PopUp", true);
+                closeEvent?.Invoke();
             });
 
             if (sender == btn_Confirm_Left || sender == btn_Confirm_Mid || sender == btn_Confirm_HadAds || sender == btn_Btn_Confirm_Mid_HadAds)

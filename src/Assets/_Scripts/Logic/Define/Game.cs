@@ -79,11 +79,11 @@ public class Game : MonoBehaviour
         {
             GameConst.PopViewRotateDic.Remove(UIType.UITipsNovicePackageView);
         }
-        else if (UserBagcomponent.Instan.UserHadBuy_FoodPackage && GameConst.PopViewRotateDic.ContainsKey(UIType.UITipsFoodPackageView))
+        if (UserBagcomponent.Instan.UserHadBuy_FoodPackage && GameConst.PopViewRotateDic.ContainsKey(UIType.UITipsFoodPackageView))
         {
             GameConst.PopViewRotateDic.Remove(UIType.UITipsFoodPackageView);
         }
-        else if (UserBagcomponent.Instan.UserHasAppraise && GameConst.PopViewRotateDic.ContainsKey(UIType.Tips_AppraiseView))
+        if (UserBagcomponent.Instan.UserHasAppraise && GameConst.PopViewRotateDic.ContainsKey(UIType.Tips_AppraiseView))
         {
             GameConst.PopViewRotateDic.Remove(UIType.Tips_AppraiseView);
         }

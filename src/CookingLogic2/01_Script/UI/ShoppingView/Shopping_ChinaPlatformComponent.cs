@@ -132,5 +132,8 @@ public class Shopping_ChinaPlatformComponent : MonoBehaviour
         if (tips_Coins != null)
             tips_Coins.Kill(false);
         btn_Coins_Buy.transform.localScale = Vector3.one;
+        if (tips_Icebreaking != null)
+            tips_Icebreaking.Kill(false);
+        btn_Icebreaking_Buy.transform.localScale = Vector3.one;
     }
 }

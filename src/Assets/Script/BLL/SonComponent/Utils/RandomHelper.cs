@@ -152,7 +152,7 @@ public static class RandomHelper
     /// <returns></returns>
     public static string RandomPopViewName()
     {
-        string resultPopViewName = GameConst.PopViewRotateDic.ElementAt(0).Key;
+        string resultPopViewName = GameConst.PopViewRotateDic.ElementAtOrDefault(0).Key;
         //弹窗0-100的数据
         int rondomNum = Random.Range(1, 101);
         switch (GameConst.PopViewRotateDic.Count)

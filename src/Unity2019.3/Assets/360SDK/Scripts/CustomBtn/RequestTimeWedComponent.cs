@@ -42,5 +42,6 @@ public class RequestTimeWedComponent
                 reqComplete?.Invoke(-1);
             }
         }
+        www.Dispose();
     }
 }

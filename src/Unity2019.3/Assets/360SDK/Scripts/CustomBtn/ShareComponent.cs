@@ -63,6 +63,7 @@ public class ShareComponent : MonoBehaviour
 
     IEnumerator CutImage()
     {
+        if (currentTexture2D != null) { Destroy(currentCapSprite); Destroy(currentTexture2D); }
         currentTexture2D = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, true);
         yield return new WaitForEndOfFrame();
         currentTexture2D.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, true);
@@ -85,15 +86,15 @@ public class ShareComponent : MonoBehaviour
         byte[] bytes = currentTexture2D.EncodeToPNG();
 
         string path = TexturePath;
-        string newPath = path + _name + ".jpg";
+        string newPath = path + _name + ".png";
         Log.LogErr("保存截图文件的路径为：   " + path);
 
         if (Directory.Exists(path))
         {
-            if (File.GetAttributes(path) == FileAttributes.Directory)
+            if ((File.GetAttributes(path) & FileAttributes.Directory) == FileAttributes.Directory)
             {
-                //删除文件夹
-                Directory.Delete(path, true);
+                //删除旧的截图文件
+                File.Delete(newPath);
             }
             else
             {
@@ -139,6 +140,7 @@ public class ShareComponent : MonoBehaviour
     /// <param name="path">Path.</param>
     void ScanFile(string name, string path)
     {
+        if (GameConst.CurrentPlatform != (int)PlatformType.ANDROID) { savePhotoComplete?.Invoke(name, path); return; }
         using (AndroidJavaClass ajc = new AndroidJavaClass(androidFullName))
         {
             Log.LogErr("刷新安卓相册.......");

@@ -579,6 +579,10 @@ public class AndroidAdsComponent : MonoBehaviour
                     androidJavaClass.CallStatic("had_Ads_More");
                 }
             }
+            else if (complete != null)
+            {
+                complete(false);
+            }
         }
         else
         {
