@@ -155,6 +155,7 @@ public class ShoppingViewComponent : UIBaseComponent
                 shopping_SignConponent?.OnClose();
                 Shopping_SubComponent?.OnClose();
                 shopping_PackageComponent?.OnClose();
+                shopping_ChinaPlatformComponent?.OnClose();
 
                 TweenEffect.TipsViewCloseEffect(transform, null, () =>
                 {
