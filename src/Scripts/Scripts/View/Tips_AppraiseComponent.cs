@@ -82,6 +82,7 @@ public class Tips_AppraiseComponent : UIBaseComponent
                 }
                 else if (GameConst.Is_OnLine_Chinese)
                 {
+                    canClick = true;
                     Game.Scene.GetComponent<AndroidAdsComponent>().UserAppraise(()=>
                     {
                         UserBagcomponent.Instan.UserHasAppraise = true;
