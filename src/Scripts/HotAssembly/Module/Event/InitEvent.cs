@@ -131,10 +131,7 @@ public class FoodType_Seven : DropItemBase
 		{
 			SoundSystem.PlaySound(14);
 		}
-		if (!string.IsNullOrEmpty(foodItemData.effect))
-		{
-			string path = "Effect/" + foodItemData.effect;
-			effect= Game.Scene.GetComponent<EffectComponent>().ShowEffect(path, trans_EffectPos, 3, () =>
+		Action finsh = () =>
 			{
 				img_FoodItem.gameObject.SetActive(false);
 				if(effect_Reyou != null)
@@ -149,22 +146,15 @@ public class FoodType_Seven : DropItemBase
 				{
 					OnLevelTween();
 				});
-			}, 1f, -50f,true);
+			};
+		if (!string.IsNullOrEmpty(foodItemData.effect))
+		{
+			string path = "Effect/" + foodItemData.effect;
+			effect= Game.Scene.GetComponent<EffectComponent>().ShowEffect(path, trans_EffectPos, 3, finsh, 1f, -50f,true);
 		}
 		else
 		{
-			img_FoodItem.gameObject.SetActive(false);
-			if(effect_Reyou != null)
-			{
-				SoundSystem.StopSoundPlay_Relish();
-				GameObjectPool.InputPool(effect_Reyou);
-				effect_Reyou = null;
-			}
-			Event_EffectFinsh?.Invoke(this.currentStepData);
-			transform.DOLocalRotate(Vector3.zero, 0.75f).OnComplete(() =>
-			{
-				OnLevelTween();
-			});
+			finsh();
 		}
 	}
 
