@@ -4,7 +4,7 @@ using Xunit;
 
 namespace HappyKitchen.Tests
 {
-    /// <summary>Issue 7: the chop, grate, peel, stir-fry and hand-stir steps, played from the menu to StepMoveNext (the fruit salad's chop and hand stir to the plate: RestaurantTests).</summary>
+    /// <summary>The chop, grate, peel, stir-fry and hand-stir steps, played from the menu to StepMoveNext (the fruit salad's chop and hand stir to the plate: RestaurantTests).</summary>
     public class CuttingAndStirringTests : GameTest
     {
         const string FryView = "Root/Mediu/UIStirFry_Panel(Clone)/Green_Bg";

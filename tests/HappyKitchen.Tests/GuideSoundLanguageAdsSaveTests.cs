@@ -5,7 +5,7 @@ using Xunit;
 
 namespace HappyKitchen.Tests
 {
-    /// <summary>Issue 12: loading screen, sound, language, ads and progress kept across restarts (the guide is below).</summary>
+    /// <summary>Loading screen, sound, language, ads and progress kept across restarts (the guide is below).</summary>
     public class GuideSoundLanguageAdsSaveTests : GameTest
     {
         const string Enter = "click " + Home + "/AnimationBg/Btn_Enter";

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace HappyKitchen.Tests
 {
-    /// <summary>Issue 11: the popups opened from the restaurant (free gold, saving pot, lucky wheel, share, settings, redeem code,
+    /// <summary>The popups opened from the restaurant (free gold, saving pot, lucky wheel, share, settings, redeem code,
     /// about us, rate us, packs, message), played through the player's input.</summary>
     public class PopupTests : GameTest
     {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace HappyKitchen.Tests
 {
-    /// <summary>Issue 6: the home page, the restaurant's customers, serving, the menu and cooking a dish from start to finish.</summary>
+    /// <summary>The home page, the restaurant's customers, serving, the menu and cooking a dish from start to finish.</summary>
     public class RestaurantTests : GameTest
     {
         /// <summary>Saves what the test needs, then starts again.</summary>

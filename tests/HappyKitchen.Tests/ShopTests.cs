@@ -5,7 +5,7 @@ using Xunit;
 
 namespace HappyKitchen.Tests
 {
-    /// <summary>The shop (issue 10): 7-day sign-in, gift and China packs, free dishes for videos, subscription.</summary>
+    /// <summary>The shop: 7-day sign-in, gift and China packs, free dishes for videos, subscription.</summary>
     public class ShopTests : GameTest
     {
         const string Shop = "Root/Top/UIShopping_Panel(Clone)";
