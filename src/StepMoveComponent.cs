@@ -110,7 +110,7 @@ public class StepMoveComponent : UIBaseComponent
             throw new Exception("显示菜品制作步骤传入的菜品数据为空............");
         }
         SoundSystem.ChangeVolume_Bgm((0.15f));
-        SoundSystem.PlaySound(29);
+        SoundSystem.PlaySound(Enum_Sound.Submit);
         CurrentCookFoodData = foodData;
         txt_FoodNameTitle.text =
             GameConst.IsChinese ? CurrentCookFoodData.CN_MenuName : CurrentCookFoodData.En_MenuName;

@@ -567,7 +567,7 @@ public class StirFryViewComponent : UIBaseComponent
     /// </summary>
     private void OnBackBtnClick()
     {
-        SoundSystem.PlaySound(18);
+        SoundSystem.PlaySound(Enum_Sound.Button);
         TweenEffect.BtnClickEffect(btn_Back, true, () => 
         {
             LoadingSystem.ShowLoading(1, true);

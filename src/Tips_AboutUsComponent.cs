@@ -48,13 +48,13 @@ public class Tips_AboutUsComponent : UIBaseComponent
                 txt_Email.text = "客服邮箱: "+email;
             }
         }
-        SoundSystem.PlaySound(29);
+        SoundSystem.PlaySound(Enum_Sound.Submit);
         TweenEffect.TipsViewEffect(trans_Bg);
     }
 
     void OnBtnClick(Button sender)
     {
-        SoundSystem.PlaySound(18);
+        SoundSystem.PlaySound(Enum_Sound.Button);
         TweenEffect.BtnClickEffect(sender, false, () => 
         {
             if(sender == btn_Close)

@@ -51,7 +51,7 @@ public class Tips_AppraiseComponent : UIBaseComponent
             }
         }
         
-        SoundSystem.PlaySound(29);
+        SoundSystem.PlaySound(Enum_Sound.Submit);
         TweenEffect.TipsViewEffect(trans_Bg, () => 
         {
             canClick = true;
@@ -68,7 +68,7 @@ public class Tips_AppraiseComponent : UIBaseComponent
             return;
         canClick = false;
 
-        SoundSystem.PlaySound(18);
+        SoundSystem.PlaySound(Enum_Sound.Button);
         TweenEffect.BtnClickEffect(sender, false, () =>
         {
             if(sender == btn_Five)
@@ -106,7 +106,7 @@ public class Tips_AppraiseComponent : UIBaseComponent
 
     public override void OnClose()
     {
-        SoundSystem.PlaySound(32);
+        SoundSystem.PlaySound(Enum_Sound.Close);
         base.OnClose();
     }
 }

@@ -36,7 +36,7 @@ public class Tips_ExchangeComponent : UIBaseComponent
         txt_Currency.transform.parent.gameObject.SetActive(false);
         img_Mask.color = color_MaskInit;
 
-        SoundSystem.PlaySound(29);
+        SoundSystem.PlaySound(Enum_Sound.Submit);
         TweenEffect.TipsViewEffect(trans_Bg);
     }
 
@@ -45,7 +45,7 @@ public class Tips_ExchangeComponent : UIBaseComponent
         if (inExchange)
             return;
 
-        SoundSystem.PlaySound(18);
+        SoundSystem.PlaySound(Enum_Sound.Button);
         TweenEffect.BtnClickEffect(sender, false, () =>
         {
             if(sender == btn_Close)

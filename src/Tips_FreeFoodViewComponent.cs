@@ -53,12 +53,12 @@ public class Tips_FreeFoodViewComponent : UIBaseComponent
             }
         });
         img_Mask.color = Color.white;
-        SoundSystem.PlaySound(29);
+        SoundSystem.PlaySound(Enum_Sound.Submit);
         TweenEffect.TipsViewEffect(trans_Bg, null);
     }
     private void OnBtnClick(Button sender)
     {
-        SoundSystem.PlaySound(18);
+        SoundSystem.PlaySound(Enum_Sound.Button);
         TweenEffect.BtnClickEffect(sender, false, () =>
         {
             if (sender == btn_Close)

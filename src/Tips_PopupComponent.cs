@@ -212,7 +212,7 @@ public class Tips_PopupComponent : UIBaseComponent
                 canClick = true;
             });
         }
-        SoundSystem.PlaySound(29);
+        SoundSystem.PlaySound(Enum_Sound.Submit);
         
     }
     void OnBtnClick(Button sender)
@@ -221,7 +221,7 @@ public class Tips_PopupComponent : UIBaseComponent
             return;
         canClick = false;
 
-        SoundSystem.PlaySound(18);
+        SoundSystem.PlaySound(Enum_Sound.Button);
         TweenEffect.BtnClickEffect(sender, false, () =>
         {
             TweenEffect.TipsViewCloseEffect(transform, img_Mask, () =>
@@ -243,7 +243,7 @@ public class Tips_PopupComponent : UIBaseComponent
 
     public override void OnClose()
     {
-        SoundSystem.PlaySound(32);
+        SoundSystem.PlaySound(Enum_Sound.Close);
         if(ShowAds)
         {
             Game.Scene.GetComponent<AndroidAdsComponent>().Hidle_Ads_Native();

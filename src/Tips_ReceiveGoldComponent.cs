@@ -86,7 +86,7 @@ public class Tips_ReceiveGoldComponent : UIBaseComponent {
         txt_ReceiveGoldNum.text = GameConst.IsChinese ? string.Format("金币x {0}", goldNum) : string.Format("Goldx {0}",goldNum);
         hadVideo = true;
 
-        SoundSystem.PlaySound(29);
+        SoundSystem.PlaySound(Enum_Sound.Submit);
         TweenEffect.TipsViewEffect(trans_Bg,()=> 
         {
             lightRotate = true;
@@ -102,7 +102,7 @@ public class Tips_ReceiveGoldComponent : UIBaseComponent {
         }
         canClick = false;
         CancelInvoke();
-        SoundSystem.PlaySound(18);
+        SoundSystem.PlaySound(Enum_Sound.Button);
         lightRotate = false;
 
         TweenEffect.BtnClickEffect(sender, false, () =>
@@ -195,7 +195,7 @@ public class Tips_ReceiveGoldComponent : UIBaseComponent {
         {
             tips_Video.Kill(false);
         }
-        SoundSystem.PlaySound(32);
+        SoundSystem.PlaySound(Enum_Sound.Close);
         TweenEffect.TipsViewCloseEffect(trans_Bg, img_Mask,()=> 
         {
             trans_Effect.localEulerAngles = Vector3.zero;

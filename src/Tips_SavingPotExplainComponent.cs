@@ -13,7 +13,7 @@ public class Tips_SavingPotExplainComponent : UIBaseComponent {
 
         btn_Continue.onClick.AddListener(()=> 
         {
-            SoundSystem.PlaySound(18);
+            SoundSystem.PlaySound(Enum_Sound.Button);
             TweenEffect.BtnClickEffect(btn_Continue, false, () =>
             {
                 Game.Scene.GetComponent<UIComponent>().Show<Tips_SavingPotView>("Tips&UITips_SavingPot_Panel&Top");
@@ -24,7 +24,7 @@ public class Tips_SavingPotExplainComponent : UIBaseComponent {
     public override void OnFresh()
     {
         base.OnFresh();
-        SoundSystem.PlaySound(29);
+        SoundSystem.PlaySound(Enum_Sound.Submit);
         TweenEffect.TipsViewEffect(this.transform, null);
     }
 

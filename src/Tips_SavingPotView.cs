@@ -156,7 +156,7 @@ public class Tips_SavingPotView : UIBaseComponent
         OnFreshView();
 
         isChinese = GameConst.IsChinese;
-        SoundSystem.PlaySound(29);
+        SoundSystem.PlaySound(Enum_Sound.Submit);
         TweenEffect.TipsViewEffect(trans_Bg, null);
     }
 
@@ -182,7 +182,7 @@ public class Tips_SavingPotView : UIBaseComponent
             canClick = false;
         }
 
-        SoundSystem.PlaySound(18);
+        SoundSystem.PlaySound(Enum_Sound.Button);
         TweenEffect.BtnClickEffect(sender, false, () =>
         {
             if (sender == btn_Close)

@@ -91,7 +91,7 @@ public class Tips_SettingComponent : UIBaseComponent
         {
             btn_AboutUs.gameObject.SetActive(unlock);
         });
-        SoundSystem.PlaySound(29);
+        SoundSystem.PlaySound(Enum_Sound.Submit);
         TweenEffect.TipsViewEffect(trans_Bg,null);
         canClick = true;
     }
@@ -104,7 +104,7 @@ public class Tips_SettingComponent : UIBaseComponent
         }
         canClick = false;
        
-        SoundSystem.PlaySound(18);
+        SoundSystem.PlaySound(Enum_Sound.Button);
         TweenEffect.BtnClickEffect(sender, false, () =>
         {
             if (sender == btn_Close)

@@ -83,7 +83,7 @@ public class Tips_TurntableComponent : UIBaseComponent
         freshTiemr = 1f;
         canClick = true;
         canFreeTurn = false;
-        SoundSystem.PlaySound(29);
+        SoundSystem.PlaySound(Enum_Sound.Submit);
         TweenEffect.TipsViewEffect(this.trans_Bg, null);
         SystemTimeHelper.GetTimerStamp(_timer =>
         {
@@ -115,7 +115,7 @@ public class Tips_TurntableComponent : UIBaseComponent
 
         if (btn_Close == sender)
         {
-            SoundSystem.PlaySound(18);
+            SoundSystem.PlaySound(Enum_Sound.Button);
 
             TweenEffect.BtnClickEffect(sender, false, () =>
             {
@@ -133,7 +133,7 @@ public class Tips_TurntableComponent : UIBaseComponent
             if (OnDownTimerState)
                 return;
 
-            SoundSystem.PlaySound(18);
+            SoundSystem.PlaySound(Enum_Sound.Button);
             PlayVideo(()=>
             {
                 OnTurnStart();
