@@ -15,13 +15,13 @@ public class Tips_PopupComponent : UIBaseComponent
         {
             switch (value)
             {
-                case (int)TipsPopUpType.OneConfrimButton:
+                case TipsPopUpType.OneConfrimButton:
                     tipType = value;
                     btn_Cancel.gameObject.SetActive(false);
                     btn_Confirm_Left.gameObject.SetActive(false);
                     btn_Confirm_Mid.gameObject.SetActive(true);
                     break;
-                case (int)TipsPopUpType.TwoConfrinAndCancelButton:
+                case TipsPopUpType.TwoConfrinAndCancelButton:
                     tipType = value;
                     btn_Cancel.gameObject.SetActive(true);
                     btn_Confirm_Left.gameObject.SetActive(true);
@@ -40,12 +40,12 @@ public class Tips_PopupComponent : UIBaseComponent
         {
             switch (value)
             {
-                case (int)TipsPopUpType.OneConfrimButton:
+                case TipsPopUpType.OneConfrimButton:
                     btn_Cancel_HadAds.gameObject.SetActive(false);
                     btn_Confirm_HadAds.gameObject.SetActive(false);
                     btn_Btn_Confirm_Mid_HadAds.gameObject.SetActive(true);
                     break;
-                case (int)TipsPopUpType.TwoConfrinAndCancelButton:
+                case TipsPopUpType.TwoConfrinAndCancelButton:
                     btn_Cancel_HadAds.gameObject.SetActive(true);
                     btn_Confirm_HadAds.gameObject.SetActive(true);
                     btn_Btn_Confirm_Mid_HadAds.gameObject.SetActive(false);
@@ -131,7 +131,7 @@ public class Tips_PopupComponent : UIBaseComponent
         btn_Cancel_HadAds.onClick.AddListener(() => { OnBtnClick(btn_Cancel_HadAds); });
         btn_Btn_Confirm_Mid_HadAds.onClick.AddListener(() => { OnBtnClick(btn_Btn_Confirm_Mid_HadAds); });
 
-        TipType = (int)TipsPopUpType.OneConfrimButton;
+        TipType = TipsPopUpType.OneConfrimButton;
     }
 
     /// <summary>
