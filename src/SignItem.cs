@@ -122,7 +122,7 @@ public class SignItem : UnityEngine.MonoBehaviour
         txt_Recived.text = LanguageComponent.GetMultilingual(10053);
 
 
-        if (Day == 7)
+        if (Day == (int)MyEnum.SignType.SevenDay)
         {
             txt_GoldNum.gameObject.SetActive(false);
             UnlockFoodData = ReadExcelHelper.Instacne.GetFoodDataById(UnlockFoodId);
