@@ -499,20 +499,20 @@ public class StepMoveItem : MonoBehaviour
         }
         StepId = stepId;
         
-		if (fooddata.Id == 6  && stepId == 8)
+		if (fooddata.Id == GameConst.BoboGaliFanId  && stepId == (int)CookFoodStepType.PacketStuffing)
         {
             StepMoveData = ReadExcelHelper.Instacne.GetStepMoveDataById(15);
         }
       
-		else if (fooddata.Id == 4  && stepId == 8)
+		else if (fooddata.Id == GameConst.TaiyangTusijidanId  && stepId == (int)CookFoodStepType.PacketStuffing)
         {
             StepMoveData = ReadExcelHelper.Instacne.GetStepMoveDataById(16);
         }
-	  else if (fooddata.Id == 13  && stepId == 8)
+	  else if (fooddata.Id == GameConst.SuannaishabingId  && stepId == (int)CookFoodStepType.PacketStuffing)
         {
             StepMoveData = ReadExcelHelper.Instacne.GetStepMoveDataById(18);
         }
-		else if (fooddata.Id == 15  && stepId == 8)
+		else if (fooddata.Id == GameConst.XiaohuajiandanId  && stepId == (int)CookFoodStepType.PacketStuffing)
         {
             StepMoveData = ReadExcelHelper.Instacne.GetStepMoveDataById(17);
         }

@@ -481,7 +481,7 @@ public class StirFryViewComponent : UIBaseComponent
     public void ChangePotFoodImg(StepData stepData, Vector3 pos)
     {
         SoundSystem.PlaySound(11);
-        if (currentFoodData != null && currentFoodData.Id == 8)//切配食物，中菜
+        if (currentFoodData != null && currentFoodData.Id == GameConst.YumixiarouBing)//切配食物，中菜
         {
             if (stepData.BiaoPi != 0)
             {
@@ -697,7 +697,7 @@ public class StirFryViewComponent : UIBaseComponent
                     {
                         for (int i = 0; i < foodItemList.Count; i++)
                         {
-                            foodItemList[i].ChangeItemSpriteByStepEndData(10234, currentStepEndData);
+                            foodItemList[i].ChangeItemSpriteByStepEndData(GameConst.MiliId, currentStepEndData);
                         }
                     }
                 }

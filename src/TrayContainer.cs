@@ -53,14 +53,14 @@ public class TrayContainer : MonoBehaviour
     /// </summary>
     public bool IsTangguoJiaozi
     {
-        get { return stepEndData != null && stepEndData.EndId == 10144 || stepData.AfterPic == 10144; }
+        get { return stepEndData != null && stepEndData.EndId == GameConst.TangguoJiaoziId || stepData.AfterPic == GameConst.TangguoJiaoziId; }
     }
     /// <summary>
     /// 是否是兔丝肌蛋
     /// </summary>
     public bool IsTusijiDan
     {
-        get { return stepEndData != null && stepEndData.EndId == 10219 || stepData.AfterPic == 10219; }
+        get { return stepEndData != null && stepEndData.EndId == GameConst.TusijiDanId || stepData.AfterPic == GameConst.TusijiDanId; }
     }
 
     private void Awake()
