@@ -263,76 +263,76 @@ public class StepMoveComponent : UIBaseComponent
 
             switch (stepId)
             {
-                case 1:
-                case 13:
-                case 14:
+                case (int)CookFoodStepType.Chop:
+                case (int)CookFoodStepType.Grater:
+                case (int)CookFoodStepType.Peel:
                     Log.LogErr("切菜");
                     Game.Scene.GetComponent<UIComponent>().Show<ChopVegetablesComponent>("Step&ChopVegetables_Panel&Mediu");
                     Game.Scene.GetComponent<UIComponent>().Get("Step&ChopVegetables_Panel&Mediu").GetComponent<ChopVegetablesComponent>()
                           .SetData(stepId, CurrentCookFoodData, tempStepDatas);
                     break;
-                case 3:
+                case (int)CookFoodStepType.ManualStirring:
                     Log.LogErr("手工搅拌");
                     Game.Scene.GetComponent<UIComponent>().Show<ManualStirViewComponent>("Step&UIManualStirring_Panel&Mediu");
                     Game.Scene.GetComponent<UIComponent>().Get("Step&UIManualStirring_Panel&Mediu").GetComponent<ManualStirViewComponent>().SetData(tempStepDatas, stepEndDataDic[stepId]);
                     break;
-                case 2:
+                case (int)CookFoodStepType.StirFry:
                     Log.LogErr("炒");
                     Game.Scene.GetComponent<UIComponent>().Show<StirFryViewComponent>("Step&UIStirFry_Panel&Mediu");
                     Game.Scene.GetComponent<UIComponent>().Get("Step&UIStirFry_Panel&Mediu").GetComponent<StirFryViewComponent>().
                        SetData(tempStepDatas, CurrentCookFoodData, stepEndDataDic[stepId]);
 
                     break;
-                case 4:
+                case (int)CookFoodStepType.kebab:
                     Log.LogErr("串");
                     Game.Scene.GetComponent<UIComponent>().Show<KebabViewComponent>("Step&UIkebab_Panel&Mediu");
                     Game.Scene.GetComponent<UIComponent>().Get("Step&UIkebab_Panel&Mediu").GetComponent<KebabViewComponent>().SetData(tempStepDatas);
 
                     break;
-                case 5:
+                case (int)CookFoodStepType.Barbecue:
                     Log.LogErr("烧烤");
                     Game.Scene.GetComponent<UIComponent>().Show<BarbecueViewComponent>("Step&UIBarbecue_Panel&Mediu");
                     Game.Scene.GetComponent<UIComponent>().Get("Step&UIBarbecue_Panel&Mediu").GetComponent<BarbecueViewComponent>()
                           .SetData(tempStepDatas);
                     break;
-                case 6:
+                case (int)CookFoodStepType.BlenderStirring:
                     Log.LogErr("搅拌机搅拌");
                     Game.Scene.GetComponent<UIComponent>().Show<BlenderStirringViewComponent>("Step&UIBlenderStirring_Panel&Mediu");
                     Game.Scene.GetComponent<UIComponent>().Get("Step&UIBlenderStirring_Panel&Mediu").GetComponent<BlenderStirringViewComponent>().SetData(tempStepDatas, stepEndDataDic[stepId]);
 
                     break;
-                case 7:
+                case (int)CookFoodStepType.Bake:
                     Log.LogErr("烘焙");
                     Game.Scene.GetComponent<UIComponent>().Show<BackViewComponent>("Step&UIBack_Panel&Mediu");
                     Game.Scene.GetComponent<UIComponent>().Get("Step&UIBack_Panel&Mediu").GetComponent<BackViewComponent>().
                         SetData(tempStepDatas, stepEndDataDic[stepId]);
                     break;
-                case 8:
+                case (int)CookFoodStepType.PacketStuffing:
                     Log.LogErr("包馅料");
                     Game.Scene.GetComponent<UIComponent>().Show<PacketStuffingViewComponent>("Step&UIPacketStuffing_Panel&Mediu");
                     Game.Scene.GetComponent<UIComponent>().Get("Step&UIPacketStuffing_Panel&Mediu").GetComponent<PacketStuffingViewComponent>().SetData(tempStepDatas, stepEndDataDic[stepId]);
                     break;
-                case 9:
+                case (int)CookFoodStepType.Fried:
                     Log.LogErr("炸");
                     Game.Scene.GetComponent<UIComponent>().Show<FriedViewComponent>("Step&UIFried_Panel&Mediu");
                     Game.Scene.GetComponent<UIComponent>().Get("Step&UIFried_Panel&Mediu").GetComponent<FriedViewComponent>().
                       SetData(tempStepDatas, stepEndDataDic[stepId]);
 
                     break;
-                case 10:
+                case (int)CookFoodStepType.Cook:
                     Log.LogErr("煮");
                     Game.Scene.GetComponent<UIComponent>().Show<CookViewComponent>("Step&UICook_Panel&Mediu");
                     Game.Scene.GetComponent<UIComponent>().Get("Step&UICook_Panel&Mediu").GetComponent<CookViewComponent>().SetData(tempStepDatas, stepEndDataDic[stepId], CurrentCookFoodData);
 
                     break;
-                case 11:
+                case (int)CookFoodStepType.PressureNoodle:
                     Log.LogErr("压面");
                     Game.Scene.GetComponent<UIComponent>().Show<PressureNoodleViewComponent>("Step&UIPressureNoodle_Panel&Mediu");
                     Game.Scene.GetComponent<UIComponent>().Get("Step&UIPressureNoodle_Panel&Mediu").GetComponent<PressureNoodleViewComponent>().SetData(tempStepDatas);
 
 
                     break;
-                case 12:
+                case (int)CookFoodStepType.Frozen:
                     Log.LogErr("冷冻");
                     Game.Scene.GetComponent<UIComponent>().Show<FrozenViewComponent>("Step&UIFrozen_Panel&Mediu");
                     Game.Scene.GetComponent<UIComponent>().Get("Step&UIFrozen_Panel&Mediu").GetComponent<FrozenViewComponent>().
