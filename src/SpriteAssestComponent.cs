@@ -23,7 +23,7 @@ public class SpriteAssestComponent : MonoBehaviour
     //Effent_Texture
     private const string icon_RelishEffect = "Texture/RelishEffect_Texture";
     private int loadingIdnex;
-    private FoodItemData itemType;
+    private FoodItemData foodItemData;
 
 
     private string[] _spriteObjNams = new string[]
@@ -84,21 +84,21 @@ public class SpriteAssestComponent : MonoBehaviour
     /// </summary>
     public Sprite GetChopFoodItemSprite(int fooditemId)
     {
-        itemType = ReadExcelHelper.Instacne.GetFoodItemDataById(fooditemId);
+        foodItemData = ReadExcelHelper.Instacne.GetFoodItemDataById(fooditemId);
 
         string iconName = default;
 
         //是否中文版
         if (GameConst.IsChinese)
         {
-            iconName = itemType.Icon;
+            iconName = foodItemData.Icon;
         }
         else
         {
-            if (!string.IsNullOrEmpty(itemType.Icon_EN))
-                iconName = itemType.Icon_EN;
+            if (!string.IsNullOrEmpty(foodItemData.Icon_EN))
+                iconName = foodItemData.Icon_EN;
             else
-                iconName = itemType.Icon;
+                iconName = foodItemData.Icon;
         }
 
         return _spriteDataDic[icon_ChopFoodItem].GetSprite(iconName);
