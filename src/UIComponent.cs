@@ -155,10 +155,10 @@ public class UIComponent : MonoBehaviour
         if (!uidata.NullData)
         {
             uidatas[uitype] = uidata;
-            var rr = Resources.LoadAsync<GameObject>(uidata.HeadName + "/" + uidata.FileName + "/" + uidata.ViewName);
-            if (rr.asset != null)
+            var request = Resources.LoadAsync<GameObject>(uidata.HeadName + "/" + uidata.FileName + "/" + uidata.ViewName);
+            if (request.asset != null)
             {
-                go = rr.asset as GameObject;
+                go = request.asset as GameObject;
                 go = GameObject.Instantiate(go);
                 go.layer = LayerMask.NameToLayer("UI");
             }
