@@ -310,11 +310,11 @@ public struct TurntableEulangleLimitInfo
     public int Weight { get; private set; }
     public int ReviveGoldNum { get; private set; }
 
-    public TurntableEulangleLimitInfo(int min, int max, int rotate,int goldNum)
+    public TurntableEulangleLimitInfo(int min, int max, int weight,int goldNum)
     {
         this.Min = min;
         this.Max = max;
-        this.Weight = rotate;
+        this.Weight = weight;
         this.ReviveGoldNum = goldNum;
     }
 }
