@@ -138,14 +138,14 @@ public class Tips_ExchangeComponent : UIBaseComponent
     {
         txt_Currency.text = UserBagcomponent.Instan.GoldString;
         txt_Currency.transform.parent.gameObject.SetActive(true);
-        GoldControlComponent goldcc = GameObjectPool.GetNewGameObject("UI/Item/GoldGroup").GetComponent<GoldControlComponent>();
-        goldcc.OnTweenFinshEvent = (value) =>
+        GoldControlComponent goldGroup = GameObjectPool.GetNewGameObject("UI/Item/GoldGroup").GetComponent<GoldControlComponent>();
+        goldGroup.OnTweenFinshEvent = (value) =>
         {
             inExchange = false;
             txt_Currency.text = UserBagcomponent.Instan.GoldString;
             Invoke("DelayHIdleCurrencyShow", 0.5f);
         };
-        goldcc.SetData(goldNum, this.transform, Vector3.zero, txt_Currency.transform, false, false);
+        goldGroup.SetData(goldNum, this.transform, Vector3.zero, txt_Currency.transform, false, false);
     }
 
     void DelayHIdleCurrencyShow()

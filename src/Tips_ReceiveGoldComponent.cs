@@ -174,7 +174,7 @@ public class Tips_ReceiveGoldComponent : UIBaseComponent {
     {
         txt_Currency.transform.parent.gameObject.SetActive(true);
         GoldControlComponent goldGroup = GameObjectPool.GetNewGameObject("UI/Item/GoldGroup").GetComponent<GoldControlComponent>();
-        goldGroup.OnTweenFinshEvent = (a) =>
+        goldGroup.OnTweenFinshEvent = (index) =>
         {
             canClick = true;
             txt_Currency.text = UserBagcomponent.Instan.GoldString;

@@ -256,7 +256,7 @@ public class Tips_SavingPotView : UIBaseComponent
     {
         txt_Currency.transform.parent.gameObject.SetActive(true);
         GoldControlComponent goldGroup = GameObjectPool.GetNewGameObject("UI/Item/GoldGroup").GetComponent<GoldControlComponent>();
-        goldGroup.OnTweenFinshEvent = (a) =>
+        goldGroup.OnTweenFinshEvent = (index) =>
         {
             txt_Currency.transform.parent.gameObject.SetActive(false);
             txt_Currency.text = UserBagcomponent.Instan.GoldString;
