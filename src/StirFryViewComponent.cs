@@ -283,9 +283,9 @@ public class StirFryViewComponent : UIBaseComponent
             }
             else
             {
-                List<StepData> stepDatas1 = new List<StepData>();
-                stepDatas1.Add(stepDatas[i]);
-                stepDataDic.Add(stepDatas[i].Opportunity, stepDatas1);
+                List<StepData> opportunityStepDatas = new List<StepData>();
+                opportunityStepDatas.Add(stepDatas[i]);
+                stepDataDic.Add(stepDatas[i].Opportunity, opportunityStepDatas);
             }
         }
         shovelComponent.SetData(trans_Pot.position, pos_ShovelTarget, "Pot");
