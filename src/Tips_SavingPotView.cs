@@ -81,7 +81,7 @@ public class Tips_SavingPotView : UIBaseComponent
             {
                 if (value)
                 {
-                    if (GameConst.CurrentPlatform == 3)
+                    if (GameConst.CurrentPlatform == (int)PlatformType.IOS)
                     {
                         txt_Btn_Receive_Buy_Text.text = string.Format("{0}元", purchasesData.Price_RMB);
                     }
