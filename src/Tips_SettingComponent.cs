@@ -87,7 +87,7 @@ public class Tips_SettingComponent : UIBaseComponent
 
         img_Mask.color = color_MaskInit;
 
-        Game.Scene.GetComponent<AndroidAdsComponent>().GetSwithcState("kefu",(unlock)=> 
+        Game.Scene.GetComponent<AndroidAdsComponent>().GetSwithcState(SwitchStateType.AboutUs,(unlock)=> 
         {
             btn_AboutUs.gameObject.SetActive(unlock);
         });
