@@ -283,7 +283,7 @@ public class PacketStuffingViewComponent : UIBaseComponent
     /// </summary>
     private void OnTrayContainCreateItem(StepData stepData, StepEndData stepEndData)
     {
-        TrayContainer.OnCreateSignItem(stepData,stepEndData, () =>
+        TrayContainer.OnCreateFoodItem(stepData,stepEndData, () =>
         {
             ChoppingArea.ChoppingDropItems.SetBiaopiToInit = true;
             StepMove();

@@ -83,7 +83,7 @@ public class TrayContainer : MonoBehaviour
     /// <summary>
     /// 生成食材照片
     /// </summary>
-    public void OnCreateSignItem(StepData _stepData,StepEndData _stepEndData, Action complete = null)
+    public void OnCreateFoodItem(StepData _stepData,StepEndData _stepEndData, Action complete = null)
     {
         //1.存储stepData和stepEndData
         stepData = _stepData;
