@@ -283,9 +283,9 @@ public class StirFryViewComponent : UIBaseComponent
             }
             else
             {
-                List<StepData> stepDatas1 = new List<StepData>();
-                stepDatas1.Add(stepDatas[i]);
-                stepDataDic.Add(stepDatas[i].Opportunity, stepDatas1);
+                List<StepData> opportunityStepDatas = new List<StepData>();
+                opportunityStepDatas.Add(stepDatas[i]);
+                stepDataDic.Add(stepDatas[i].Opportunity, opportunityStepDatas);
             }
         }
         shovelComponent.SetData(trans_Pot.position, pos_ShovelTarget, "Pot");
@@ -481,7 +481,7 @@ public class StirFryViewComponent : UIBaseComponent
     public void ChangePotFoodImg(StepData stepData, Vector3 pos)
     {
         SoundSystem.PlaySound(11);
-        if (currentFoodData != null && currentFoodData.Id == 8)//切配食物，中菜
+        if (currentFoodData != null && currentFoodData.Id == GameConst.YumixiarouBing)//切配食物，中菜
         {
             if (stepData.BiaoPi != 0)
             {
@@ -567,7 +567,7 @@ public class StirFryViewComponent : UIBaseComponent
     /// </summary>
     private void OnBackBtnClick()
     {
-        SoundSystem.PlaySound(18);
+        SoundSystem.PlaySound(Enum_Sound.Button);
         TweenEffect.BtnClickEffect(btn_Back, true, () => 
         {
             LoadingSystem.ShowLoading(1, true);
@@ -697,7 +697,7 @@ public class StirFryViewComponent : UIBaseComponent
                     {
                         for (int i = 0; i < foodItemList.Count; i++)
                         {
-                            foodItemList[i].ChangeItemSpriteByStepEndData(10234, currentStepEndData);
+                            foodItemList[i].ChangeItemSpriteByStepEndData(GameConst.MiliId, currentStepEndData);
                         }
                     }
                 }

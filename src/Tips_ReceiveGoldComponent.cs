@@ -86,7 +86,7 @@ public class Tips_ReceiveGoldComponent : UIBaseComponent {
         txt_ReceiveGoldNum.text = GameConst.IsChinese ? string.Format("金币x {0}", goldNum) : string.Format("Goldx {0}",goldNum);
         hadVideo = true;
 
-        SoundSystem.PlaySound(29);
+        SoundSystem.PlaySound(Enum_Sound.Submit);
         TweenEffect.TipsViewEffect(trans_Bg,()=> 
         {
             lightRotate = true;
@@ -102,7 +102,7 @@ public class Tips_ReceiveGoldComponent : UIBaseComponent {
         }
         canClick = false;
         CancelInvoke();
-        SoundSystem.PlaySound(18);
+        SoundSystem.PlaySound(Enum_Sound.Button);
         lightRotate = false;
 
         TweenEffect.BtnClickEffect(sender, false, () =>
@@ -131,7 +131,7 @@ public class Tips_ReceiveGoldComponent : UIBaseComponent {
                         }
                         else
                         {
-                            TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10000), 1, false, "", null, null, null);
+                            TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10000), TipsPopUpType.OneConfrimButton, false, "", null, null, null);
                             canClick = true;
                         }
                     });
@@ -144,7 +144,7 @@ public class Tips_ReceiveGoldComponent : UIBaseComponent {
         Game.Scene.GetComponent<AndroidAdsComponent>().Show_Ads_Video("freeCoin", ()=> 
         {
             Log.LogErr("视频广告被关闭");
-            TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10072), 1, false, "", ()=> 
+            TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10072), TipsPopUpType.OneConfrimButton, false, "", ()=> 
             {
                 canClick = true;
             }, null, null);
@@ -174,7 +174,7 @@ public class Tips_ReceiveGoldComponent : UIBaseComponent {
     {
         txt_Currency.transform.parent.gameObject.SetActive(true);
         GoldControlComponent goldGroup = GameObjectPool.GetNewGameObject("UI/Item/GoldGroup").GetComponent<GoldControlComponent>();
-        goldGroup.OnTweenFinshEvent = (a) =>
+        goldGroup.OnTweenFinshEvent = (index) =>
         {
             canClick = true;
             txt_Currency.text = UserBagcomponent.Instan.GoldString;
@@ -195,7 +195,7 @@ public class Tips_ReceiveGoldComponent : UIBaseComponent {
         {
             tips_Video.Kill(false);
         }
-        SoundSystem.PlaySound(32);
+        SoundSystem.PlaySound(Enum_Sound.Close);
         TweenEffect.TipsViewCloseEffect(trans_Bg, img_Mask,()=> 
         {
             trans_Effect.localEulerAngles = Vector3.zero;

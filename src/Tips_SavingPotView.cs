@@ -81,7 +81,7 @@ public class Tips_SavingPotView : UIBaseComponent
             {
                 if (value)
                 {
-                    if (GameConst.CurrentPlatform == 3)
+                    if (GameConst.CurrentPlatform == (int)PlatformType.IOS)
                     {
                         txt_Btn_Receive_Buy_Text.text = string.Format("{0}元", purchasesData.Price_RMB);
                     }
@@ -156,7 +156,7 @@ public class Tips_SavingPotView : UIBaseComponent
         OnFreshView();
 
         isChinese = GameConst.IsChinese;
-        SoundSystem.PlaySound(29);
+        SoundSystem.PlaySound(Enum_Sound.Submit);
         TweenEffect.TipsViewEffect(trans_Bg, null);
     }
 
@@ -182,7 +182,7 @@ public class Tips_SavingPotView : UIBaseComponent
             canClick = false;
         }
 
-        SoundSystem.PlaySound(18);
+        SoundSystem.PlaySound(Enum_Sound.Button);
         TweenEffect.BtnClickEffect(sender, false, () =>
         {
             if (sender == btn_Close)
@@ -208,7 +208,7 @@ public class Tips_SavingPotView : UIBaseComponent
             {
                 if (!IsFull)
                 {
-                    TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10071), 1, false, "", () =>
+                    TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10071), TipsPopUpType.OneConfrimButton, false, "", () =>
                     {
                         //存满才能领
                         canClick = true;
@@ -236,7 +236,7 @@ public class Tips_SavingPotView : UIBaseComponent
                             else
                             {
                                 canClick = true;
-                                TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10000), 1, false, "", null, null, null);
+                                TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10000), TipsPopUpType.OneConfrimButton, false, "", null, null, null);
                             }
                         });
                               
@@ -256,7 +256,7 @@ public class Tips_SavingPotView : UIBaseComponent
     {
         txt_Currency.transform.parent.gameObject.SetActive(true);
         GoldControlComponent goldGroup = GameObjectPool.GetNewGameObject("UI/Item/GoldGroup").GetComponent<GoldControlComponent>();
-        goldGroup.OnTweenFinshEvent = (a) =>
+        goldGroup.OnTweenFinshEvent = (index) =>
         {
             txt_Currency.transform.parent.gameObject.SetActive(false);
             txt_Currency.text = UserBagcomponent.Instan.GoldString;
@@ -294,7 +294,7 @@ public class Tips_SavingPotView : UIBaseComponent
         Game.Scene.GetComponent<AndroidAdsComponent>().Show_Ads_Video("freeCoin",()=> 
         {
             canClick = true;
-            TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10072), 1, false, "", null, null, null);
+            TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10072), TipsPopUpType.OneConfrimButton, false, "", null, null, null);
         }, ()=> 
         {
             ReciveGold();
