@@ -84,8 +84,8 @@ public class ReadExcelHelper:MonoBehaviour
         LoadLanguageExcelData();//语言
         LoadMultilinggualExcelData();//网络消息错误码
         LoadGuideExcelData();//加载新手引导
-        LoadSoundExcelData();//加载切菜食物数据
-        LoadChopRowFoodItemExcelData();//加载音效数据
+        LoadChopRowFoodItemExcelData();//加载切菜食物数据
+        LoadSoundExcelData();//加载音效数据
         LoadPurchasesExcelData();//加载内购数据
         //把所有的FoodId缓存下来
         AllFoodId = FoodDataDic.Keys.ToList<int>();
@@ -232,7 +232,7 @@ public class ReadExcelHelper:MonoBehaviour
     /// <summary>
     /// 加载切菜食物数据
     /// </summary>
-    private  void LoadSoundExcelData()
+    private  void LoadChopRowFoodItemExcelData()
     {
         if (ChopRowFoodItemDataDic.Count > 0)
         {
@@ -249,7 +249,7 @@ public class ReadExcelHelper:MonoBehaviour
     /// <summary>
     /// 加载声音数据
     /// </summary>
-    private void LoadChopRowFoodItemExcelData()
+    private void LoadSoundExcelData()
     {
         if (SoundDataDic.Count > 0)
         {
