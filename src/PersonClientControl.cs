@@ -6,7 +6,7 @@ public class PersonClientControl : MonoBehaviour
     private const float delay = 7f;
     private int index;
     private int currentIndex;
-    private int personNeedFoodType;
+    private int personNeedFoodId;
     private int createPersonIndex;
     private Transform[] personCreateParents = new Transform[3];
     private Transform[] endPoTransfroms = new Transform[3];
@@ -64,23 +64,23 @@ public class PersonClientControl : MonoBehaviour
             {
                 if(createPersonIndex == 0)
                 {
-                    personNeedFoodType = 1;
+                    personNeedFoodId = 1;
                 }
                 else if(createPersonIndex == 1)
                 {
-                    personNeedFoodType = 2;
+                    personNeedFoodId = 2;
                 }
                 else
                 {
-                    personNeedFoodType = RandomHelper.RandomPersonNeedFoodType();
+                    personNeedFoodId = RandomHelper.RandomPersonNeedFoodId();
                 }
             }
             else
             {
-                personNeedFoodType = RandomHelper.RandomPersonNeedFoodType();
+                personNeedFoodId = RandomHelper.RandomPersonNeedFoodId();
             }
             createPersonIndex++;
-            currentPerson.SetData(personNeedFoodType, currentIndex, pos_Mid, pos_End, OnPersonStarWaitComplete, OnPersonLevel);
+            currentPerson.SetData(personNeedFoodId, currentIndex, pos_Mid, pos_End, OnPersonStarWaitComplete, OnPersonLevel);
             currentShowPersonlist.Add(currentPerson);
         }
         else

@@ -15,13 +15,13 @@ public static class RandomHelper
 {
     #region 点人物点单用到的随机随机帮助方法
 
-    static int type = 0;
+    static int needFoodId = 0;
     static int index = 0;
 
     /// <summary>
     /// 随机两个运算数
     /// </summary>
-    public static void RandomTwoNum(out int out1,out int out2,bool justRow)
+    public static void RandomTwoNum(out int lineNum,out int rowNum,bool justRow)
     {
         int reulstNum1 = 0;
         int reuslotNum2 = 0;
@@ -36,8 +36,8 @@ public static class RandomHelper
             reuslotNum2 = Random.Range(2, 5);
         }
 
-        out1 = reuslotNum2;
-        out2 = reulstNum1;
+        lineNum = reuslotNum2;
+        rowNum = reulstNum1;
     }
 
     /// <summary>
@@ -46,15 +46,14 @@ public static class RandomHelper
     /// 2。如果食物栏不为空的话，那么就随机食物栏里面的食物
     /// </summary>
     /// <returns></returns>
-    public static int RandomPersonNeedFoodType()
+    public static int RandomPersonNeedFoodId()
     {
-        type = 0;
+        needFoodId = 0;
         index = UserBagcomponent.Instan.BagFootIsEmpty();
         //说明有位置存放
         if (index == -1)
         {
-            int foodId = -1;
-            foodId = GetNeedFoodId();
+            int foodId = GetNeedFoodId();
             //这说明随机到了，用户没有的食物
             if (foodId != -1)
             {
@@ -62,24 +61,24 @@ public static class RandomHelper
                 int needFoodGold = ReadExcelHelper.Instacne.GetFoodDataPriceByFoodDataId(foodId);
                 if (UserBagcomponent.Instan.Gold >= needFoodGold)
                 {
-                    type = foodId;
+                    needFoodId = foodId;
                 }
                 else//否则随机一个他自己解锁的
                 {
-                    type = UserBagcomponent.Instan.UserUnlockFoodIds[UnityEngine.Random.Range(0, UserBagcomponent.Instan.UserUnlockFoodIds.Count)];
+                    needFoodId = UserBagcomponent.Instan.UserUnlockFoodIds[UnityEngine.Random.Range(0, UserBagcomponent.Instan.UserUnlockFoodIds.Count)];
                 }
             }
             else//否则随机一个他自己解锁的
             {
-                type = UserBagcomponent.Instan.UserUnlockFoodIds[UnityEngine.Random.Range(0, UserBagcomponent.Instan.UserUnlockFoodIds.Count)];
+                needFoodId = UserBagcomponent.Instan.UserUnlockFoodIds[UnityEngine.Random.Range(0, UserBagcomponent.Instan.UserUnlockFoodIds.Count)];
             }
         }
         else//食物栏里面有数据
         {
-            type = UserBagcomponent.Instan.RandomGetUserFoodIds;
+            needFoodId = UserBagcomponent.Instan.RandomGetUserFoodIds;
         }
 
-        return type;
+        return needFoodId;
     }
 
     static int GetNeedFoodId()
@@ -239,9 +238,9 @@ public static class RandomHelper
         int index = max;
         for (int j = 0; j < count; j++)
         {
-            int num = UnityEngine.Random.Range(0, index);
-            resultArray[j] = resutl[num];
-            resutl[num] = resutl[index = index - 1];
+            int randomIndex = UnityEngine.Random.Range(0, index);
+            resultArray[j] = resutl[randomIndex];
+            resutl[randomIndex] = resutl[index = index - 1];
         }
         return resultArray;
     }
