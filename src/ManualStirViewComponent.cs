@@ -209,7 +209,7 @@ public class ManualStirViewComponent : UIBaseComponent
                 foodType_Three = GameObjectPool.GetNewGameObject("UI/Item/FoodType_Three").GetComponent<FoodType_Three>();
                 foodType_Three.Event_EffectStart = OnRelishEffectStart;
                 foodType_Three.Event_EffectEnd = OnRelishEffectFinsh;
-                foodType_Three.Event_Level = StepData =>
+                foodType_Three.Event_Level = data =>
                 {
                     stepIndex++;
                     StepMove();
@@ -219,9 +219,9 @@ public class ManualStirViewComponent : UIBaseComponent
 
             case 4:
                 foodType_Four = GameObjectPool.GetNewGameObject("UI/Item/FoodType_Four").GetComponent<FoodType_Four>();
-                foodType_Four.Event_OnCollision = (StepData, pos) =>
+                foodType_Four.Event_OnCollision = (data, pos) =>
                 {
-                    ChangeBowlSpriteByFoodItem(StepData, pos);
+                    ChangeBowlSpriteByFoodItem(data, pos);
                     stepIndex++;
                     StepMove();
                 };
@@ -326,7 +326,7 @@ public class ManualStirViewComponent : UIBaseComponent
     public void ChangeBowlSpriteByFoodItem(StepData stepData, Vector3 pos)
     {
         SoundSystem.PlaySound(23);
-        isPushEgg = stepData.StepFoodId == 10010;
+        isPushEgg = stepData.StepFoodId == GameConst.Egg_Id;
         if (isPushEgg)
         {
             if (stir_Egg != null)
@@ -342,8 +342,8 @@ public class ManualStirViewComponent : UIBaseComponent
         {
             trans_FoodItem.gameObject.SetActive(true);
         }
-        int num = stepData.Num == 0 ? 1 : stepData.Num;
-        for (int i = 0; i < num; i++)
+        int foodCount = stepData.Num == 0 ? 1 : stepData.Num;
+        for (int i = 0; i < foodCount; i++)
         {
             GameObject food = GameObjectPool.GetNewGameObject("UI/Item/CanDropFoodItem");
             food.transform.SetParent(trans_FoodItem);
@@ -373,7 +373,7 @@ public class ManualStirViewComponent : UIBaseComponent
     void OnRelishEffectFinsh(StepData stepData)
     {
         Log.LogErr(stepData.StepName + "  的特效播放完");
-        if (stepData.StepFoodId == 20001 || stepData.StepFoodId == 20014)
+        if (stepData.StepFoodId == GameConst.ShalajiangId || stepData.StepFoodId == GameConst.FenMiId)
         {
             randomPotFoodItemList.Clear();
             randomPotFoodItemList.AddRange(RandomHelper.RandomByPotFoodItemList(foodItemList));
@@ -399,7 +399,7 @@ public class ManualStirViewComponent : UIBaseComponent
 
     private void OnBtnBackClick()
     {
-        SoundSystem.PlaySound(18);
+        SoundSystem.PlaySound(AudioType.BtnClick);
         TweenEffect.BtnClickEffect(btn_Back, true, () =>
          {
              LoadingSystem.ShowLoading(1, true);
