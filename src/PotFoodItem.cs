@@ -77,9 +77,9 @@ public class PotFoodItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
     {
         RectTransform rect = null;
         Image effectImg = null;
-        Sprite sprite = SpriteAssestComponent.Instan.GetRelishEffectSprite(stepData.StepFoodId == 20001 ? "shicai_shalajiang01" : "fengmi01");
-        int index = Random.Range(1, 3);
-        for (int i = 0; i < index; i++)
+        Sprite sprite = SpriteAssestComponent.Instan.GetRelishEffectSprite(stepData.StepFoodId == GameConst.ShalajiangId ? "shicai_shalajiang01" : "fengmi01");
+        int effectCount = Random.Range(1, 3);
+        for (int i = 0; i < effectCount; i++)
         {
             GameObject obj = GameObjectPool.GetNewGameObject("UI/Relish/Img_RelishEffect");
             effectImg = obj.GetComponent<Image>();
