@@ -163,7 +163,7 @@ public class MenuFoodItem : MonoBehaviour
         Log.LogErr("有效点击   点击到的菜品名字:  " + currentFoodData.CN_MenuName);
         if (UserBagcomponent.Instan.BagFootFull() == -1)
         {
-            TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10022), 1);
+            TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10022), TipsPopUpType.OneConfrimButton);
             Log.LogErr("背包已满......");
             return;
         }
@@ -182,7 +182,7 @@ public class MenuFoodItem : MonoBehaviour
             {
                 if (UserBagcomponent.Instan.Gold >= currentFoodData.Price)
                 {
-                    TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10048), 2, true, string.Empty, () =>
+                    TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10048), TipsPopUpType.TwoConfrinAndCancelButton, true, string.Empty, () =>
                     {
                         UserBagcomponent.Instan.AddUserUnLockFoodId(currentFoodData.Id);
                         Lock = false;
@@ -200,7 +200,7 @@ public class MenuFoodItem : MonoBehaviour
         }
         else
         {
-            SoundSystem.PlaySound(18);
+            SoundSystem.PlaySound(AudioType.BtnClick);
             ShowStepMoveView();
         }
     }
