@@ -45,7 +45,7 @@ public class NovicePackageComponent : UIBaseComponent
             {
                 if (value)
                 {
-                    if (GameConst.CurrentPlatform == 3)
+                    if (GameConst.CurrentPlatform == (int)PlatformType.IOS)
                     {
                         txt_Btn_Buy_Text.text = string.Format("{0}元", purchasesData.Price_RMB);
                     }
@@ -135,12 +135,12 @@ public class NovicePackageComponent : UIBaseComponent
         img_Food.sprite = SpriteAssestComponent.Instan.GetFootSprite(food_Unlock.Icon);
         isChinese = GameConst.IsChinese;
         canBuy = !UserBagcomponent.Instan.UserHadBuy_NovicePackage;
-        SoundSystem.PlaySound(29);
+        SoundSystem.PlaySound(Enum_Sound.Submit);
         TweenEffect.TipsViewEffect(trans_Bg, () => { btn_Close.gameObject.SetActive(true); });
     }
     private void OnBtnClick(Button sender)
     {
-        SoundSystem.PlaySound(18);
+        SoundSystem.PlaySound(Enum_Sound.Button);
         if (sender == btn_Buy)
         {
             if (!canBuy)
@@ -199,7 +199,7 @@ public class NovicePackageComponent : UIBaseComponent
 
     private void CloseView()
     {
-        SoundSystem.PlaySound(32);
+        SoundSystem.PlaySound(Enum_Sound.Close);
         btn_Close.gameObject.SetActive(false);
         TweenEffect.TipsViewCloseEffect(trans_Bg, img_Mask, () =>
         {

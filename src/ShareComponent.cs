@@ -23,15 +23,15 @@ public class ShareComponent : MonoBehaviour
             string path = string.Empty;
             switch (GameConst.CurrentPlatform)
             {
-                case 4:
+                case (int)PlatformType.ANDROID:
                     Log.LogErr("当前平台安卓...");
                     path = Application.persistentDataPath.Substring(0, Application.persistentDataPath.IndexOf("Android")) + "/Pictures/Screenshots/";
                     break;
-                case 3:
+                case (int)PlatformType.IOS:
                     Log.LogErr("当前平台IOS...");
                     path = Application.persistentDataPath + "/Screenshots/";
                     break;
-                case 2:
+                case (int)PlatformType.EDITOR:
                     Log.LogErr("当前编辑器...");
                     path = Application.dataPath + "/Screenshots/";
                     break;

@@ -45,7 +45,7 @@ public class Shopping_PackageComponent : MonoBehaviour
             {
                 if (value)
                 {
-                    if (GameConst.CurrentPlatform == 3)
+                    if (GameConst.CurrentPlatform == (int)PlatformType.IOS)
                     {
                         txt_FoodPrice.text = string.Format("{0}元", food_PurchasesData.Price_RMB);
                         txt_NovicePrice.text = string.Format("{0}元", novice_PurchasesData.Price_RMB);
