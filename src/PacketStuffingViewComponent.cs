@@ -313,7 +313,7 @@ public class PacketStuffingViewComponent : UIBaseComponent
     /// </summary>
     private void OnBackBtnClick()
     {
-        SoundSystem.PlaySound(18);
+        SoundSystem.PlaySound(AudioType.BtnClick);
         TweenEffect.BtnClickEffect(btn_Back, true, () =>
         {
             LoadingSystem.ShowLoading();
