@@ -45,8 +45,8 @@ public class MenuViewComponent : UIBaseComponent
 
     private Color color_Hidle;
 
-    private KeyValuePair<int, MenuPageItem> item1;
-    private KeyValuePair<int, MenuPageItem> item2;
+    private KeyValuePair<int, MenuPageItem> pageTurning;
+    private KeyValuePair<int, MenuPageItem> pageOnTop;
 
     private MainViewComponnent mainViewComponnent;
 
@@ -104,7 +104,7 @@ public class MenuViewComponent : UIBaseComponent
 
         mainViewComponnent.PersonClientControl.OnPause(true);
 
-        if (GameConst.CurrentLanguageType == 0)
+        if (GameConst.CurrentLanguageType == (int)LanguageType.Chinese)
         {
             obj_Title_CN.gameObject.SetActive(true);
             obj_Title_EN.gameObject.SetActive(false);
@@ -124,18 +124,18 @@ public class MenuViewComponent : UIBaseComponent
         currentShowIndexs[0] = 0;
         currentShowIndexs[1] = 1;
 
-        item1 =
+        pageTurning =
             menuPageItemDic.ElementAt(0);
-        item1.Value.transform.SetSiblingIndex(trans_Center.childCount - 1);
-        item2 =
+        pageTurning.Value.transform.SetSiblingIndex(trans_Center.childCount - 1);
+        pageOnTop =
             menuPageItemDic.ElementAt(1);
-        item2.Value.transform.SetSiblingIndex(trans_Center.childCount - 1);
+        pageOnTop.Value.transform.SetSiblingIndex(trans_Center.childCount - 1);
         SetCurrentShowData();
         
         btn_Left.gameObject.SetActive(false);
         btn_Right.gameObject.SetActive(true);
         
-        SoundSystem.PlaySound(29);
+        SoundSystem.PlaySound(Enum_Sound.Submit);
 
         if (foodData == null)
         {
@@ -160,7 +160,7 @@ public class MenuViewComponent : UIBaseComponent
             return;
         }
         
-        SoundSystem.PlaySound(18);
+        SoundSystem.PlaySound(Enum_Sound.Button);
 
         if (sender == btn_Left)
         {
@@ -212,16 +212,16 @@ public class MenuViewComponent : UIBaseComponent
 
     private void ChangePageShowToLeft(Action complete = null)
     {
-        item1 =
+        pageTurning =
             menuPageItemDic.ElementAt(pageIndex + 1);
-        item1.Value.transform.SetSiblingIndex(trans_Center.childCount - 1);
+        pageTurning.Value.transform.SetSiblingIndex(trans_Center.childCount - 1);
         SoundSystem.PlaySound(42);
-        item1.Value.PageTweenleft(() =>
+        pageTurning.Value.PageTweenleft(() =>
         {
             //补一张到左下边
-            item2 =
+            pageOnTop =
                 menuPageItemDic.ElementAt(pageIndex + 1);
-            item2.Value.transform.SetSiblingIndex(trans_Center.childCount - 1);
+            pageOnTop.Value.transform.SetSiblingIndex(trans_Center.childCount - 1);
             complete?.Invoke();
         }, () =>
         {
@@ -240,16 +240,16 @@ public class MenuViewComponent : UIBaseComponent
 
     private void ChagePageShowToRight(Action complete = null)
     {
-        item1 =
+        pageTurning =
             menuPageItemDic.ElementAt(pageIndex);
-        item1.Value.transform.SetSiblingIndex(trans_Center.childCount - 1);
+        pageTurning.Value.transform.SetSiblingIndex(trans_Center.childCount - 1);
         SoundSystem.PlaySound(42);
-        item1.Value.PageTweenRight(() =>
+        pageTurning.Value.PageTweenRight(() =>
         {
             //补一张到左下边
-            item2 =
+            pageOnTop =
                 menuPageItemDic.ElementAt(pageIndex);
-            item2.Value.transform.SetSiblingIndex(trans_Center.childCount - 1);
+            pageOnTop.Value.transform.SetSiblingIndex(trans_Center.childCount - 1);
             complete?.Invoke();
         }, () =>
         {
@@ -261,7 +261,7 @@ public class MenuViewComponent : UIBaseComponent
 
             //设置当前标定的页索引
             currentShowIndexs[0] = pageIndex;
-            currentShowIndexs[1] = item1.Key;
+            currentShowIndexs[1] = pageTurning.Key;
             SetCurrentShowData();
         });
     }
