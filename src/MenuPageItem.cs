@@ -23,8 +23,7 @@ public class MenuPageItem : MonoBehaviour
         for (int i = 1; i < 5; i++)
         {
             var item = transform.Find(string.Format("FoodItem{0}", i));
-            var menuFoodItem = item.GetComponent<MenuFoodItem>() ?? item.gameObject.AddComponent<MenuFoodItem>();
-            pageItems[i - 1] = menuFoodItem;
+            pageItems[i - 1] = item.GetComponent<MenuFoodItem>() ?? item.gameObject.AddComponent<MenuFoodItem>();
         }
 
         txt_TipsCoomingsoon = transform.Find("txt_CoomingSoon").GetComponent<Text>();
@@ -116,12 +115,12 @@ public class MenuPageItem : MonoBehaviour
         }
     }
 
-    private Tween tween1;
+    private Tween tween_Left;
 
     public void PageTweenleft(Action complete, Action halfComplete = null)
     {
         bool halfInvoke = false;
-        tween1 = transform.DOLocalRotate(vec_TweenLeft, 1f).OnUpdate(() =>
+        tween_Left = transform.DOLocalRotate(vec_TweenLeft, 1f).OnUpdate(() =>
         {
             if (transform.eulerAngles.y >= 90 && !halfInvoke)
             {
@@ -138,7 +137,7 @@ public class MenuPageItem : MonoBehaviour
             }
         });
 
-        tween1.OnComplete(() =>
+        tween_Left.OnComplete(() =>
         {
             if (complete != null)
             {
@@ -147,12 +146,12 @@ public class MenuPageItem : MonoBehaviour
         });
     }
 
-    private Tween tween2;
+    private Tween tween_Right;
 
     public void PageTweenRight(Action complete, Action halfComplete = null)
     {
         bool halfInvoke = false;
-        tween2 = transform.DOLocalRotate(vec_TweenRight, 1f).OnUpdate(() =>
+        tween_Right = transform.DOLocalRotate(vec_TweenRight, 1f).OnUpdate(() =>
         {
             if (transform.eulerAngles.y <= 90 && !halfInvoke)
             {
@@ -169,7 +168,7 @@ public class MenuPageItem : MonoBehaviour
             }
         });
 
-        tween2.OnComplete(() =>
+        tween_Right.OnComplete(() =>
         {
             if (complete != null)
             {
