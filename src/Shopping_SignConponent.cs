@@ -33,12 +33,12 @@ public class Shopping_SignConponent : MonoBehaviour
         img_Title_EN = transform.Find("Img_SignTitleBg").Find("Img_Title_EN").GetComponent<Image>();
         effect_SelectTips = transform.Find("effect_caipin1").GetComponent<ParticleSystem>();
         effect_DaySevenTips = transform.Find("effect_caipin").GetComponent<ParticleSystem>();
-        SignItem temp;
+        SignItem signItem;
         for (int i = 1; i < 8; i++)
         {
-            temp = transform.Find($"{i}").gameObject.AddComponent<SignItem>();
-            temp.SignEvent = OnSignComplete;
-            signItemDic.Add(i, temp);
+            signItem = transform.Find($"{i}").gameObject.AddComponent<SignItem>();
+            signItem.SignEvent = OnSignComplete;
+            signItemDic.Add(i, signItem);
             itemKeys[i - 1] = i;
         }
 
@@ -81,7 +81,7 @@ public class Shopping_SignConponent : MonoBehaviour
     void OnSignComplete(SignItem item)
     {
         int gold = 0;
-        if (item.Day == 7)
+        if (item.Day == (int)MyEnum.SignType.SevenDay)
         {
             if (item.UnlockFoodData == null)
             {
