@@ -18,7 +18,7 @@ public class ShoppingViewComponent : UIBaseComponent
 
                 if (GameConst.Is_OnLine_Chinese)
                 {
-                    Shopping_SubComponent.gameObject.SetActive(false);
+                    shopping_SubComponent.gameObject.SetActive(false);
                     shoppingFreeFoodComponent.gameObject.SetActive(true);
                     shoppingFreeFoodComponent.SetData(currentTimer);
 
@@ -27,10 +27,10 @@ public class ShoppingViewComponent : UIBaseComponent
                 }
                 else
                 {
-                    Shopping_SubComponent.gameObject.SetActive(true);
+                    shopping_SubComponent.gameObject.SetActive(true);
                     shoppingFreeFoodComponent.gameObject.SetActive(false);
                     shopping_ChinaPlatformComponent.gameObject.SetActive(false);
-                    Shopping_SubComponent.SetData();
+                    shopping_SubComponent.SetData();
                 }
                 shopping_PackageComponent.SetData();
 
@@ -42,7 +42,7 @@ public class ShoppingViewComponent : UIBaseComponent
 
                 if (GameConst.Is_OnLine_Chinese)
                 {
-                    Shopping_SubComponent.gameObject.SetActive(false);
+                    shopping_SubComponent.gameObject.SetActive(false);
                     shoppingFreeFoodComponent.gameObject.SetActive(true);
                     shoppingFreeFoodComponent.SetData(currentTimer);
 
@@ -51,10 +51,10 @@ public class ShoppingViewComponent : UIBaseComponent
                 }
                 else
                 {
-                    Shopping_SubComponent.gameObject.SetActive(true);
+                    shopping_SubComponent.gameObject.SetActive(true);
                     shoppingFreeFoodComponent.gameObject.SetActive(false);
                     shopping_ChinaPlatformComponent.gameObject.SetActive(false);
-                    Shopping_SubComponent.SetData();
+                    shopping_SubComponent.SetData();
                 }
 
                 shopping_PackageComponent.SetData();
@@ -74,7 +74,7 @@ public class ShoppingViewComponent : UIBaseComponent
     Text txt_Currency;
 
     Shopping_SignConponent shopping_SignConponent;
-    Shopping_SubComponent Shopping_SubComponent;
+    Shopping_SubComponent shopping_SubComponent;
     Shopping_PackageComponent shopping_PackageComponent;
     Shopping_ChinaPlatformComponent shopping_ChinaPlatformComponent;
     Shopping_FreeFoodComponent shoppingFreeFoodComponent;
@@ -97,7 +97,7 @@ public class ShoppingViewComponent : UIBaseComponent
         trans_Content = scrollRect.transform.Find("Viewport").Find("Content");
 
         shopping_SignConponent = trans_Content.Find("Sign").GetComponent<Shopping_SignConponent>();
-        Shopping_SubComponent = trans_Content.Find("Subscription").GetComponent<Shopping_SubComponent>();
+        shopping_SubComponent = trans_Content.Find("Subscription").GetComponent<Shopping_SubComponent>();
         shopping_PackageComponent = trans_Content.Find("Gift").GetComponent<Shopping_PackageComponent>();
         shoppingFreeFoodComponent = trans_Content.Find("FreeFood").GetComponent<Shopping_FreeFoodComponent>();
         shopping_ChinaPlatformComponent = trans_Content.Find("ChinaPlatform_Pack").GetComponent<Shopping_ChinaPlatformComponent>();
@@ -153,7 +153,7 @@ public class ShoppingViewComponent : UIBaseComponent
             if (sender == btn_Close)
             {
                 shopping_SignConponent?.OnClose();
-                Shopping_SubComponent?.OnClose();
+                shopping_SubComponent?.OnClose();
                 shopping_PackageComponent?.OnClose();
                 shopping_ChinaPlatformComponent?.OnClose();
 
