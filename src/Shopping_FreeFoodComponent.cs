@@ -31,10 +31,10 @@ public class Shopping_FreeFoodComponent : MonoBehaviour
             shoppingViewComponent = Game.Scene.GetComponent<UIComponent>().Get("View&UIShopping_Panel&Top").GetComponent<ShoppingViewComponent>();
         foreach (var kvp in UserBagcomponent.Instan.UserFreeFoodInfoDic)
         {
-            freeFoodItemdic[kvp.Key].SetData(kvp.Key, currentTimerStamp, new Action<int>((int gold) =>
+            freeFoodItemdic[kvp.Key].SetData(kvp.Key, currentTimerStamp, (int gold) =>
             {
                 shoppingViewComponent.ReciveGoldEffect(gold);
-            }));
+            });
         }
     }
     #endregion
