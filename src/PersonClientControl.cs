@@ -56,8 +56,7 @@ public class PersonClientControl : MonoBehaviour
         pause = true;
         if (currentPerson != null)
         {
-            Transform tran = RandomLocalPosTrans();
-            currentPerson.transform.SetParent(tran);
+            currentPerson.transform.SetParent(RandomLocalPosTrans());
             currentPerson.transform.position = pos_Start;
 
             if(GameConst.CurrentGuideStepId <= 3)
