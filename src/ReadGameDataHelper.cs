@@ -70,28 +70,28 @@ public class ReadGameDataHelper
         {
             string resultDataStr = PlayerPrefs.GetString(string.Format("{0}",UserBagcomponent.Instan.FreeFoodIds[i]), string.Empty);
 
-            FreeFoodItemInfo tempInfo = new FreeFoodItemInfo();
+            FreeFoodItemInfo freeFoodInfo = new FreeFoodItemInfo();
             //空字符则初始化数据
             if (string.IsNullOrEmpty(resultDataStr))
             {
-                tempInfo.FoodId = UserBagcomponent.Instan.FreeFoodIds[i];
-                tempInfo.Count = 0;
-                tempInfo.LimitCount = GameConst.FreeFoodLimitDic[UserBagcomponent.Instan.FreeFoodIds[i]];
-                tempInfo.HadRecive = false;
-                tempInfo.LastReciveTimer = 0;
+                freeFoodInfo.FoodId = UserBagcomponent.Instan.FreeFoodIds[i];
+                freeFoodInfo.Count = 0;
+                freeFoodInfo.LimitCount = GameConst.FreeFoodLimitDic[UserBagcomponent.Instan.FreeFoodIds[i]];
+                freeFoodInfo.HadRecive = false;
+                freeFoodInfo.LastReciveTimer = 0;
             }
             else
             {
                 //如果不为空的话解析数据
                 string[] factor = resultDataStr.Split(',');
-               tempInfo.FoodId = int.Parse(factor[0]);
-               tempInfo.Count = int.Parse(factor[1]);
-               tempInfo.LimitCount = int.Parse(factor[2]);
-               tempInfo.HadRecive = (factor[3] == "True" ? 1 : 0) != 0;
-               tempInfo.LastReciveTimer = long.Parse(factor[4]);
+               freeFoodInfo.FoodId = int.Parse(factor[0]);
+               freeFoodInfo.Count = int.Parse(factor[1]);
+               freeFoodInfo.LimitCount = int.Parse(factor[2]);
+               freeFoodInfo.HadRecive = (factor[3] == "True" ? 1 : 0) != 0;
+               freeFoodInfo.LastReciveTimer = long.Parse(factor[4]);
             }
 
-            UserBagcomponent.Instan.UserFreeFoodInfoDic[tempInfo.FoodId] = tempInfo;
+            UserBagcomponent.Instan.UserFreeFoodInfoDic[freeFoodInfo.FoodId] = freeFoodInfo;
         }
     }
     /// <summary>
