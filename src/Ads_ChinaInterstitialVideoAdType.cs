@@ -1,7 +1,7 @@
 public static class Ads_ChinaInterstitialVideoAdType
 {
-    public static // 精准广告指定小猪存钱罐
-        string PAGE_Pig = "pig";
-    public  // 暂停游戏广告
-        static string PAGE_Pause = "pause";
+    // 精准广告指定小猪存钱罐
+    public static string PAGE_Pig = "pig";
+    // 暂停游戏广告
+    public static string PAGE_Pause = "pause";
 }
