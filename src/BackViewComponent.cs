@@ -95,7 +95,7 @@ public class BackViewComponent : UIBaseComponent
     {
         if (sender == btn_Back)
         {
-            SoundSystem.PlaySound(18);
+            SoundSystem.PlaySound(AudioType.BtnClick);
             TweenEffect.BtnClickEffect(btn_Back, true, () =>
             {
                 LoadingSystem.ShowLoading();

@@ -73,7 +73,7 @@ public class BarbecueViewComponent : UIBaseComponent
 
     void OnBackBtnClick()
     {
-        SoundSystem.PlaySound(18);
+        SoundSystem.PlaySound(AudioType.BtnClick);
         TweenEffect.BtnClickEffect(btn_Back, true, () =>
         {
             LoadingSystem.ShowLoading(1, true);

@@ -237,7 +237,7 @@ public class BlenderStirringViewComponent : UIBaseComponent
     }
     private void OnBackBtnClick()
     {
-        SoundSystem.PlaySound(18);
+        SoundSystem.PlaySound(AudioType.BtnClick);
 
         TweenEffect.BtnClickEffect(btn_Back, true, () =>
         {

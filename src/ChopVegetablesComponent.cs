@@ -103,7 +103,7 @@ public class ChopVegetablesComponent :UIBaseComponent
 
     private void OnBackBtnClick()
     {
-        SoundSystem.PlaySound(18);
+        SoundSystem.PlaySound(AudioType.BtnClick);
         TweenEffect.BtnClickEffect(btn_Back,true,() => 
         {
             LoadingSystem.ShowLoading(1, true);

@@ -306,7 +306,7 @@ public class CookPotItem : MonoBehaviour
 		{
 			return;
 		}
-		SoundSystem.PlaySound(18);
+		SoundSystem.PlaySound(AudioType.BtnClick);
 		this.potCoverTipTween.Kill(false);
 		this.OnPotCoverLevelTween(delegate()
 		{

@@ -319,7 +319,7 @@ public class CookViewComponent : UIBaseComponent
     {
         if (sender == btn_Back)
         {
-            SoundSystem.PlaySound(18);
+            SoundSystem.PlaySound(AudioType.BtnClick);
             TweenEffect.BtnClickEffect(btn_Back, true, () =>
             {
                 LoadingSystem.ShowLoading(1, true);
