@@ -56,19 +56,19 @@ public class ChopVegetablesComponent :UIBaseComponent
         CurrentViewType = stepTypeId;
         switch (CurrentViewType)
         {
-            case 1: //切菜
+            case (int)CookFoodStepType.Chop: //切菜
                 gratringComponent.gameObject.SetActive(false);
                 peelingComponent.gameObject.SetActive(false);
                 choppingComponent.gameObject.SetActive(true);
                 choppingComponent.SetData(stepDatas, foodData, trans_PlateTargetPos.position);
                 break;
-            case 13: //刨丝
+            case (int)CookFoodStepType.Grater: //刨丝
                 peelingComponent.gameObject.SetActive(false);
                 choppingComponent.gameObject.SetActive(false);
                 gratringComponent.gameObject.SetActive(true);
                 gratringComponent.SetData(stepDatas, trans_PlateTargetPos.position);
                 break;
-            case 14://削皮
+            case (int)CookFoodStepType.Peel://削皮
                 choppingComponent.gameObject.SetActive(false);
                 gratringComponent.gameObject.SetActive(false);
                 peelingComponent.gameObject.SetActive(true);
@@ -120,13 +120,13 @@ public class ChopVegetablesComponent :UIBaseComponent
         chopPlate?.OnClose();
         switch (CurrentViewType)
         {
-            case 1:
+            case (int)CookFoodStepType.Chop:
                 choppingComponent.OnClose();
                 break;
-            case 13:
+            case (int)CookFoodStepType.Grater:
                 gratringComponent.OnClose();
                 break;
-            case 14:
+            case (int)CookFoodStepType.Peel:
                 peelingComponent.OnClose();
                 break;
             default:
