@@ -191,7 +191,7 @@ public class CookPotItem : MonoBehaviour
 	public void OnFoodItemRotateTween()
 	{
 		this.trans_FoodItem.Rotate(-Vector3.forward, Time.deltaTime * 100f);
-		if (this.currentFoodData != null && this.currentFoodData.Id == 11)
+		if (this.currentFoodData != null && this.currentFoodData.Id == YanziDongguaId)
 		{
 			this.img_Water1.color = Color.Lerp(Color.white, Color.red, Time.deltaTime * 30f);
 			this.img_Water2.color = Color.Lerp(Color.white, Color.red, Time.deltaTime * 30f);
@@ -234,28 +234,28 @@ public class CookPotItem : MonoBehaviour
 		{
 			this.trans_FoodItem.gameObject.SetActive(true);
 		}
-		this.pushGali = (stepData.StepFoodId == 10178);
+		this.pushGali = (stepData.StepFoodId == GaliId);
 		if (this.pushGali)
 		{
 			ColorUtility.TryParseHtmlString("#FF8C0B", out this.color_Gali);
 		}
-		int num = (stepData.Num == 0) ? 1 : stepData.Num;
-		for (int i = 0; i < num; i++)
+		int itemCount = (stepData.Num == 0) ? 1 : stepData.Num;
+		for (int i = 0; i < itemCount; i++)
 		{
 			GameObject newGameObject = GameObjectPool.GetNewGameObject("UI/Item/CanDropFoodItem");
 			newGameObject.transform.SetParent(this.trans_FoodItem);
 			newGameObject.transform.localEulerAngles = Vector3.zero;
 			newGameObject.transform.localPosition = RandomHelper.Random2DPostion(-60f, 60f, 40f, 40f);
-			PotFoodItem component = newGameObject.GetComponent<PotFoodItem>();
+			PotFoodItem potFoodItem = newGameObject.GetComponent<PotFoodItem>();
 			this.size_Item = UnityEngine.Random.Range(0.8f, 1f);
-			component.SetData(stepData, 0f, this.size_Item);
-			component.NeedAddForce = true;
-			this.foodItemList.Add(component);
+			potFoodItem.SetData(stepData, 0f, this.size_Item);
+			potFoodItem.NeedAddForce = true;
+			this.foodItemList.Add(potFoodItem);
 			if (this.pushGali)
 			{
 				this.pushGali = false;
 				this.size_Gali = this.size_Item;
-				this.foodItem_Gali = component;
+				this.foodItem_Gali = potFoodItem;
 			}
 		}
 	}
@@ -282,19 +282,19 @@ public class CookPotItem : MonoBehaviour
 	{
 		if (this.stepEndData != null)
 		{
-			if (this.currentFoodData.Id == 11)
+			if (this.currentFoodData.Id == YanziDongguaId)
 			{
 				for (int i = 0; i < this.foodItemList.Count; i++)
 				{
-					this.foodItemList[i].ChangeItemSpriteByStepEndData(10208, this.stepEndData);
+					this.foodItemList[i].ChangeItemSpriteByStepEndData(DongguaTiaoId, this.stepEndData);
 				}
 				return;
 			}
-			if (this.currentFoodData.Id == 16)
+			if (this.currentFoodData.Id == MinipizeId)
 			{
 				for (int j = 0; j < this.foodItemList.Count; j++)
 				{
-					this.foodItemList[j].ChangeItemSpriteByStepEndData(10156, this.stepEndData);
+					this.foodItemList[j].ChangeItemSpriteByStepEndData(XiaId, this.stepEndData);
 				}
 			}
 		}
