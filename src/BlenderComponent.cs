@@ -83,7 +83,7 @@ public class BlenderComponent : MonoBehaviour
         stirFinsh = false;
         stirStart = false;
         canClick = true;
-        if (stepEndData.EndId == 10211)
+        if (stepEndData.EndId == GameConst.ManguojiangId)
             pushMangguo = true;
 
         img_BowlFood.sprite = stepEndData?.EndSprite;

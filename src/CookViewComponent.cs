@@ -303,7 +303,7 @@ public class CookViewComponent : UIBaseComponent
 
     private void OnRelishEffectFinsh(StepData stepData)
     {
-        if (stepData.StepFoodId == 20027)
+        if (stepData.StepFoodId == GameConst.ReYouId)
         {
             cookPotItem.PushRelish_ByOil();
         }
