@@ -358,15 +358,15 @@ public class CookViewComponent : UIBaseComponent
 
     private void SwitchBtnTipsTween()
     {
-        Color test = Color.white;
+        Color iconColor = Color.white;
         ShowFingerTips = true;
         tween_SwitchTips?.Kill();
-        tween_SwitchTips = DOTween.To(() => test, x => test = x, Color.red, 0.8f).SetLoops(-1).OnUpdate(() =>
+        tween_SwitchTips = DOTween.To(() => iconColor, x => iconColor = x, Color.red, 0.8f).SetLoops(-1).OnUpdate(() =>
               {
-                  img_SwitchIcon.color = test;
+                  img_SwitchIcon.color = iconColor;
                   if (img_SwitchIcon.color == Color.red)
                   {
-                      test = Color.white;
+                      iconColor = Color.white;
                   }
               });
     }

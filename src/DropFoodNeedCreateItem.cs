@@ -93,7 +93,7 @@ public class Animation_Egg : MonoBehaviour
         else if (clickCount == 2)
         {
             skeletonGraphic.Skeleton.SetToSetupPose();
-            skeletonGraphic.AnimationState.SetAnimation(0, "animation2", false).Complete += (Spine.TrackEntry a) =>
+            skeletonGraphic.AnimationState.SetAnimation(0, "animation2", false).Complete += (Spine.TrackEntry trackEntry) =>
              {
                  ShowFingerTips = false;
                  Event_AnimationComplete?.Invoke(stepData, transform.position);

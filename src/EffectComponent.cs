@@ -115,27 +115,27 @@ public class EffectComponent : MonoBehaviour
         {
             throw new Exception("显示特效集合为空");
         }
-        GameObject temp;
+        GameObject effect;
         if (effects.Count == 0)
         {
-            temp = ShowEffect(effectType, parent, lifetimer, complete, size);
-            effects.Add(temp);
+            effect = ShowEffect(effectType, parent, lifetimer, complete, size);
+            effects.Add(effect);
         }
         else
         {
             int index = JudgeEffectListTool(effects, effectType);
             if (index == -1 || effects[index].transform.parent != parent)
             {
-                temp = ShowEffect(effectType, parent, lifetimer, complete, size);
-                effects.Add(temp);
+                effect = ShowEffect(effectType, parent, lifetimer, complete, size);
+                effects.Add(effect);
             }
             else
             {
-                temp = effects[index];
-                temp.SetActive(true);
+                effect = effects[index];
+                effect.SetActive(true);
             }
         }
-        return temp;
+        return effect;
     }
 
     /// <summary>
