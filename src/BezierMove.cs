@@ -28,8 +28,7 @@ public class BezierMove : MonoBehaviour
         for (int i = 1; i <= _segmentNum; i++)
         {
             //贝塞尔曲线算法
-            Vector3 pos = BezierUtils.CalculateCubicBezierPoint(i / (float)segmentNum, startPos, controlPos, endPos);
-            _allposArry.Add(pos);
+            _allposArry.Add(BezierUtils.CalculateCubicBezierPoint(i / (float)segmentNum, startPos, controlPos, endPos));
         }
     }
 

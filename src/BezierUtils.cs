@@ -17,9 +17,7 @@ public class BezierUtils
         for (int i = 1; i <= segmentNum; i++)
         {
             //贝塞尔曲线算法
-            Vector3 pos = CalculateCubicBezierPoint(i / (float)segmentNum, startPoint, controlPoint, endPoint);
-           
-            path[i-1] = pos;
+            path[i-1] = CalculateCubicBezierPoint(i / (float)segmentNum, startPoint, controlPoint, endPoint);
         }
         return path;
     }

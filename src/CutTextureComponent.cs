@@ -58,8 +58,7 @@ public class CutTextureComponent : MonoBehaviour
                 for (int j = 0; j < w; j++)
                 {
                     //使用Sprite.Create方法创建小块Sprite
-                    Sprite s = Sprite.Create(MainTexture, new Rect(j * Image_w, i * Image_h, Image_w, Image_h), new Vector2(0.5f, 0.5f));
-                    spriteList[i, j] = s;
+                    spriteList[i, j] = Sprite.Create(MainTexture, new Rect(j * Image_w, i * Image_h, Image_w, Image_h), new Vector2(0.5f, 0.5f));
                 }
             }
             for (int i = 0; i < h; i++)//根据纹理大小计算出理论的切分个数;
