@@ -28,7 +28,7 @@ public class BezierMove : MonoBehaviour
         for (int i = 1; i <= _segmentNum; i++)
         {
             //贝塞尔曲线算法
-            _allposArry.Add(BezierUtils.CalculateCubicBezierPoint(i / (float)segmentNum, startPos, controlPos, endPos));
+            _allposArry.Add(BezierUtils.CalculateQuadraticBezierPoint(i / (float)segmentNum, startPos, controlPos, endPos));
         }
     }
 

@@ -3,7 +3,7 @@ using UnityEngine;
 public class BezierUtils
 {
     // 贝塞尔曲线算法
-    public static Vector3 CalculateCubicBezierPoint(float t, Vector3 p0, Vector3 p1, Vector3 p2)
+    public static Vector3 CalculateQuadraticBezierPoint(float t, Vector3 p0, Vector3 p1, Vector3 p2)
     {
         float _t = (1 - t);
         float tt = t * t;
@@ -17,7 +17,7 @@ public class BezierUtils
         for (int i = 1; i <= segmentNum; i++)
         {
             //贝塞尔曲线算法
-            path[i-1] = CalculateCubicBezierPoint(i / (float)segmentNum, startPoint, controlPoint, endPoint);
+            path[i-1] = CalculateQuadraticBezierPoint(i / (float)segmentNum, startPoint, controlPoint, endPoint);
         }
         return path;
     }
