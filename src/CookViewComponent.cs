@@ -303,7 +303,7 @@ public class CookViewComponent : UIBaseComponent
 
     private void OnRelishEffectFinsh(StepData stepData)
     {
-        if (stepData.StepFoodId == 20027)
+        if (stepData.StepFoodId == GameConst.ReYouId)
         {
             cookPotItem.PushRelish_ByOil();
         }
@@ -319,7 +319,7 @@ public class CookViewComponent : UIBaseComponent
     {
         if (sender == btn_Back)
         {
-            SoundSystem.PlaySound(18);
+            SoundSystem.PlaySound(AudioType.BtnClick);
             TweenEffect.BtnClickEffect(btn_Back, true, () =>
             {
                 LoadingSystem.ShowLoading(1, true);
@@ -358,15 +358,15 @@ public class CookViewComponent : UIBaseComponent
 
     private void SwitchBtnTipsTween()
     {
-        Color test = Color.white;
+        Color iconColor = Color.white;
         ShowFingerTips = true;
         tween_SwitchTips?.Kill();
-        tween_SwitchTips = DOTween.To(() => test, x => test = x, Color.red, 0.8f).SetLoops(-1).OnUpdate(() =>
+        tween_SwitchTips = DOTween.To(() => iconColor, x => iconColor = x, Color.red, 0.8f).SetLoops(-1).OnUpdate(() =>
               {
-                  img_SwitchIcon.color = test;
+                  img_SwitchIcon.color = iconColor;
                   if (img_SwitchIcon.color == Color.red)
                   {
-                      test = Color.white;
+                      iconColor = Color.white;
                   }
               });
     }
