@@ -112,12 +112,12 @@ public class FoodPackageComponent : UIBaseComponent
         isChinese = GameConst.IsChinese;
         canBuy = !UserBagcomponent.Instan.UserHadBuy_FoodPackage;
         txt_GoldCurrency.text = UserBagcomponent.Instan.GoldString;
-        SoundSystem.PlaySound(29);
+        SoundSystem.PlaySound(Enum_Sound.Submit);
         TweenEffect.TipsViewEffect(trans_Bg, () => { btn_Close.gameObject.SetActive(true); });
     }
     private void OnBtnClick(Button sender)
     {
-        SoundSystem.PlaySound(18);
+        SoundSystem.PlaySound(Enum_Sound.Button);
         if (sender == btn_Buy)
         {
             if (!canBuy)
@@ -178,7 +178,7 @@ public class FoodPackageComponent : UIBaseComponent
 
     private void CloseView()
     {
-        SoundSystem.PlaySound(32);
+        SoundSystem.PlaySound(Enum_Sound.Close);
         btn_Close.gameObject.SetActive(false);
         TweenEffect.TipsViewCloseEffect(trans_Bg, img_Mask, () =>
         {

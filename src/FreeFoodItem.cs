@@ -139,7 +139,7 @@ public class FreeFoodItem : MonoBehaviour
     }
     private void OnBtnClick(Button sender)
     {
-        SoundSystem.PlaySound(18);
+        SoundSystem.PlaySound(AudioType.BtnClick);
         if (showAds)
         {
             return;

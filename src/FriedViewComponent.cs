@@ -221,7 +221,7 @@ public class FriedViewComponent:UIBaseComponent
         {
             case "btn_Back":
                 {
-                    SoundSystem.PlaySound(18);
+                    SoundSystem.PlaySound(AudioType.BtnClick);
                     TweenEffect.BtnClickEffect(btn_Back, true, () =>
                     {
                         LoadingSystem.ShowLoading(1, true);

@@ -187,7 +187,7 @@ public class FrozenViewComponent : UIBaseComponent {
 
     void OnBtnClick()
     {
-        SoundSystem.PlaySound(18);
+        SoundSystem.PlaySound(AudioType.BtnClick);
         TweenEffect.BtnClickEffect(btn_Back, true, () =>
         {
             LoadingSystem.ShowLoading();

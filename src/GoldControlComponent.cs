@@ -225,7 +225,7 @@ public class GoldControlComponent : MonoBehaviour
                 startMove = false;
                 Log.LogErr("所有的金币都移动完了............");
                 //播放声音
-                SoundSystem.PlaySound(24);
+                SoundSystem.PlaySound(Enum_Sound.Coins);
             }
             timer = 0;
         }

@@ -203,7 +203,7 @@ public class HomePageViewComponent : UIBaseComponent
 
     private void OnEnterBtnClick(Button btn_Sender)
     {
-        SoundSystem.PlaySound(18);
+        SoundSystem.PlaySound(AudioType.BtnClick);
         if (btn_Sender == this.btn_MiniGame)
         {
             TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10026), 1);

@@ -157,7 +157,7 @@ public class KebabViewComponent : UIBaseComponent
 
 	private void OnBackBtnClick()
 	{
-		SoundSystem.PlaySound(18);
+		SoundSystem.PlaySound(AudioType.BtnClick);
 		TweenEffect.BtnClickEffect(btn_Back, true, ()=> 
 		{
 			LoadingSystem.ShowLoading(1, true);

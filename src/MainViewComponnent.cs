@@ -538,7 +538,7 @@ public class MainViewComponnent : UIBaseComponent
         }
         else
         {
-            SoundSystem.PlaySound(18);
+            SoundSystem.PlaySound(AudioType.BtnClick);
         }
         TweenEffect.BtnClickEffect(sender, false, () =>
         {
