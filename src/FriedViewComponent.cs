@@ -168,7 +168,7 @@ public class FriedViewComponent:UIBaseComponent
 
         friedTuckNet.SetData(vec_TuckNetTargetPos, stepEndData);
 
-        LoadingSystem.CloseLoading(1.5f, 1);
+        LoadingSystem.CloseLoading(1.5f, LoadingType.LoadingType1);
         Invoke("OnEnter", 2);
     }
 
@@ -224,7 +224,7 @@ public class FriedViewComponent:UIBaseComponent
                     SoundSystem.PlaySound(AudioType.BtnClick);
                     TweenEffect.BtnClickEffect(btn_Back, true, () =>
                     {
-                        LoadingSystem.ShowLoading(1, true);
+                        LoadingSystem.ShowLoading(LoadingType.LoadingType1, true);
                         Game.Scene.GetComponent<UIComponent>().Close("Step&UIFried_Panel&Mediu", true);
                         Game.Scene.GetComponent<UIComponent>().Show<MainViewComponnent>("View&UIMain_Panel&Mediu");
                     

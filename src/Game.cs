@@ -116,7 +116,7 @@ public class Game : MonoBehaviour
         }
         else
         {
-            LoadingSystem.ShowLoading(1, false);
+            LoadingSystem.ShowLoading(LoadingType.LoadingType1, false);
             Scene.GetComponent<UIComponent>().Show<HomePageViewComponent>(UIType.HomeView);
         }
             Scene.GetComponent<AndroidAdsComponent>().GameStart();

@@ -157,7 +157,7 @@ public class HomePageViewComponent : UIBaseComponent
             anima_Logo_Google.Initialize(true);
         }
 
-        LoadingSystem.CloseLoading(4.5f, 1);
+        LoadingSystem.CloseLoading(4.5f, LoadingType.LoadingType1);
         Invoke("OnEnter", 4.6f);
     }
     private void OnEnter()

@@ -88,7 +88,7 @@ public class KebabViewComponent : UIBaseComponent
 		}
 
 		kebabDropFoodItemGrid.SetData(currentStepDatas, "Pegwood");
-		LoadingSystem.CloseLoading(1.5f, 1);
+		LoadingSystem.CloseLoading(1.5f, LoadingType.LoadingType1);
 		Invoke("OnEnter", 2.0f);
 	}
 
@@ -160,7 +160,7 @@ public class KebabViewComponent : UIBaseComponent
 		SoundSystem.PlaySound(AudioType.BtnClick);
 		TweenEffect.BtnClickEffect(btn_Back, true, ()=> 
 		{
-			LoadingSystem.ShowLoading(1, true);
+			LoadingSystem.ShowLoading(LoadingType.LoadingType1, true);
 			Game.Scene.GetComponent<UIComponent>().Close("Step&UIkebab_Panel&Mediu",true);
 			Game.Scene.GetComponent<UIComponent>().Show<MainViewComponnent>("View&UIMain_Panel&Mediu");
 		});
