@@ -92,7 +92,7 @@ public class FoodType_Seven : DropItemBase
 		img_FoodItem.sprite = SpriteAssestComponent.Instan.GetChopFoodItemSprite(this.currentStepData.StepFoodId);
 		img_FoodItem.gameObject.SetActive(true);
 		gameObject.SetActive(true);
-		ShoMidEffect = this.currentStepData.StepFoodId == 20027 ? true : false;
+		ShoMidEffect = this.currentStepData.StepFoodId == GameConst.ReYouId;
 		OnEnterTween(()=> 
 		{
 		image_Self.raycastTarget = true;
@@ -123,7 +123,7 @@ public class FoodType_Seven : DropItemBase
 	private void OnShowEffectTween(Action complete=null)
 	{
 		foodItemData = ReadExcelHelper.Instacne.GetFoodItemDataById(this.currentStepData.StepFoodId);
-		if(this.currentStepData.StepFoodId== 20027)
+		if(this.currentStepData.StepFoodId== GameConst.ReYouId)
 		{
 			SoundSystem.PlaySound_Reish(11);
 		}

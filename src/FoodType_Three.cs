@@ -97,7 +97,7 @@ public class FoodType_Three : DropItemBase
 		img_Self.sprite = SpriteAssestComponent.Instan.GetChopFoodItemSprite(this.StepData.StepFoodId);
 		img_Self.SetNativeSize();
 		//暂定
-		if (this.StepData.StepFoodId == 20001)
+		if (this.StepData.StepFoodId == GameConst.ShalajiangId)
 		{
 			trans_Effect.localPosition = new Vector3(0, rect_Self.sizeDelta.y / 2, 0);
 		}

@@ -170,7 +170,7 @@ public class FrozenViewComponent : UIBaseComponent {
             this.sp_FoodItem = SpriteAssestComponent.Instan.GetChopFoodItemSprite(stepDatas[0].StepFoodId);
         }
 
-        this.showIce = (stepDatas[0].StepFoodId == 10202 || stepDatas[0].AfterPic == 10202);
+        this.showIce = (stepDatas[0].StepFoodId == GameConst.IceId || stepDatas[0].AfterPic == GameConst.IceId);
 
         LoadingSystem.CloseLoading(1.5f);
         Invoke("OnEnter", 2f);
