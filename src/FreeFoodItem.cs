@@ -177,13 +177,13 @@ public class FreeFoodItem : MonoBehaviour
             {
                 Game.Scene.GetComponent<AndroidAdsComponent>().Show_Ads_Video("freeFood", () =>
                 {
-                    TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10072));
+                    TipsSystem.ShowTips(LanguageComponent.GetMultilingual(ErrorCode.err_AdsCloseCanNotReciveGold));
                     showAds = false;
                 }, () => { ChangeFreeFoodInfo(itemKey); });
             }
             else
             {
-                TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10000));
+                TipsSystem.ShowTips(LanguageComponent.GetMultilingual(ErrorCode.err_AdsIsNull));
                 showAds = false;
             }
         });

@@ -206,7 +206,7 @@ public class HomePageViewComponent : UIBaseComponent
         SoundSystem.PlaySound(AudioType.BtnClick);
         if (btn_Sender == this.btn_MiniGame)
         {
-            TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10026), 1);
+            TipsSystem.ShowTips(LanguageComponent.GetMultilingual(ErrorCode.err_Coomingsoon), TipsPopUpType.OneConfrimButton);
         }
         else if(btn_Sender == btn_MoreGame_CN || btn_Sender == btn_MoreGame_EN)
         {
