@@ -33,7 +33,7 @@ public class FoodPackageComponent : UIBaseComponent
             }
             else if (value)
             {
-                if (GameConst.CurrentPlatform == 3)
+                if (GameConst.CurrentPlatform == (int)PlatformType.IOS)
                 {
                     txt_Btn_BuyText.text = string.Format("{0}元", purchasesData.Price_RMB);
                 }
