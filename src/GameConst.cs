@@ -52,7 +52,7 @@ public class GameConst
     /// <summary>
     /// 是否中国语言
     /// </summary>
-    public static bool IsChinese => CurrentLanguageType == 0;
+    public static bool IsChinese => CurrentLanguageType == (int)LanguageType.Chinese;
     /// <summary>
     /// 是否是VIP
     /// </summary>

@@ -37,7 +37,7 @@ public class LanguageComponent : MonoBehaviour
     public void SetViewLanguage(string viewName, LanguageTextCache languageTextCache)
     {
         //中文
-        if (GameConst.CurrentLanguageType == 0)
+        if (GameConst.CurrentLanguageType == (int)LanguageType.Chinese)
         {
             for (int i = 0; i < languageTextCache.Texts.Count; i++)
             {
@@ -45,7 +45,7 @@ public class LanguageComponent : MonoBehaviour
                 languageTextCache.Texts[i].text = ReadExcelHelper.Instacne.GetLanguageDataByName(viewNameStr)?.CN;
             }
         }
-        else if (GameConst.CurrentLanguageType == 1)//英文
+        else if (GameConst.CurrentLanguageType == (int)LanguageType.English)//英文
         {
             for (int i = 0; i < languageTextCache.Texts.Count; i++)
             {
@@ -64,10 +64,10 @@ public class LanguageComponent : MonoBehaviour
         {
             switch (GameConst.CurrentLanguageType)
             {
-                case 0://中文
+                case (int)LanguageType.Chinese://中文
                     multilingualDataStr = data.CN;
                     break;
-                case 1:
+                case (int)LanguageType.English:
                     multilingualDataStr = data.EN;
                     break;
             }
