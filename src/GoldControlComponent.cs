@@ -10,9 +10,9 @@ using UnityEngine.UI;
 /// </summary>
 public class GoldControlComponent : MonoBehaviour
 {
-    Transform[] trans_Array1 = new Transform[5];
-    Transform[] trans_Array2 = new Transform[5];
-    Vector3[] trans_Array2TempPos = new Vector3[5];
+    Transform[] trans_GoldPos = new Transform[5];
+    Transform[] trans_GoldEndPos = new Transform[5];
+    Vector3[] pos_GoldEndPosInit = new Vector3[5];
 
     List<Gold> goldObjList = new List<Gold>();
 
@@ -49,15 +49,15 @@ public class GoldControlComponent : MonoBehaviour
 
     void Awake()
     {
-        for (int i = 0; i < trans_Array1.Length; i++)
+        for (int i = 0; i < trans_GoldPos.Length; i++)
         {
-            trans_Array1[i] = transform.Find(string.Format("GoldPos{0}", i + 1));
+            trans_GoldPos[i] = transform.Find(string.Format("GoldPos{0}", i + 1));
         }
 
-        for (int i = 0; i < trans_Array2.Length; i++)
+        for (int i = 0; i < trans_GoldEndPos.Length; i++)
         {
-            trans_Array2[i] = transform.Find(string.Format("GoldPos{0}_EndPos", i + 1));
-            trans_Array2TempPos[i] = trans_Array2[i].localPosition;
+            trans_GoldEndPos[i] = transform.Find(string.Format("GoldPos{0}_EndPos", i + 1));
+            pos_GoldEndPosInit[i] = trans_GoldEndPos[i].localPosition;
         }
 
         trans_GoldNum = transform.Find("GoldNum");
@@ -92,9 +92,9 @@ public class GoldControlComponent : MonoBehaviour
         chiledParentIndex = 0;
 
         //将进场动画父物体的位置数据复位
-        for (int i = 0; i < trans_Array2TempPos.Length; i++)
+        for (int i = 0; i < pos_GoldEndPosInit.Length; i++)
         {
-            trans_Array2[i].localPosition = trans_Array2TempPos[i];
+            trans_GoldEndPos[i].localPosition = pos_GoldEndPosInit[i];
         }
 
         //添加20个对象
@@ -103,7 +103,7 @@ public class GoldControlComponent : MonoBehaviour
             //每4个金币分配一个父物体
             if (i % 4 == 0)
             {
-                parent_Tans = isShowEnterTween ? trans_Array2[chiledParentIndex] : trans_Array1[chiledParentIndex];
+                parent_Tans = isShowEnterTween ? trans_GoldEndPos[chiledParentIndex] : trans_GoldPos[chiledParentIndex];
                 parent_Tans.gameObject.SetActive(true);
                 chiledParentIndex += 1;
             }
@@ -183,10 +183,10 @@ public class GoldControlComponent : MonoBehaviour
 
     private IEnumerator OnGoldEnterTween(Action complete)
     {
-        while (enterTweenIndex < trans_Array2.Length)
+        while (enterTweenIndex < trans_GoldEndPos.Length)
         {
             yield return new WaitForSeconds(0.08f);
-            trans_Array2[enterTweenIndex].DOLocalMove(trans_Array1[enterTweenIndex].localPosition, 0.1f).SetEase(Ease.OutBack);
+            trans_GoldEndPos[enterTweenIndex].DOLocalMove(trans_GoldPos[enterTweenIndex].localPosition, 0.1f).SetEase(Ease.OutBack);
             enterTweenIndex++;
         }
         complete?.Invoke();
