@@ -208,9 +208,9 @@ public class MainViewComponnent : UIBaseComponent
         for (int i = 0; i < goldParentTrans_Array.Length; i++)
         {
             goldParentTrans_Array[i] = tran_Checkstand.Find(string.Format("GoldPos{0}", i + 1));
-            Transform tempPlate = goldParentTrans_Array[i].Find("Img_NullPlate");
-            tempPlate.gameObject.SetActive(false);
-            nullPlateInitPos[i] = tempPlate.localPosition;
+            Transform nullPlate = goldParentTrans_Array[i].Find("Img_NullPlate");
+            nullPlate.gameObject.SetActive(false);
+            nullPlateInitPos[i] = nullPlate.localPosition;
         }
 
         btn_Back.onClick.AddListener(() => { OnBtnClick(btn_Back); });
@@ -364,16 +364,16 @@ public class MainViewComponnent : UIBaseComponent
 
     public void FreshFootData()
     {
-        foreach (var VARIABLE in UserBagcomponent.Instan.UserFoodIdBag)
+        foreach (var item in UserBagcomponent.Instan.UserFoodIdBag)
         {
-            if (VARIABLE.Value == 0)
+            if (item.Value == 0)
             {
-                plateDic[VARIABLE.Key].SetNull();
+                plateDic[item.Key].SetNull();
             }
             else
             {
-                var foodData = ReadExcelHelper.Instacne.GetFoodDataById(VARIABLE.Value);
-                plateDic[VARIABLE.Key].SetData(foodData, VARIABLE.Key, "Person", OnSellFoodComplete);
+                var foodData = ReadExcelHelper.Instacne.GetFoodDataById(item.Value);
+                plateDic[item.Key].SetData(foodData, item.Key, "Person", OnSellFoodComplete);
             }
         }
     }
@@ -423,9 +423,9 @@ public class MainViewComponnent : UIBaseComponent
     public void OnShowGoldEffectByPersonClientPay(int goldCount, int index)
     {
         SoundSystem.PlaySound(39);
-        GoldControlComponent tempGold = GameObjectPool.GetNewGameObject("UI/Item/GoldGroup").GetComponent<GoldControlComponent>();
-        tempGold.OnTweenFinshEvent = OnNullPlateHidleTween;
-        tempGold.SetData(goldCount, goldParentTrans_Array[index], goldParentTrans_Array[index].position,  txt_Gold.transform, true, true, index);
+        GoldControlComponent goldGroup = GameObjectPool.GetNewGameObject("UI/Item/GoldGroup").GetComponent<GoldControlComponent>();
+        goldGroup.OnTweenFinshEvent = OnNullPlateHidleTween;
+        goldGroup.SetData(goldCount, goldParentTrans_Array[index], goldParentTrans_Array[index].position,  txt_Gold.transform, true, true, index);
     }
 
     /// <summary>
