@@ -95,12 +95,12 @@ public class HomePageViewComponent : UIBaseComponent
         base.OnFresh();
         IsChinese = GameConst.IsChinese;
         SoundSystem.PlayBgm(34);
-        Vector2 canvversce = Camera.main.WorldToScreenPoint(rect_IconAds.position);
-        Log.LogErr(string.Format("Icon 广告的屏幕坐标位置;   {0}", canvversce));
+        Vector2 screenPos = Camera.main.WorldToScreenPoint(rect_IconAds.position);
+        Log.LogErr(string.Format("Icon 广告的屏幕坐标位置;   {0}", screenPos));
         ads_IconWidth = (int)(rect_IconAds.sizeDelta.x * GameConst.ScreenHeightRatate);
         ads_IconHight = (int)(rect_IconAds.sizeDelta.y * GameConst.ScreenHeightRatate);
-        ads_Icon_X = (int)(canvversce.x - ads_IconWidth / 2f);
-        ads_Icon_Y = (int)(canvversce.y - ads_IconHight / 2f);
+        ads_Icon_X = (int)(screenPos.x - ads_IconWidth / 2f);
+        ads_Icon_Y = (int)(screenPos.y - ads_IconHight / 2f);
 
         if (GameConst.IsChinese)
         {
