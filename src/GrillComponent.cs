@@ -263,13 +263,13 @@ public class GrillComponent : MonoBehaviour
         //第一次挤进来制造物品
         for (int i = 0; i < pegwoodItems.Length; i++)
         {
-            GameObject temp = LoadObjectHelper.LoadUIItemByType("UI/Item/Pegwood", Vector3.zero, transItems[i], true);
-            temp.transform.localScale = Vector3.one * 1.1f;
-            pegwoodItems[i] = temp.GetComponent<PegwoodItem>();
+            GameObject obj_Pegwood = LoadObjectHelper.LoadUIItemByType("UI/Item/Pegwood", Vector3.zero, transItems[i], true);
+            obj_Pegwood.transform.localScale = Vector3.one * 1.1f;
+            pegwoodItems[i] = obj_Pegwood.GetComponent<PegwoodItem>();
         }
-        foreach (KeyValuePair<int, List<Sprite>> temp in UserBagcomponent.Instan.PegwoodItmeDataDic)
+        foreach (KeyValuePair<int, List<Sprite>> pegwoodData in UserBagcomponent.Instan.PegwoodItmeDataDic)
         {
-            pegwoodItems[temp.Key].SetData(temp.Value);
+            pegwoodItems[pegwoodData.Key].SetData(pegwoodData.Value);
         }
 
         Pause = false;   //设置孔开始播放
