@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 public class KebabDropFoodItemGrid : MonoBehaviour
 {
 	private DropFoodNeedCreateItem[] dropPlateFoodItems = new DropFoodNeedCreateItem[4];
-	private DropFoodNeedCreateItem temp;
+	private DropFoodNeedCreateItem dropPlateFoodItem;
 
 	private List<int> FingerTipsFoodIdList = new List<int>();
 
@@ -51,11 +51,11 @@ public class KebabDropFoodItemGrid : MonoBehaviour
 	{
 		for (int i = 0; i < dropPlateFoodItems.Length; i++)
 		{
-			temp = transform.Find(string.Format("Btn_Plate{0}",i + 1)).Find("plateItem").GetComponent<DropFoodNeedCreateItem>();
-			temp.Event_OnDropStart = new Action<StepData>(OnItemDropStart);
-			temp.Event_OnCollision = new Action<StepData, Vector3>(OnItemCollison);
-			temp.Event_OnDropEnd = new Action(OnItemDropEnd);
-			dropPlateFoodItems[i] = temp;
+			dropPlateFoodItem = transform.Find(string.Format("Btn_Plate{0}",i + 1)).Find("plateItem").GetComponent<DropFoodNeedCreateItem>();
+			dropPlateFoodItem.Event_OnDropStart = new Action<StepData>(OnItemDropStart);
+			dropPlateFoodItem.Event_OnCollision = new Action<StepData, Vector3>(OnItemCollison);
+			dropPlateFoodItem.Event_OnDropEnd = new Action(OnItemDropEnd);
+			dropPlateFoodItems[i] = dropPlateFoodItem;
 		}
 	}
 
