@@ -10,13 +10,13 @@ public class Gold : MonoBehaviour
     private float timer = 0;
     private float speed = 7f;
 
-    public void Move(Vector3 targetPos, Action moveToTargetPos = null)
+    public void Move(Vector3 targetPos, Action complete = null)
     {
         timer = (transform.position - targetPos).magnitude / speed;
         transform.DOMove(targetPos, timer, false).OnComplete(() =>
         {
             GameObjectPool.InputPool(this.gameObject);
-            if (moveToTargetPos != null) moveToTargetPos();
+            if (complete != null) complete();
         });
     }
 }
