@@ -45,7 +45,7 @@ public class FoodType_Six : MonoBehaviour
             Event_FinshComplete?.Invoke(data);
 			dropBabecueBrush.OnParentMoveTween(false, pos_Init, fingettargetpos, () =>
 			{
-				GameObjectPool.InputPool((transform).gameObject);
+				GameObjectPool.InputPool(gameObject);
 			});
         });
 		dropBabecueBrush.SetData(stepData,tartaget,timer);
