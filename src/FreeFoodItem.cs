@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public class FreeFoodItem : MonoBehaviour
 {
     private Button btn_Video;
-    private Button tran_HadRecive;
+    private Button btn_HadRecive;
     private Button btn_CanRecive;
     private Transform trans_Timer;
     private Text txt_VedeoInfo;
@@ -30,26 +30,26 @@ public class FreeFoodItem : MonoBehaviour
             {
                 case FreeItemState.CanPlayerVideo:
                     btn_Video.gameObject.SetActive(true);
-                    tran_HadRecive.gameObject.SetActive(false);
+                    btn_HadRecive.gameObject.SetActive(false);
                     btn_CanRecive.gameObject.SetActive(false);
                     trans_Timer.gameObject.SetActive(false);
                     txt_VedeoInfo.text = string.Format("{0}/{1}", info.Count, info.LimitCount);
                     break;
                 case FreeItemState.DownTimer:
                     btn_Video.gameObject.SetActive(false);
-                    tran_HadRecive.gameObject.SetActive(false);
+                    btn_HadRecive.gameObject.SetActive(false);
                     btn_CanRecive.gameObject.SetActive(false);
                     trans_Timer.gameObject.SetActive(true);
                     break;
                 case FreeItemState.CanRecive:
                     btn_Video.gameObject.SetActive(false);
-                    tran_HadRecive.gameObject.SetActive(false);
+                    btn_HadRecive.gameObject.SetActive(false);
                     btn_CanRecive.gameObject.SetActive(true);
                     trans_Timer.gameObject.SetActive(false);
                     break;
                 case FreeItemState.HadRecive:
                     btn_Video.gameObject.SetActive(false);
-                    tran_HadRecive.gameObject.SetActive(true);
+                    btn_HadRecive.gameObject.SetActive(true);
                     btn_CanRecive.gameObject.SetActive(false);
                     trans_Timer.gameObject.SetActive(false);
                     break;
@@ -61,7 +61,7 @@ public class FreeFoodItem : MonoBehaviour
     private void Awake()
     {
         btn_Video = transform.Find("Btn_FoodItem_Video").GetComponent<Button>();
-        tran_HadRecive = transform.Find("Btn_FoodItem_HadRecive").GetComponent<Button>();
+        btn_HadRecive = transform.Find("Btn_FoodItem_HadRecive").GetComponent<Button>();
         btn_CanRecive = transform.Find("Btn_FoodItem_CanRecive").GetComponent<Button>();
         trans_Timer = transform.Find("Img_FoodItem_Timer");
         txt_VedeoInfo = btn_Video.transform.Find("txt_Progess").GetComponent<Text>();
