@@ -30,10 +30,10 @@ public static class LoadingSystem
         switch (loadingType)
         {
             case LoadingType.LoadingType1:
-                LoadingViewComponent loadingView1 = Game.Scene.GetComponent<UIComponent>().Get("View&UILoading_Panel&TopMost").GetComponent<LoadingViewComponent>();
-                if(loadingView1 != null)
+                LoadingViewComponent loadingView = Game.Scene.GetComponent<UIComponent>().Get("View&UILoading_Panel&TopMost").GetComponent<LoadingViewComponent>();
+                if(loadingView != null)
                 {
-                    loadingView1.CloseView(time);
+                    loadingView.CloseView(time);
                 }
                 break;
             case LoadingType.LoadingType2:
