@@ -206,7 +206,6 @@ public class GraterFoodChildComponent : DropItemBase
         }
         img_Child.SetNativeSize();
         img_Child.raycastTarget = false;
-        RectTransform rectTrans_Child = trans_Child.GetComponent<RectTransform>();
         trans_Child.localPosition = RandomHelper.Random2DPostion(min_Pos_X, max_Pos_X, min_Pos_Y, max_Pos_Y);
         trans_Child.localEulerAngles = RandomHelper.Random2DEulerAngles(min_Eu_Z, max_Eu_Z);
         trans_Child.gameObject.SetActive(true);
