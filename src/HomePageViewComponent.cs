@@ -95,12 +95,12 @@ public class HomePageViewComponent : UIBaseComponent
         base.OnFresh();
         IsChinese = GameConst.IsChinese;
         SoundSystem.PlayBgm(34);
-        Vector2 canvversce = Camera.main.WorldToScreenPoint(rect_IconAds.position);
-        Log.LogErr(string.Format("Icon 广告的屏幕坐标位置;   {0}", canvversce));
+        Vector2 screenPos = Camera.main.WorldToScreenPoint(rect_IconAds.position);
+        Log.LogErr(string.Format("Icon 广告的屏幕坐标位置;   {0}", screenPos));
         ads_IconWidth = (int)(rect_IconAds.sizeDelta.x * GameConst.ScreenHeightRatate);
         ads_IconHight = (int)(rect_IconAds.sizeDelta.y * GameConst.ScreenHeightRatate);
-        ads_Icon_X = (int)(canvversce.x - ads_IconWidth / 2f);
-        ads_Icon_Y = (int)(canvversce.y - ads_IconHight / 2f);
+        ads_Icon_X = (int)(screenPos.x - ads_IconWidth / 2f);
+        ads_Icon_Y = (int)(screenPos.y - ads_IconHight / 2f);
 
         if (GameConst.IsChinese)
         {
@@ -157,7 +157,7 @@ public class HomePageViewComponent : UIBaseComponent
             anima_Logo_Google.Initialize(true);
         }
 
-        LoadingSystem.CloseLoading(4.5f, 1);
+        LoadingSystem.CloseLoading(4.5f, LoadingType.LoadingType1);
         Invoke("OnEnter", 4.6f);
     }
     private void OnEnter()
@@ -203,10 +203,10 @@ public class HomePageViewComponent : UIBaseComponent
 
     private void OnEnterBtnClick(Button btn_Sender)
     {
-        SoundSystem.PlaySound(18);
+        SoundSystem.PlaySound(AudioType.BtnClick);
         if (btn_Sender == this.btn_MiniGame)
         {
-            TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10026), 1);
+            TipsSystem.ShowTips(LanguageComponent.GetMultilingual(ErrorCode.err_Coomingsoon), TipsPopUpType.OneConfrimButton);
         }
         else if(btn_Sender == btn_MoreGame_CN || btn_Sender == btn_MoreGame_EN)
         {
