@@ -163,7 +163,7 @@ public class MenuFoodItem : MonoBehaviour
         Log.LogErr("有效点击   点击到的菜品名字:  " + currentFoodData.CN_MenuName);
         if (UserBagcomponent.Instan.BagFootFull() == -1)
         {
-            TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10022), TipsPopUpType.OneConfrimButton);
+            TipsSystem.ShowTips(LanguageComponent.GetMultilingual(ErrorCode.err_FoodBagFull), TipsPopUpType.OneConfrimButton);
             Log.LogErr("背包已满......");
             return;
         }
@@ -182,7 +182,7 @@ public class MenuFoodItem : MonoBehaviour
             {
                 if (UserBagcomponent.Instan.Gold >= currentFoodData.Price)
                 {
-                    TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10048), TipsPopUpType.TwoConfrinAndCancelButton, true, string.Empty, () =>
+                    TipsSystem.ShowTips(LanguageComponent.GetMultilingual(ErrorCode.err_UnlockFoodTips), TipsPopUpType.TwoConfrinAndCancelButton, true, string.Empty, () =>
                     {
                         UserBagcomponent.Instan.AddUserUnLockFoodId(currentFoodData.Id);
                         Lock = false;

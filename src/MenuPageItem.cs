@@ -63,7 +63,7 @@ public class MenuPageItem : MonoBehaviour
         {
             obj_IconImg.SetActive(false);
             txt_TipsCoomingsoon.gameObject.SetActive(true);
-            txt_TipsCoomingsoon.text = LanguageComponent.GetMultilingual(10026);
+            txt_TipsCoomingsoon.text = LanguageComponent.GetMultilingual(ErrorCode.err_Coomingsoon);
         }
         else
         {

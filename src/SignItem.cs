@@ -118,8 +118,8 @@ public class SignItem : UnityEngine.MonoBehaviour
         Day = _day;
         ReceiveGoldNum = _goldNum;
 
-        txt_Recive.text = LanguageComponent.GetMultilingual(10054);
-        txt_Recived.text = LanguageComponent.GetMultilingual(10053);
+        txt_Recive.text = LanguageComponent.GetMultilingual(ErrorCode.err_Recive);
+        txt_Recived.text = LanguageComponent.GetMultilingual(ErrorCode.err_Recived);
 
 
         if (Day == (int)MyEnum.SignType.SevenDay)
@@ -159,13 +159,13 @@ public class SignItem : UnityEngine.MonoBehaviour
 
         if (ItemType == SignType.NotAchieve)
         {
-            TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10041));
+            TipsSystem.ShowTips(LanguageComponent.GetMultilingual(ErrorCode.err__CurrentDayCanNotSign));
             return;
         }
 
         if (ItemType == SignType.Signed)
         {
-            TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10049));
+            TipsSystem.ShowTips(LanguageComponent.GetMultilingual(ErrorCode.err_HadReciveSignReward));
             return;
         }
 

@@ -162,7 +162,7 @@ public class Tips_PopupComponent : UIBaseComponent
                     AdsTipsType = tipstype;
                     txt_Context_HadAds.text = context;
                     if (string.IsNullOrEmpty(titletext))
-                        txt_Title_HadAds.text = LanguageComponent.GetMultilingual(10029);
+                        txt_Title_HadAds.text = LanguageComponent.GetMultilingual(ErrorCode.err_GameTips);
                     else
                         txt_Title_HadAds.text = titletext;
 
@@ -185,7 +185,7 @@ public class Tips_PopupComponent : UIBaseComponent
                     TipType = tipstype;
                     txt_Context.text = context;
                     if (string.IsNullOrEmpty(titletext))
-                        txt_Title.text = LanguageComponent.GetMultilingual(10029);
+                        txt_Title.text = LanguageComponent.GetMultilingual(ErrorCode.err_GameTips);
                     else
                         txt_Title.text = titletext;
 
@@ -203,7 +203,7 @@ public class Tips_PopupComponent : UIBaseComponent
             TipType = tipstype;
             txt_Context.text = context;
             if (string.IsNullOrEmpty(titletext))
-                txt_Title.text = LanguageComponent.GetMultilingual(10029);
+                txt_Title.text = LanguageComponent.GetMultilingual(ErrorCode.err_GameTips);
             else
                 txt_Title.text = titletext;
 

@@ -131,7 +131,7 @@ public class Tips_ReceiveGoldComponent : UIBaseComponent {
                         }
                         else
                         {
-                            TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10000), TipsPopUpType.OneConfrimButton, false, "", null, null, null);
+                            TipsSystem.ShowTips(LanguageComponent.GetMultilingual(ErrorCode.err_AdsIsNull), TipsPopUpType.OneConfrimButton, false, "", null, null, null);
                             canClick = true;
                         }
                     });
@@ -144,7 +144,7 @@ public class Tips_ReceiveGoldComponent : UIBaseComponent {
         Game.Scene.GetComponent<AndroidAdsComponent>().Show_Ads_Video("freeCoin", ()=> 
         {
             Log.LogErr("视频广告被关闭");
-            TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10072), TipsPopUpType.OneConfrimButton, false, "", ()=> 
+            TipsSystem.ShowTips(LanguageComponent.GetMultilingual(ErrorCode.err_AdsCloseCanNotReciveGold), TipsPopUpType.OneConfrimButton, false, "", ()=> 
             {
                 canClick = true;
             }, null, null);

@@ -208,7 +208,7 @@ public class Tips_SavingPotView : UIBaseComponent
             {
                 if (!IsFull)
                 {
-                    TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10071), TipsPopUpType.OneConfrimButton, false, "", () =>
+                    TipsSystem.ShowTips(LanguageComponent.GetMultilingual(ErrorCode.err_SavingPotGoldNotEnough), TipsPopUpType.OneConfrimButton, false, "", () =>
                     {
                         //存满才能领
                         canClick = true;
@@ -236,7 +236,7 @@ public class Tips_SavingPotView : UIBaseComponent
                             else
                             {
                                 canClick = true;
-                                TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10000), TipsPopUpType.OneConfrimButton, false, "", null, null, null);
+                                TipsSystem.ShowTips(LanguageComponent.GetMultilingual(ErrorCode.err_AdsIsNull), TipsPopUpType.OneConfrimButton, false, "", null, null, null);
                             }
                         });
                               
@@ -294,7 +294,7 @@ public class Tips_SavingPotView : UIBaseComponent
         Game.Scene.GetComponent<AndroidAdsComponent>().Show_Ads_Video("freeCoin",()=> 
         {
             canClick = true;
-            TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10072), TipsPopUpType.OneConfrimButton, false, "", null, null, null);
+            TipsSystem.ShowTips(LanguageComponent.GetMultilingual(ErrorCode.err_AdsCloseCanNotReciveGold), TipsPopUpType.OneConfrimButton, false, "", null, null, null);
         }, ()=> 
         {
             ReciveGold();

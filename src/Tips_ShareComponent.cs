@@ -127,7 +127,7 @@ public class Tips_ShareComponent : UIBaseComponent
                 shareComponent.SaveTexture2DToPhoto("SharePhoto", (name, path) =>
                 {
                     Log.LogErr($"保存成功 保存的文件路径：  path: {path}");
-                    TipsSystem.ShowTips(LanguageComponent.GetMultilingual(10028), TipsPopUpType.OneConfrimButton, false);
+                    TipsSystem.ShowTips(LanguageComponent.GetMultilingual(ErrorCode.err_SaveSuccessful), TipsPopUpType.OneConfrimButton, false);
                 });
             }
             else if (sender == this.btn_Close)  // 关闭
